@@ -1,0 +1,10 @@
+using System;
+
+namespace Velsavo.NewAndroidApp
+{
+	[Serializable]
+	public class AccountCreationHandlerResult : GeneralResponseResult
+	{
+		public int VisitorUserNumber;
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Velsavo.NewAndroidApp
+{
+    /// <summary>
+    /// Result of saving devotee preferences.
+    /// </summary>
+    [Serializable]
+public class DevoteePreferencesHandlerResult
+    {
+        public bool success;
+    }
+}

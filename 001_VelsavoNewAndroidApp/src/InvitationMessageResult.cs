@@ -1,0 +1,11 @@
+using System;
+
+namespace Velsavo.NewAndroidApp
+{
+	[Serializable]
+	public class InvitationMessageResult : GeneralResponseResult
+	{
+		public string invitationMessage;
+		public string appStoreLink;
+	}
+}

@@ -1,0 +1,11 @@
+namespace Velsavo.NewAndroidApp
+{
+    /// <summary>
+    /// Result of updating the category list.
+    /// </summary>
+    public class UpdateCategoryListHandlerResult
+    {
+        public bool success;
+        public string errorText;
+    }
+}

@@ -86,7 +86,7 @@ namespace Velsavo.NewAndroidApp
             static readonly Type[] AllowedSystemTypes =
             {
                 typeof(object), typeof(string), typeof(bool), typeof(int), typeof(long),
-                typeof(DateTime), typeof(Uri), typeof(Version)
+                typeof(DateTime), typeof(Uri), typeof(Version), typeof(System.Globalization.CompareInfo)
             };
 
             public override Type BindToType(string assemblyName, string typeName)

@@ -11,7 +11,6 @@ namespace Velsavo.NewAndroidApp
     using Android.Views;
     using Android.Webkit;
     using Java.Security;
-    using Javax.Net.Ssl;
 
     [Activity(
         Label = "Earnings Web View Activity",

@@ -71,7 +71,7 @@ namespace Velsavo.NewAndroidApp
 				// has been moved.
 				if (!(String.IsNullOrEmpty (FeedbackScoreTextView.Text))) {
 					FeedbackUploader feedbackuploader = new FeedbackUploader();
-					FeedbackHandlerResult result;
+					ApplicationFeedbackHandlerResult result;
 					try { 
 						result = await feedbackuploader.submitFeedback(FeedbackScoreTextView.Text, positive, negative, MainActivity.authentication);
 					} catch (WebException ex) {

@@ -39,6 +39,10 @@ namespace Velsavo.NewAndroidApp
         bool createCategoryShown = false;
         bool IsFriendRequestSent = false; 
         private readonly string TAG = "FriendCategoryActivity"; 
+        /// <summary>
+        /// Values of the ACTION extra; callers send 1 to befriend.
+        /// </summary>
+        enum Action { ADD = 1, UPDATERELATIONSHIP, UPDATECATEGORY }
         protected override async void OnCreate (Bundle savedInstanceState)
         {
             RequestWindowFeature(WindowFeatures.NoTitle);

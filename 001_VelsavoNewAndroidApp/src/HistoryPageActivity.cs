@@ -6,11 +6,9 @@ using System.Linq;
 using System.Net.Http;
 using Android.Content;
 using Android.Content.PM;
-using Velsavo.API.Android.VelsavoAPI;
 using Android.Text;
 using Android.Text.Style;
 using Android.Views;
-using Velsavo.API.KindredGroup;
 using System.Collections.Generic;
 
 namespace Velsavo.NewAndroidApp

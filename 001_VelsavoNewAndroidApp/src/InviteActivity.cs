@@ -19,7 +19,6 @@ using Android.Widget;
 using Android.Telephony;
 using Android.Gms.Gcm.Iid;
 using Android.Gms.Gcm;
-using VelsavoCOP.Droid;
 
 namespace Velsavo.NewAndroidApp
 {

@@ -190,7 +190,7 @@ namespace Velsavo.NewAndroidApp
 					{
 						currentContact.friendshipStatus = FriendshipStatus.MutualAgreement;
 					}
-					if (currentContact.friendshipStatus == FriendshipStatus.None)
+					if (currentContact.friendshipStatus == FriendshipStatus.NoAgreement)
 					{
 						currentContact.friendshipStatus = FriendshipStatus.ActorAgreement;
 					}

@@ -14,7 +14,6 @@ using Java.Util;
 using Org.Json;
 using System.Net;
 using Android.Telephony;
-using Android.Telecom;
 using Android.Content.PM;
 
 namespace Velsavo.NewAndroidApp

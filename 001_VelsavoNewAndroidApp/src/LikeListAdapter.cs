@@ -4,7 +4,6 @@ using Android.Support.V4.App;
 using Android.Support.V4.Media;
 using Android.Support.V4.Media.Session;
 using Android.Support.V4.Widget;
-using Android.Transitions;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Views.InputMethods;
@@ -227,7 +226,7 @@ namespace Velsavo.NewAndroidApp
             {
                 holder.ButtonSection.Visibility = ViewStates.Visible;
 
-                if (like.Relationship.friendshipStatusValue == FriendshipStatus.NoFriendship)
+                if (like.Relationship.friendshipStatusValue == FriendshipStatus.NoAgreement)
                 {
                     holder.FriendButton.SetImageResource(Resource.Drawable.not_friend);
                 }

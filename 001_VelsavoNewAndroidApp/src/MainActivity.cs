@@ -15,7 +15,6 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 
-using DroidRegistration;
 using Net = System.Net;
 using Auth = Xamarin.Auth;
 

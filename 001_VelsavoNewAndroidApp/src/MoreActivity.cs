@@ -1,5 +1,4 @@
 using System;
-using PicassoJarBinding;
 using System.Collections.Generic;
 using System.Text;
 using Android.App;

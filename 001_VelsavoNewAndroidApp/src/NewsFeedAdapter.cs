@@ -32,9 +32,7 @@ using Java.Net;
 
 using Newtonsoft.Json;
 
-using TFModel;
 
-using Velsavo.UserDataStore;
 using System.Text.RegularExpressions;
 
 namespace Velsavo.NewAndroidApp {

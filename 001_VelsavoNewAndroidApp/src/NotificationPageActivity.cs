@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Webkit;
 using Android.Widget;
-using VelsavoCOP.Droid;
 
 namespace Velsavo.NewAndroidApp
 {
@@ -84,9 +83,8 @@ namespace Velsavo.NewAndroidApp
                     txtTimeStamp = view.FindViewById<TextView>(Resource.Id.txtTimeStamp),
                     imgUserProfile = view.FindViewById<ImageView>(Resource.Id.imgNotificationUserImage),
                     imgPowerUserLevel = view.FindViewById<ImageView>(Resource.Id.userLevel),
-                    imgNotificationIcon = view.FindViewById<ImageView>(Resource.Id.imgNotificationIcon),
                     ringProgressView = view.FindViewById<ColorfulRingProgressView>(Resource.Id.TrustLoopRingProgress),
-                    trustBuiltProgressBar = view.FindViewById<RoundCornerProgressBar.RoundCornerProgressBar>(Resource.Id.pbTrustBuilt),
+                    trustBuiltProgressBar = view.FindViewById<RoundCornerProgressBar>(Resource.Id.pbTrustBuilt),
                 };
                 view.Tag = holder;
             }

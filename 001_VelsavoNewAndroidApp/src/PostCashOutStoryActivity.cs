@@ -214,12 +214,5 @@ namespace Velsavo.NewAndroidApp
 				}
 			}
 		}
-
-		public static class App 
-		{
-			public static Java.IO.File _file;
-			public static Java.IO.File _dir;
-			public static Bitmap bitmap;
-		}
 	}
 }

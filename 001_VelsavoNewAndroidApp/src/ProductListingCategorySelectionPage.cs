@@ -7,7 +7,6 @@ namespace Velsavo.NewAndroidApp
 	using Android.Util;
 	using Android.Views;
 	using Android.Widget;
-	using Velsavo.ServiceModels.DataAccess.ResultObject;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

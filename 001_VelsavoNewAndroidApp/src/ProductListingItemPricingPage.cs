@@ -10,7 +10,6 @@ namespace Velsavo.NewAndroidApp
 	using Android.Util;
 	using Android.Views;
 	using Android.Widget;
-	using Velsavo.ServiceModels.DataAccess.ResultObject;
 	using Newtonsoft.Json;
 	using System;
 	using System.Collections.Generic;

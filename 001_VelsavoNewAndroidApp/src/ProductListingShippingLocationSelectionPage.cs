@@ -15,8 +15,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Content.PM;
 
-using Velsavo.VelsavoBackend;
-using Android.InputMethodServices;
 
 namespace Velsavo.NewAndroidApp
 {

@@ -15,7 +15,6 @@ using Android.Util;
 using Android.Webkit;
 using Android.Widget;
 
-using Velsavo.NewAndroidApp.Helpers;
 
 namespace Velsavo.NewAndroidApp {
     [Activity(

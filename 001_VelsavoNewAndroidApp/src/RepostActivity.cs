@@ -18,7 +18,6 @@ using Android.Content.PM;
 using Android.Gms.Location;
 using Android.Util;
 using Android.Webkit;
-using Android.Hardware.Display;
 
 namespace Velsavo.NewAndroidApp
 {

@@ -13,10 +13,8 @@ using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
 
-using Velsavo.Utility.Enums;
 using Android.Util;
 
-using Velsavo.DataProvider;
 
 namespace Velsavo.NewAndroidApp
 {

@@ -6,9 +6,7 @@ using Android.Widget;
 using Android.Support.V4.Content;
 using System;
 using Android.OS;
-using Android.Renderscripts;
 using Android.Graphics;
-using Android.Annotation;
 
 namespace Velsavo.NewAndroidApp
 {

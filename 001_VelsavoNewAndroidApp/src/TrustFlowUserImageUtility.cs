@@ -5,8 +5,6 @@ using Android.Net.Http;
 using Android.OS;
 using Android.Util;
 using Android.Widget;
-using Multimethod.JLcp;
-using Multimethod.PicassoJarBinding;
 using System;
 using System.IO;
 

@@ -23,6 +23,19 @@ namespace Velsavo.NewAndroidApp
 	public static class TrustFlowUtility
 	{
 		private static readonly string PROFILEBASE_URL = "http://profile.example/Profile/NewCustomProfile.aspx?u=";
+
+		/// <summary>
+		/// Action types for RedirectToDailyLimitActivity, named by the screen that checked the limit.
+		/// </summary>
+		public static class DailyLimitOrigin
+		{
+			public const int NewsFeedListAdapter = (int)RateLimitingActionType.Share, ProfileAdapter = (int)RateLimitingActionType.Post, BidItem = (int)RateLimitingActionType.Bid;
+		}
+
+		public static class PageType
+		{
+			public const int List = (int)RateLimitingActionType.List;
+		}
 		
 		public static void RedirectToDailyLimitActivity(Activity activity, DailyLimitHandlerResult limitResult,
 			int actionType = 4)

@@ -3,7 +3,7 @@ namespace Velsavo.NewAndroidApp
     /// <summary>
     /// Result of updating the category list.
     /// </summary>
-    public class UpdateCategoryListHandlerResult
+    public class UpdateCategoryListHandlerResult : GeneralResponseResult
     {
         public bool success;
         public string errorText;

@@ -25,7 +25,6 @@ using System.Linq;
 using Xamarin.Contacts;
 using ActionCode = Velsavo.NewAndroidApp.Utilities.VelsavoMobileBrowserActionCode;
 using System.Threading;
-using Android.Hardware;
 using Xamarin.Auth;
 
 namespace Velsavo.NewAndroidApp

@@ -431,7 +431,7 @@ namespace Velsavo.NewAndroidApp {
 
 	[Serializable]
 	[global::Android.Runtime.Preserve(AllMembers = true)]
-	public class BefriendUserHandlerResult
+	public class BefriendUserHandlerResult : GeneralResponseResult
 	{
 		public bool success;
 	}

@@ -6,14 +6,10 @@ using Android.Net;
 using Android.OS;
 using Android.Graphics;
 using Android.Widget;
-using Android.Opengl;
-using Javax.Microedition.Khronos.Egl;
-using Javax.Microedition.Khronos.Opengles;
 using Android.Runtime;
 
 using Java.Lang;
 using Java.Lang.Reflect;
-using Java.Util.Concurrent;
 
 using Encoding = System.Text.Encoding;
 

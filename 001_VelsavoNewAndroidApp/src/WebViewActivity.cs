@@ -23,7 +23,6 @@ using Java.Lang;
 using Java.Util;
 using Java.Text;
 
-using Velsavo.API.TermsAPI;
 using Android.Views;
 using Android.Net.Http;
 using Android.Content.PM;

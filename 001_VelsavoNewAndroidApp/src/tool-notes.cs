@@ -9,7 +9,6 @@ using Android.OS;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using Android.Support.V4.Widget;
-using VelsavoCOP.Droid;
 
 namespace Velsavo.NewAndroidApp
 {

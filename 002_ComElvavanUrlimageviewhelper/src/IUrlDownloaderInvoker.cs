@@ -112,6 +112,16 @@ namespace Com.Elvavan.Urlimageviewhelper
 			return __ret;
 		}
 
+		public bool CanDownloadUrl (string p0)
+		{
+			if (id_canDownloadUrl_Ljava_lang_String_ == IntPtr.Zero)
+				id_canDownloadUrl_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "canDownloadUrl", "(Ljava/lang/String;)Z");
+			IntPtr native_p0 = JNIEnv.NewString (p0);
+			bool __ret = JNIEnv.CallBooleanMethod (Handle, id_canDownloadUrl_Ljava_lang_String_, new JValue [] { new JValue (native_p0) });
+			JNIEnv.DeleteLocalRef (native_p0);
+			return __ret;
+		}
+
 		static Delegate GetDownload_Landroid_content_Context_Ljava_lang_String_Ljava_lang_String_Lcom_elvavan_urlimageviewhelper_UrlDownloader_UrlDownloaderCallback_Ljava_lang_Runnable_Handler ()
 		{
 			if (cb_download_Landroid_content_Context_Ljava_lang_String_Ljava_lang_String_Lcom_elvavan_urlimageviewhelper_UrlDownloader_UrlDownloaderCallback_Ljava_lang_Runnable_ == null)
@@ -132,6 +142,17 @@ namespace Com.Elvavan.Urlimageviewhelper
 			IUrlDownloaderUrlDownloaderCallback p3 = Java.Lang.Object.GetObject<IUrlDownloaderUrlDownloaderCallback> (native_p3, JniHandleOwnership.DoNotTransfer);
 			Java.Lang.IRunnable p4 = Java.Lang.Object.GetObject<Java.Lang.IRunnable> (native_p4, JniHandleOwnership.DoNotTransfer);
 			__this.Download (p0, p1, p2, p3, p4);
+		}
+
+		public void Download (Context p0, string p1, string p2, IUrlDownloaderUrlDownloaderCallback p3, Java.Lang.IRunnable p4)
+		{
+			if (id_download_Landroid_content_Context_Ljava_lang_String_Ljava_lang_String_Lcom_elvavan_urlimageviewhelper_UrlDownloader_UrlDownloaderCallback_Ljava_lang_Runnable_ == IntPtr.Zero)
+				id_download_Landroid_content_Context_Ljava_lang_String_Ljava_lang_String_Lcom_elvavan_urlimageviewhelper_UrlDownloader_UrlDownloaderCallback_Ljava_lang_Runnable_ = JNIEnv.GetMethodID (class_ref, "download", "(Landroid/content/Context;Ljava/lang/String;Ljava/lang/String;Lcom/elvavan/urlimageviewhelper/UrlDownloader$UrlDownloaderCallback;Ljava/lang/Runnable;)V");
+			IntPtr native_p1 = JNIEnv.NewString (p1);
+			IntPtr native_p2 = JNIEnv.NewString (p2);
+			JNIEnv.CallVoidMethod (Handle, id_download_Landroid_content_Context_Ljava_lang_String_Ljava_lang_String_Lcom_elvavan_urlimageviewhelper_UrlDownloader_UrlDownloaderCallback_Ljava_lang_Runnable_, new JValue [] { new JValue (p0), new JValue (native_p1), new JValue (native_p2), new JValue (p3), new JValue (p4) });
+			JNIEnv.DeleteLocalRef (native_p1);
+			JNIEnv.DeleteLocalRef (native_p2);
 		}
 	}
 }

@@ -82,5 +82,14 @@ namespace Com.Elvavan.Urlimageviewhelper
 			string p2 = JNIEnv.GetString (native_p2, JniHandleOwnership.DoNotTransfer);
 			__this.OnLoaded (p0, p1, p2, p3);
 		}
+
+		public void OnLoaded (ImageView p0, Bitmap p1, string p2, bool p3)
+		{
+			if (id_onLoaded_Landroid_widget_ImageView_Landroid_graphics_Bitmap_Ljava_lang_String_Z == IntPtr.Zero)
+				id_onLoaded_Landroid_widget_ImageView_Landroid_graphics_Bitmap_Ljava_lang_String_Z = JNIEnv.GetMethodID (class_ref, "onLoaded", "(Landroid/widget/ImageView;Landroid/graphics/Bitmap;Ljava/lang/String;Z)V");
+			IntPtr native_p2 = JNIEnv.NewString (p2);
+			JNIEnv.CallVoidMethod (Handle, id_onLoaded_Landroid_widget_ImageView_Landroid_graphics_Bitmap_Ljava_lang_String_Z, new JValue [] { new JValue (p0), new JValue (p1), new JValue (native_p2), new JValue (p3) });
+			JNIEnv.DeleteLocalRef (native_p2);
+		}
 	}
 }

@@ -142,6 +142,16 @@ namespace Com.Elvavan.Urlimageviewhelper
 			}
 		}
 
+		[Register ("setUrlDrawable", "(Landroid/widget/ImageView;Ljava/lang/String;)V", "")]
+		public static void SetUrlDrawable (Android.Widget.ImageView p0, string p1)
+		{
+			if (id_setUrlDrawable_Landroid_widget_ImageView_Ljava_lang_String_ == IntPtr.Zero)
+				id_setUrlDrawable_Landroid_widget_ImageView_Ljava_lang_String_ = JNIEnv.GetStaticMethodID (class_ref, "setUrlDrawable", "(Landroid/widget/ImageView;Ljava/lang/String;)V");
+			IntPtr native_p1 = JNIEnv.NewString (p1);
+			JNIEnv.CallStaticVoidMethod (class_ref, id_setUrlDrawable_Landroid_widget_ImageView_Ljava_lang_String_, new JValue [] { new JValue (p0), new JValue (native_p1) });
+			JNIEnv.DeleteLocalRef (native_p1);
+		}
+
 		[Register ("com/elvavan/urlimageviewhelper/UrlImageViewHelper$RequestPropertiesCallback", "", "Com.Elvavan.Urlimageviewhelper.UrlImageViewHelper/IRequestPropertiesCallbackInvoker")]
 		public interface IRequestPropertiesCallback : IJavaObject, IDisposable
 		{
@@ -229,6 +239,16 @@ namespace Com.Elvavan.Urlimageviewhelper
 				// ToLocalJniHandle returns a new local reference that Java receives as the return
 				// value.
 				IntPtr __ret = JavaList.ToLocalJniHandle (__this.GetHeadersForRequest (p0, p1));
+				return __ret;
+			}
+
+			public IList GetHeadersForRequest (Context p0, string p1)
+			{
+				if (id_getHeadersForRequest_Landroid_content_Context_Ljava_lang_String_ == IntPtr.Zero)
+					id_getHeadersForRequest_Landroid_content_Context_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "getHeadersForRequest", "(Landroid/content/Context;Ljava/lang/String;)Ljava/util/ArrayList;");
+				IntPtr native_p1 = JNIEnv.NewString (p1);
+				IList __ret = JavaList.FromJniHandle (JNIEnv.CallObjectMethod (Handle, id_getHeadersForRequest_Landroid_content_Context_Ljava_lang_String_, new JValue [] { new JValue (p0), new JValue (native_p1) }), JniHandleOwnership.TransferLocalRef);
+				JNIEnv.DeleteLocalRef (native_p1);
 				return __ret;
 			}
 		}

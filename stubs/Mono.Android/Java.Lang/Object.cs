@@ -31,6 +31,13 @@ namespace Java.Lang
 			return null;
 		}
 
+		public static T GetObject<T> (IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class
+		{
+			return null;
+		}
+
+		public Class Class => Class.FromType (GetType ());
+
 		public void Dispose ()
 		{
 			Dispose (true);
@@ -43,6 +50,7 @@ namespace Java.Lang
 		public static implicit operator Object (string value) => value == null ? null : new String (value);
 		public static implicit operator Object (int value) => new Integer (value);
 		public static implicit operator Object (bool value) => new Boolean (value);
+		public static implicit operator Object (Object[] value) => value == null ? null : new Android.Runtime.JavaObject (value);
 		public static explicit operator string (Object value) => value?.ToString ();
 		public static explicit operator int (Object value) => ((Integer) value).IntValue ();
 		public static explicit operator bool (Object value) => ((Boolean) value).BooleanValue ();

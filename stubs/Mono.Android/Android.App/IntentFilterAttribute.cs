@@ -1,0 +1,19 @@
+// Stand-in for Android.App.IntentFilterAttribute: the intents a component answers.
+using System;
+
+namespace Android.App
+{
+	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class IntentFilterAttribute : Attribute
+	{
+		public IntentFilterAttribute (string[] actions)
+		{
+			Actions = actions;
+		}
+
+		public string[] Actions { get; }
+		public string[] Categories { get; set; }
+		public string DataScheme { get; set; }
+		public string DataMimeType { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for Android.Graphics.Drawables.ShapeType (GradientDrawable.RECTANGLE, OVAL, LINE, RING).
+namespace Android.Graphics.Drawables
+{
+	public enum ShapeType
+	{
+		Rectangle = 0,
+		Oval = 1,
+		Line = 2,
+		Ring = 3,
+	}
+}

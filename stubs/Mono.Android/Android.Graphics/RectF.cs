@@ -1,0 +1,24 @@
+// Stand-in for Android.Graphics.RectF: a float rectangle.
+namespace Android.Graphics
+{
+	public class RectF : Java.Lang.Object
+	{
+		public RectF (float left, float top, float right, float bottom)
+		{
+			Left = left;
+			Top = top;
+			Right = right;
+			Bottom = bottom;
+		}
+
+		public RectF (Rect r)
+			: this (r.Left, r.Top, r.Right, r.Bottom)
+		{
+		}
+
+		public float Left { get; set; }
+		public float Top { get; set; }
+		public float Right { get; set; }
+		public float Bottom { get; set; }
+	}
+}

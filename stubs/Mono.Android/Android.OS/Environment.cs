@@ -1,0 +1,14 @@
+// Stand-in for Android.OS.Environment: the shared storage folders, kept in the device's data folder.
+using Android.App;
+
+namespace Android.OS
+{
+	public class Environment : Java.Lang.Object
+	{
+		public const string DirectoryPictures = "Pictures";
+
+		public static Java.IO.File ExternalStorageDirectory => new Java.IO.File (System.IO.Path.Combine (Device.DataDir, "external"));
+
+		public static Java.IO.File GetExternalStoragePublicDirectory (string type) => new Java.IO.File (ExternalStorageDirectory, type);
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for Android.Views.WindowFeatures, with Android's values.
+namespace Android.Views
+{
+	public enum WindowFeatures
+	{
+		NoTitle = 1,
+	}
+}

@@ -1,0 +1,21 @@
+// Stand-in for Android.Widget.Button: a tappable TextView.
+using Android.Content;
+using Android.Util;
+
+namespace Android.Widget
+{
+	public class Button : TextView
+	{
+		public Button (Context context) : base (context)
+		{
+		}
+
+		public Button (Context context, IAttributeSet attrs) : base (context, attrs)
+		{
+		}
+
+		public Button (Context context, IAttributeSet attrs, int defStyleAttr) : base (context, attrs, defStyleAttr)
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for Android.Widget.ISpinnerAdapter: an adapter for a Spinner.
+namespace Android.Widget
+{
+	public interface ISpinnerAdapter : IAdapter
+	{
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for Android.Widget.ScrollState, with Android's values.
+namespace Android.Widget
+{
+	public enum ScrollState
+	{
+		Idle = 0,
+		TouchScroll = 1,
+		Fling = 2,
+	}
+}

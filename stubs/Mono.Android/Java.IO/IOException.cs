@@ -1,0 +1,15 @@
+// Stand-in for Java.IO.IOException.
+namespace Java.IO
+{
+	public class IOException : Java.Lang.Exception
+	{
+		public IOException ()
+		{
+		}
+
+		public IOException (string message)
+			: base (message)
+		{
+		}
+	}
+}

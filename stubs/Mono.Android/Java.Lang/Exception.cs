@@ -1,0 +1,15 @@
+// Stand-in for Java.Lang.Exception.
+namespace Java.Lang
+{
+	public class Exception : Throwable
+	{
+		public Exception ()
+		{
+		}
+
+		public Exception (string message)
+			: base (message)
+		{
+		}
+	}
+}

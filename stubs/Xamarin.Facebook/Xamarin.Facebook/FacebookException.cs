@@ -1,11 +1,7 @@
-// Stand-in for Xamarin.Facebook.FacebookException: an error reported by the Facebook SDK.
+// Stand-in for Xamarin.Facebook.FacebookException: an error reported by the Facebook SDK (the stand-in reports none).
 namespace Xamarin.Facebook
 {
 	public class FacebookException : Java.Lang.Exception
 	{
-		public FacebookException (string message)
-			: base (message)
-		{
-		}
 	}
 }

@@ -11,7 +11,6 @@ using Android.Webkit;
 using Android.Widget;
 
 using Auth = Xamarin.Auth;
-using Square.Picasso;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 

@@ -1,8 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Support.V4.App;
-using Android.Support.V4.Media;
-using Android.Support.V4.Media.Session;
 using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Views.Animations;

@@ -20,8 +20,6 @@ using Xamarin;
 using Xamarin.Auth;
 using Xamarin.Facebook;
 using Xamarin.Facebook.Login;
-using Xamarin.Facebook.Share.Model;
-using Xamarin.Facebook.Share.Widget;
 using Org.Json;
 
 namespace Velsavo.NewAndroidApp

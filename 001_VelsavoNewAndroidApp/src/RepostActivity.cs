@@ -12,10 +12,8 @@ using Android.Widget;
 using System.Net.Http;
 
 using Newtonsoft.Json;
-using Square.Picasso;
 using Xamarin.Auth;
 using Android.Content.PM;
-using Android.Gms.Location;
 using Android.Util;
 using Android.Webkit;
 

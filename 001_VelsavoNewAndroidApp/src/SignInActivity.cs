@@ -24,15 +24,10 @@ using Com.Squareup.Picasso;
 using System.IO;
 using Android.Media;
 using Android.Locations;
-using Android.Gms.Common.Apis;
-using Android.Gms.Location;
 using Java.Lang;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
 using Android.Support.V4.Widget;
-using Com.Facebook;
-using Com.Facebook.Share.Model;
-using Com.Facebook.Share.Widget;
 using Newtonsoft.Json;
 using Android.Gms.Gcm.Iid;
 

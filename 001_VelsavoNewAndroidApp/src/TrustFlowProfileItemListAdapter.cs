@@ -20,7 +20,6 @@ using Android.Text.Method;
 using Android.Text.Style;
 using Com.Squareup.Picasso;
 
-using Xamarin.Mobile;
 
 using Com.Elvavan.Urlimageviewhelper;
 

@@ -12,7 +12,6 @@ using Newtonsoft.Json;
 using Velsavo.NewAndroidApp;
 using System.Collections.Generic;
 using Android.Util;
-using Xamarin.Facebook.AppEvents;
 
 namespace Velsavo.NewAndroidApp
 {

@@ -9,8 +9,6 @@ using Android.OS;
 using Xamarin.Auth;
 
 using Android.Gms;
-using Android.Gms.Maps;
-using Android.Gms.Maps.Model;
 
 using Android.Animation;
 using Android.Graphics;

@@ -28,6 +28,13 @@ namespace Android.App
 
 		internal Intent ResultData { get; private set; }
 
+		/// <summary>Where the activity is in its life (for the device's runtime).</summary>
+		internal bool Started, Resumed, Destroyed;
+
+		/// <summary>The activity that started this one for a result, and its request code.</summary>
+		internal Activity Caller;
+		internal int RequestCode = -1;
+
 		public Window Window => window ??= new Window (this);
 
 		public LayoutInflater LayoutInflater => inflater ??= new LayoutInflater (this);
@@ -58,7 +65,8 @@ namespace Android.App
 
 		public virtual void SetContentView (View view) => ContentView = view;
 
-		public View FindViewById (int id) => ContentView?.FindViewById (id);
+		/// <summary>Searches the window: the content, then the action bar's custom view.</summary>
+		public View FindViewById (int id) => ContentView?.FindViewById (id) ?? (ActionBar == null ? null : actionBar.CustomView?.FindViewById (id));
 
 		public T FindViewById<T> (int id) where T : View => (T) FindViewById (id);
 

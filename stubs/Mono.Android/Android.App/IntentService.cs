@@ -1,4 +1,4 @@
-// Stand-in for Android.App.IntentService: handles each start's intent in turn on a worker thread, then stops.
+// Stand-in for Android.App.IntentService: handles each start's intent in turn on a worker thread, then stops (the app counts as busy meanwhile).
 using System.Threading.Tasks;
 using Android.Content;
 using Android.OS;
@@ -19,13 +19,21 @@ namespace Android.App
 
 		public override StartCommandResult OnStartCommand (Intent intent, StartCommandFlags flags, int startId)
 		{
+			var main = Device.Main;
+			main?.Begin ();
 			lock (this) {
 				pending++;
 				work = work.ContinueWith (_ => {
-					OnHandleIntent (intent);
-					lock (this)
-						if (--pending == 0)
-							StopSelf ();
+					try {
+						OnHandleIntent (intent);
+					} catch (System.Exception e) {
+						Device.Crash (e);
+					} finally {
+						lock (this)
+							if (--pending == 0)
+								StopSelf ();
+						main?.End ();
+					}
 				});
 			}
 			return StartCommandResult.NotSticky;

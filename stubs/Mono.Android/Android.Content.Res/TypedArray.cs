@@ -16,7 +16,7 @@ namespace Android.Content.Res
 
 		string Raw (int index) => values.TryGetValue (index, out var v) ? v : null;
 
-		static float ParseDimension (string s)
+		internal static float ParseDimension (string s)
 		{
 			var unit = s.TrimStart ('-', '.', '0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
 			var n = float.Parse (s.Substring (0, s.Length - unit.Length), CultureInfo.InvariantCulture);

@@ -1,4 +1,4 @@
-// Stand-in for Android's SharedPreferencesImpl behind ISharedPreferences: values in memory; a getter of the wrong type throws as Android does.
+// Stand-in for Android's SharedPreferencesImpl behind ISharedPreferences: values in memory (the device saves them); a getter of the wrong type throws as Android does.
 using System;
 using System.Collections.Generic;
 
@@ -6,9 +6,14 @@ namespace Android.Content
 {
 	internal sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
 	{
-		readonly Dictionary<string, object> values = new Dictionary<string, object> ();
+		readonly Dictionary<string, object> values;
 
-		/// <summary>Raised after a commit; issue 7's runtime can save the values here.</summary>
+		internal SharedPreferences (IDictionary<string, object> saved)
+		{
+			values = new Dictionary<string, object> (saved);
+		}
+
+		/// <summary>Raised after a commit; the device saves the values then.</summary>
 		internal event Action<SharedPreferences> Committed;
 
 		public IDictionary<string, object> All {

@@ -1,4 +1,4 @@
-// Stand-in for Android.OS.Environment: the shared storage folders, kept in the device's data folder.
+// Stand-in for Android.OS.Environment: the shared storage folders, kept in the device's data folder (under storage/emulated/0, as on a phone).
 using Android.App;
 
 namespace Android.OS
@@ -7,7 +7,7 @@ namespace Android.OS
 	{
 		public const string DirectoryPictures = "Pictures";
 
-		public static Java.IO.File ExternalStorageDirectory => new Java.IO.File (System.IO.Path.Combine (Device.DataDir, "external"));
+		public static Java.IO.File ExternalStorageDirectory => new Java.IO.File (System.IO.Path.Combine (Device.DataDir, "storage", "emulated", "0"));
 
 		public static Java.IO.File GetExternalStoragePublicDirectory (string type) => new Java.IO.File (ExternalStorageDirectory, type);
 	}

@@ -6,6 +6,9 @@ namespace Android.Widget
 {
 	public class Button : TextView
 	{
+		/// <summary>Clickable, as Android's buttons are: it takes a tap even without a handler.</summary>
+		public override bool Clickable { get; set; } = true;
+
 		public Button (Context context) : base (context)
 		{
 		}

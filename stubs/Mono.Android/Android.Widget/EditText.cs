@@ -6,6 +6,11 @@ namespace Android.Widget
 {
 	public class EditText : TextView
 	{
+		/// <summary>Clickable and focusable, as Android's text fields are: a tap focuses it.</summary>
+		public override bool Clickable { get; set; } = true;
+		public override bool Focusable { get; set; } = true;
+		public override bool FocusableInTouchMode { get; set; } = true;
+
 		public EditText (Context context) : base (context)
 		{
 		}

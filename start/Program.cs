@@ -9,7 +9,7 @@ namespace Velsavo.Start
 {
 	static class Program
 	{
-		const string Help = "touches: screen | tap ID | longtap ID | type ID TEXT | pick ID N | back | button positive|negative|neutral|TEXT | link URL | open [ACTIVITY key=value key:int=1 ...] | service SERVICE ACTION key=value ... | notification N | wait | quit";
+		const string Help = "touches: screen | tap ID | longtap ID | pull ID | type ID TEXT | pick ID N | scroll ID N | back | button positive|negative|neutral|TEXT | link URL | choosefile | open [ACTIVITY key=value key:int=1 ...] | service SERVICE ACTION key=value ... | notification N | contact NAME;EMAIL;PHONE | wait | quit";
 
 		/// <summary>start [DATA-FOLDER] [--wipe]: the device keeps its data (preferences, files) in DATA-FOLDER (./device-data); --wipe clears it first.</summary>
 		static void Main (string[] args)
@@ -20,6 +20,10 @@ namespace Velsavo.Start
 			server.TrustOnDevice ();
 			var data = args.FirstOrDefault (a => !a.StartsWith ("--")) ?? "device-data";
 			Phone.Boot (typeof (Velsavo.NewAndroidApp.MainActivity).Assembly, data, args.Contains ("--wipe"));
+			var contacts = System.IO.Path.Combine (data, "contacts.txt");
+			if (System.IO.File.Exists (contacts))
+				foreach (var c in System.IO.File.ReadAllLines (contacts))
+					AddContact (c);
 			Show ();
 			string line;
 			while ((line = Console.ReadLine ()) != null) {
@@ -38,8 +42,14 @@ namespace Velsavo.Start
 					case "longtap":
 						Phone.LongTap (w [1]);
 						break;
+					case "pull":
+						Phone.Pull (w [1]);
+						break;
 					case "type":
 						Phone.Type (w [1], w.Length > 2 ? w [2].Replace ("\\n", "\n") : "");
+						break;
+					case "scroll":
+						Phone.Scroll (w [1], int.Parse (w [2]));
 						break;
 					case "pick":
 						Phone.Pick (w [1], int.Parse (w [2]));
@@ -53,6 +63,9 @@ namespace Velsavo.Start
 					case "link":
 						Phone.FollowLink (w [1]);
 						break;
+					case "choosefile":
+						Phone.ChooseFile ();
+						break;
 					case "open":
 						Phone.Open (w.Length > 1 ? w [1] : null, Extras (all.Skip (2)));
 						break;
@@ -61,6 +74,10 @@ namespace Velsavo.Start
 						break;
 					case "notification":
 						Phone.TapNotification (int.Parse (w [1]));
+						break;
+					case "contact":
+						AddContact (line.Trim ().Substring (7).Trim ());
+						System.IO.File.AppendAllLines (contacts, new[] { line.Trim ().Substring (7).Trim () });
 						break;
 					case "quit":
 						Phone.PowerOff ();
@@ -82,6 +99,16 @@ namespace Velsavo.Start
 			if (!Phone.WaitIdle (TimeSpan.FromSeconds (30)))
 				Console.WriteLine ("(the app is still busy)");
 			Console.Write (Phone.Screen ());
+		}
+
+		/// <summary>A contact of the phone's address book (kept in DATA-FOLDER/contacts.txt, one a line): name;email;phone, either of the last two may be empty.</summary>
+		static void AddContact (string line)
+		{
+			var f = (line + ";;").Split (';').Select (x => x.Trim ()).ToArray ();
+			Xamarin.Contacts.AddressBook.DeviceContacts.Add (new Xamarin.Contacts.Contact {
+				DisplayName = f [0], Emails = f [1] == "" ? new Xamarin.Contacts.Email [0] : new[] { new Xamarin.Contacts.Email { Address = f [1] } },
+				Phones = f [2] == "" ? new Xamarin.Contacts.Phone [0] : new[] { new Xamarin.Contacts.Phone { Number = f [2] } }
+			});
 		}
 
 		/// <summary>key=value is a string extra; key:int=, key:long=, key:bool= give those types.</summary>

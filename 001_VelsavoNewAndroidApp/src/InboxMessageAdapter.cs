@@ -92,7 +92,7 @@ namespace Velsavo.NewAndroidApp
 
                 convertView = this.activity.LayoutInflater.Inflate(Resource.Layout.InboxMessageToQuestionLayout, parent, false);
                 holder.imgUserProfile = convertView.FindViewById<ImageView>(Resource.Id.imgUserProfile);
-                holder.powerUserLevel = convertView.FindViewById<ImageView>(Resource.Id.imgUserPowerLevel);
+                holder.imgPowerUserLevel = convertView.FindViewById<ImageView>(Resource.Id.imgUserPowerLevel);
                 holder.ringProgressView = convertView.FindViewById<ColorfulRingProgressView>(Resource.Id.ringProgressView);
                 holder.trustBuiltProgressBar = convertView.FindViewById<RoundCornerProgressBar>(Resource.Id.trustBuiltProgressBar);
                 holder.txtSenderName = convertView.FindViewById<TextView>(Resource.Id.txtSenderName);

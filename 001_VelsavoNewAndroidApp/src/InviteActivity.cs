@@ -330,6 +330,7 @@ namespace Velsavo.NewAndroidApp
                 {
                     // Every matched user must have an entry in statuses, or the indexer throws.
                     recepintStatus = userStatuses[theUser.userNumber];
+                    item.InviteeUserNumber = theUser.userNumber;
 
                     friendStatus = recepintStatus.friendshipStatusValue;
                 }

@@ -196,7 +196,7 @@ namespace Velsavo.NewAndroidApp
 					}
 
 					Intent intent = new Intent(activity, typeof(FriendCategoryActivity));
-					intent.PutExtra("USERID", currentContact.InviteeUserNumber);
+					intent.PutExtra("USERID", currentContact.InviteeUserNumber.ToString());
 					intent.PutExtra("ACTION", 1);
 					intent.PutExtra("FROMADAPTER", "InviteAdapter");
 					// Request code 0; choosing the friend category is left to

@@ -90,7 +90,7 @@ namespace Velsavo.NewAndroidApp
                     var liker = list[likerPosition];
 
                     Intent friendCategoryIntent = new Intent(context, typeof(FriendCategoryActivity));
-                    friendCategoryIntent.PutExtra("USERID", liker.UserNumber);
+                    friendCategoryIntent.PutExtra("USERID", liker.UserNumber.ToString());
                     friendCategoryIntent.PutExtra("ACTION", 1);
                     context.StartActivity(friendCategoryIntent);
                 };

@@ -241,10 +241,7 @@ namespace Velsavo.NewAndroidApp
 			productListing.purchaseType = purchaseType;
 
 			ProductListingHandlerResult listingResult = new ProductListingHandlerResult ();
-			// Reads key "UserNum" from the default preferences, while the confirmation page reads
-			// "UserNumber" from "MyApp". With no user stored the post is skipped and the result
-			// stays unsuccessful.
-			int userNum = PreferenceManager.GetDefaultSharedPreferences (this).GetInt ("UserNum", 0);
+			int userNum = GetSharedPreferences ("MyApp", FileCreationMode.Private).GetInt ("UserNumber", 0);
 			if (userNum != 0) {
 				try {
 					listingResult = await new WebDataRequestHandler ().PostListing (

@@ -580,6 +580,8 @@ namespace Velsavo.NewAndroidApp
 			return base.OnTouchEvent (e);
 		}
 
+		protected override Dialog OnCreateDialog (int id) => new DatePickerDialog (this, OnDateSet, DateTime.Today.Year, DateTime.Today.Month - 1, DateTime.Today.Day);
+
 		private void OnDateSet (object sender, Android.App.DatePickerDialog.DateSetEventArgs e)
 		{
 			if (pick == 0) {

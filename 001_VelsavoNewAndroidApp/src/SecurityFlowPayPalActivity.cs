@@ -113,6 +113,7 @@ namespace Velsavo.NewAndroidApp
 				var activity2 = new Intent (this, typeof(WebViewActivity));
 				activity2.PutExtra ("URL", PaypalUrl);
 				ContinueButton.Visibility = ViewStates.Visible;
+				ContinueButton.Enabled = true;
 				ApproveButton.Visibility = ViewStates.Gone;
                 StartActivity(activity2);
 			};

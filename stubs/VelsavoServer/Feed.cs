@@ -11,19 +11,26 @@ namespace VelsavoServer
 		readonly Dictionary<string, List<long>> sessions = new Dictionary<string, List<long>>();
 		static readonly Dictionary<int, string> Verbs = new Dictionary<int, string> { [1] = " posted a status", [2] = " added photos", [20] = " shared a post", [64] = " is selling an item", [72] = " bought an item", [80] = " started an auction", [84] = " placed a bid", [112] = " has a new photo" };
 
-		internal object Summary(Story s, User v)
+		static HashSet<string> Tags(string text) => System.Text.RegularExpressions.Regex.Matches(text ?? "", @"#\w+").Select(m => m.Value.ToLowerInvariant()).ToHashSet();
+
+		/// <summary>The other stories that share a hashtag with s (its similar stories).</summary>
+		List<Story> Alike(Story s) => S.stories.Where(x => x != s && Tags(x.text).Overlaps(Tags(s.text))).OrderByDescending(x => x.id).ToList();
+
+		internal object Summary(Story s, User v, bool similar = true)
 		{
 			var l = ListingOf(s.listing);
+			var alike = similar ? Alike(s) : null;
 			return new {
 				rawStoryID = s.id, storyID = s.id, storyType = s.type, storyDate = s.date, storyDescriptionTextFragments = new[] { Verbs.GetValueOrDefault(s.type, " posted") },
-				postUser = s.user, postText = s.text, quotedStory = StoryOf(s.quoted) is Story q ? Summary(q, v) : null, provideStoryResult = l == null ? null : Provide(l, v),
+				postUser = s.user, postText = s.text, quotedStory = StoryOf(s.quoted) is Story q ? Summary(q, v, false) : null, provideStoryResult = l == null ? null : Provide(l, v),
 				attachments = s.photos.Select(PhotoOf).Select(p => new { attachmentType = 1, attachmentID = p.id, name = p.title, thumbnailURL = PhotoUrl(p.id), thumbnailWidth = p.w, thumbnailHeight = p.h }),
 				commentListURL = Base + "FanFeedStoryCommentList.ashx?story=" + s.id, likeListURL = Base + "FanFeedStoryLikeList.ashx?story=" + s.id,
-				likeCount = s.likes.Count, commentCount = s.comments.Count, likeUserSample = s.likes.Take(3), userinfo = Info(U(s.user), v), trustFlowCreditable = v != null && v.number != s.user
+				likeCount = s.likes.Count, commentCount = s.comments.Count, likeUserSample = s.likes.Take(3), userinfo = Info(U(s.user), v), trustFlowCreditable = v != null && v.number != s.user,
+				similarStories = alike?.Select(x => Summary(x, v, false)), visitorStatuses = alike == null ? null : Statuses(alike.Prepend(s), v)
 			};
 		}
 
-		internal Dictionary<long, object> Statuses(IEnumerable<Story> stories, User v) => stories.SelectMany(s => StoryOf(s.quoted) is Story q ? new[] { s, q } : new[] { s }).Distinct().ToDictionary(s => s.id, s => (object)new {
+		internal Dictionary<long, object> Statuses(IEnumerable<Story> stories, User v) => stories.SelectMany(s => new[] { s, StoryOf(s.quoted) }.Concat(Alike(s))).Where(s => s != null).Distinct().ToDictionary(s => s.id, s => (object)new {
 			liked = v != null && s.likes.Contains(v.number), canLike = v != null, canComment = v != null, canRepost = v != null && v.number != s.user,
 			likeURL = Base + "FanFeedStoryLike.ashx?story=" + s.id + "&like=1", unlikeURL = Base + "FanFeedStoryLike.ashx?story=" + s.id + "&like=0",
 			commentURL = Base + "FanFeedStoryComment.ashx?story=" + s.id, repostURL = Base + "FanFeedStoryRepost.ashx?story=" + s.id
@@ -41,7 +48,9 @@ namespace VelsavoServer
 			else if (v != null) {
 				var groups = Ids(v.Get("glist"));
 				list = list.Where(s => s.user == v.number || (v.Get("friendshown") != "0" && v.friends.Contains(s.user)) || (v.Get("fanshown") != "0" && v.following.Contains(s.user))
-					|| (v.Get("influencersshown") != "0" && U(s.user).influencer)).Where(s => groups.Count == 0 || s.user == v.number || S.groups.Any(g => groups.Contains(g.id) && g.members.Contains(s.user)));
+					|| (v.Get("influencersshown") != "0" && U(s.user).influencer)).Where(s => groups.Count == 0 || s.user == v.number || S.groups.Any(g => groups.Contains(g.id) && g.members.Contains(s.user)))
+					.Where(s => s.user == v.number || (s.friends && v.friends.Contains(s.user) && (s.groups.Count == 0 || S.groups.Any(g => s.groups.Contains(g.id) && g.members.Contains(v.number))))
+						|| (s.fans && (v.following.Contains(s.user) || U(s.user).influencer)));
 			} else
 				return new { success = false };
 			long read = owner != null && v != null ? long.Parse(v.Get("read" + owner.number) ?? "0") : 0;
@@ -54,7 +63,7 @@ namespace VelsavoServer
 			var shown = page.Take(size).ToList();
 			var more = "?" + string.Join("&", r.Args.Where(a => !new[] { "older", "topentry", "formCode", "fc" }.Contains(a.Key)).Select(a => a.Key + "=" + WebUtility.UrlEncode(a.Value[0])));
 			return new {
-				success = true, stories = shown.Select(s => Summary(s, v)), visitorStatuses = Statuses(shown, v), storySortDirection = 1,
+				success = true, stories = shown.Select(s => Summary(s, v)), visitorStatuses = Statuses(shown, v), storySortDirection = -1,
 				olderStoryURL = page.Count > size ? more + "&older=" + shown.Last().id : null, refreshSeconds = 60,
 				profileUserInfo = Info(owner ?? v, v), coverPhoto = Cover(owner ?? v), relationshipStatus = owner != null && v != null ? Rel(v, owner) : null,
 				UnreadMessagesBubbleCount = Unread(v), UnreadMessagesBubbleVisible = Unread(v) > 0, ONGResult = v == null ? null : NetworkGauges(r), UserFilterResult = v == null ? null : UserFilterPreference(r)
@@ -73,9 +82,10 @@ namespace VelsavoServer
 				photos.Add(preset.id);
 			if (string.IsNullOrWhiteSpace(r["txt"]) && photos.Count == 0)
 				return Fail("Please write something to post.");
-			S.stories.Add(new Story { id = S.NextId(), user = u.number, type = photos.Count > 0 ? 2 : 1, date = DateTime.UtcNow, text = r["txt"], photos = photos });
+			S.stories.Add(new Story { id = S.NextId(), user = u.number, type = photos.Count > 0 ? 2 : 1, date = DateTime.UtcNow, text = r["txt"], photos = photos,
+				friends = r["PostFriends"] != "0", fans = r["PostFans"] != "0", groups = r.All("PostCategory").Select(long.Parse).ToList() });
 			sessions.Remove(r["photoSession"] ?? "");
-			return new { success = true, facebookPostSuccess = r["PublishToFacebook"] == "true" && u.Get("facebookConnected") != null, twitterPostSuccess = r["PublishToTwitter"] == "true" && u.Get("twitterConnected") != null };
+			return new { success = true, facebookPostSuccess = r["PublishToFacebook"] is "1" or "true" && u.Get("facebookConnected") != null, twitterPostSuccess = r["PublishToTwitter"] is "1" or "true" && u.Get("twitterConnected") != null };
 		}
 
 		public object FanFeedPostAttachmentAlbumPhotoUpload(Req r)
@@ -194,6 +204,8 @@ namespace VelsavoServer
 		public object HashtagSearchHandler(Req r)
 		{
 			var tag = "#" + (r["hashtag"] ?? "").TrimStart('#');
+			if (tag.Length > 1)
+				Remember(r.User, tag);
 			var found = S.stories.Where(s => tag.Length > 1 && (s.text ?? "").Contains(tag, StringComparison.OrdinalIgnoreCase)).OrderByDescending(s => s.id).ToList();
 			return new { Success = true, StorySummaries = found.Select(s => Summary(s, r.User)), StoryVisitorStatusList = Statuses(found, r.User) };
 		}

@@ -20,7 +20,7 @@ namespace VelsavoServer
 
 		void Post(Conversation c, User from, string text)
 		{
-			c.messages.Add(new Msg { id = S.NextId(), from = from.number, text = text, date = DateTime.UtcNow });
+			c.messages.Add(new Msg { id = S.NextId(), from = from.number, text = text ?? "", date = DateTime.UtcNow });
 			c.read.Clear();
 			c.read.Add(from.number);
 			c.deleted.Clear();
@@ -34,7 +34,7 @@ namespace VelsavoServer
 				conversationID = c.id, lastMessageDate = last.date, lastMessageID = last.id, participantCount = c.users.Count, displayUserNo = other.number,
 				startedByUserNo = c.messages[0].from, startDate = c.messages[0].date, c.subject, lastMessagePreview = last.text.Length > 80 ? last.text.Substring(0, 80) : last.text,
 				isRead = c.read.Contains(u.number), replied = last.from == u.number, profileUserInfo = Info(other, u), color = Gauge(other), ConversationSource = c.source,
-				starredConversation = c.starred.Contains(u.number) ? new { ParticipantUserNumber = other.number, ConversationID = c.id, MessageID = last.id, Reason = 2 } : null
+				starredConversation = new { ParticipantUserNumber = other.number, ConversationID = c.id, MessageID = last.id, Reason = c.starred.Contains(u.number) ? 2 : 0 }
 			};
 		}
 
@@ -44,8 +44,6 @@ namespace VelsavoServer
 
 		object History(Conversation c, User u)
 		{
-			if (!c.read.Contains(u.number))
-				c.read.Add(u.number);
 			return new {
 				success = true, messages = c.messages.Select(m => Message(m, c, u)), lastMessageInfo = c.messages.Last().id.ToString(),
 				participents = c.users.Where(n => n != u.number).Select(n => new { UserInfo = Info(U(n), u), color = Gauge(U(n)) })
@@ -67,7 +65,14 @@ namespace VelsavoServer
 
 		public object MessengerUnreadMessages(Req r) => new { UnreadMessagesBubbleCount = Unread(r.User), UnreadMessagesBubbleVisible = Unread(r.User) > 0 };
 
-		public object ConversationHistory(Req r) => Find(r) is Conversation c ? History(c, r.User) : Fail("This conversation is not in your inbox.");
+		public object ConversationHistory(Req r)
+		{
+			if (!(Find(r) is Conversation c))
+				return Fail("This conversation is not in your inbox.");
+			if (!c.read.Contains(r.User.number))
+				c.read.Add(r.User.number);
+			return History(c, r.User);
+		}
 
 		public object ConversationMessageStream(Req r) => new {
 			messages = Find(r)?.messages.Where(m => m.id > r.Long("PastMessage")).Select(m => Message(m, Find(r), r.User)) ?? Enumerable.Empty<object>(), refreshSeconds = 3
@@ -85,9 +90,9 @@ namespace VelsavoServer
 						return Fail("Please write a message.");
 					Post(c, r.User, r["reply"]);
 					break;
-				case "MarkRead": c.read.Add(me); break;
+				case "MarkRead": c.read.Remove(me); c.read.Add(me); break;
 				case "MarkUnread": c.read.Remove(me); break;
-				case "Star": c.starred.Add(me); break;
+				case "Star": c.starred.Remove(me); c.starred.Add(me); break;
 				case "Unstar": c.starred.Remove(me); break;
 				case "Delete": c.deleted.Add(me); break;
 				case "MarkSpam":
@@ -106,8 +111,8 @@ namespace VelsavoServer
 				return Fail(NotSignedIn);
 			if (to.Count == 0 || to.Contains(null))
 				return Fail("Please choose who the message is for.");
-			if (string.IsNullOrWhiteSpace(r["message"]))
-				return Fail("Please write a message.");
+			if (string.IsNullOrWhiteSpace(r["message"]) && string.IsNullOrWhiteSpace(r["subject"]))
+				return Fail("Please write a subject or a message.");
 			return Compose(r.User, to, r["subject"], r["message"]);
 		}
 

@@ -22,7 +22,7 @@ namespace VelsavoServer
 				liveVersion = l.version, ListingVersionID = l.version, remainingTime = left, AuctionRemaingTime = left, hasRemainingSupply = l.quantity > 0,
 				leadingBidderName = top == null ? null : U(top.user).name, userIsHighBidder = v != null && top?.user == v.number,
 				ProductName = l.name, AuthorName = seller.name, AuthorProfilePhoto = PhotoUrl(seller.photo), AuthorFeedbackScore = fb.Count(f => f.rating >= 4) - fb.Count(f => f.rating <= 2),
-				AuthorPositivePercentage = fb.Count == 0 ? 100 : 100 * fb.Count(f => f.rating >= 4) / fb.Count, ProductPrice = l.Current, PreviousPrice = l.Current, ShippingPrice = l.shipping,
+				AuthorPositivePercentage = fb.Count == 0 ? 100 : 100 * fb.Count(f => f.rating >= 4) / fb.Count, ProductPrice = l.Current, ProposedPrice = l.Current, ProposedPricePostRebate = l.Current, PreviousPrice = l.Current, sponsorDuration = l.created.AddDays(l.sponsorDays) > DateTime.UtcNow ? l.created.AddDays(l.sponsorDays) - DateTime.UtcNow : TimeSpan.Zero, ShippingPrice = l.shipping,
 				ProductQuantity = l.quantity, ShippingDetails = l.shipping == 0 ? "Free shipping" : "Shipping " + l.shipping.ToString("0.00"), ListingCategory = l.category,
 				ListingDescription = l.description, ListingNotes = l.notes, NotesToBuyer = l.notes, TargetedLocationLabel = l.location, ListingTypeDisplayName = l.auction ? "Auction" : "Fixed price",
 				AuctionTimeRemainderHTML = !l.auction ? null : left > TimeSpan.Zero ? left.Days + "d " + left.Hours + "h left" : "Auction ended",
@@ -33,13 +33,14 @@ namespace VelsavoServer
 
 		bool Open(Listing l) => l.quantity > 0 && (!l.auction || l.ends > DateTime.UtcNow);
 
-		/// <summary>category "promoting": open listings of others; otherwise the member's own dealings (selling, bought, bid on).</summary>
+		/// <summary>category "promoting": open listings of others; "sharing": listings whose stories the member shared; otherwise the member's own dealings (selling, bought, bid on).</summary>
 		public object MarketPlaceHandler(Req r)
 		{
 			var u = U(r.Int("user")) ?? r.User;
 			if (u == null)
 				return Fail(NotSignedIn);
 			var list = (r["category"] == "promoting" ? S.listings.Where(l => l.seller != u.number && Open(l))
+				: r["category"] == "sharing" ? S.listings.Where(l => S.stories.Any(s => s.user == u.number && s.type == 20 && StoryOf(s.quoted)?.listing == l.id))
 				: S.listings.Where(l => l.seller == u.number || l.buyers.Contains(u.number) || l.bids.Any(b => b.user == u.number))).OrderByDescending(l => l.created).ToList();
 			int size = r.Int("pageSize") > 0 ? r.Int("pageSize") : 20, skip = r.Int("skip");
 			return new {
@@ -80,6 +81,7 @@ namespace VelsavoServer
 				S.stories.Add(new Story { id = S.NextId(), user = u.number, type = 84, date = DateTime.UtcNow, listing = l.id });
 				o = Provide(l, u);
 				o["EnteredBidText"] = amount.ToString("0.00");
+				o["purchaseSuccess"] = true;
 			} else {
 				if (amount != l.Current || (r.Long("PreviousVersionCode") != 0 && r.Long("PreviousVersionCode") != l.version))
 					return JObject.FromObject(new { success = false, priceAccepted = false, errorMessage = "The price has changed to " + l.Current.ToString("0.00") + "." });
@@ -103,15 +105,22 @@ namespace VelsavoServer
 			return o;
 		}
 
+		/// <summary>A 1-5 rating as the app's ProvidePurchaseReputationRating: Positive, Neutral or Negative.</summary>
+		static string Class(Feedback f) => f.rating >= 4 ? "Positive" : f.rating == 3 ? "Neutral" : "Negative";
+		static readonly string[] Classes = { "Positive", "Neutral", "Negative" };
+
+		/// <summary>Per class (positive, neutral, negative): counts, average rating and share; counts in the last month, half year and year; feedback in pages of 10.</summary>
 		public object SellerRatingHandler(Req r)
 		{
 			var all = S.feedback.Where(f => f.seller == r.Int("user")).OrderByDescending(f => f.date).ToList();
 			int skip = r.Int("skip"), size = 10;
 			var page = all.Skip(skip).Take(size).ToList();
+			var by = Classes.Select(c => all.Where(f => Class(f) == c).ToList()).ToList();
+			Dictionary<string, int> Since(int days) => Classes.ToDictionary(c => c, c => all.Count(f => Class(f) == c && f.date > DateTime.UtcNow.AddDays(-days)));
 			return new {
-				success = true, newSellerFeedbackLimit = 5, detailRatingHiddenLimit = 3, ratingQuantity = new[] { all.Count }, categoryRatingAverage = new[] { all.Count == 0 ? 0 : all.Average(f => f.rating) },
-				categoryRatingPercentage = new[] { all.Count == 0 ? 0 : 100 * all.Count(f => f.rating >= 4) / all.Count },
-				comments = page.Select(f => new { CommentatorRole = 1, CommentatorUserNumber = f.buyer, EnteredCommentary = f.text, EnteredReputationRating = f.rating, FeedbackTime = f.date, ProvidePurchaseFeedbackID = f.id, ProvidePurchaseTransactionID = f.id }),
+				success = true, newSellerFeedbackLimit = 5, detailRatingHiddenLimit = 3, ratingQuantity = by.Select(b => b.Count), categoryRatingAverage = by.Select(b => b.Count == 0 ? 0 : b.Average(f => f.rating)),
+				categoryRatingPercentage = by.Select(b => all.Count == 0 ? 0 : 100 * b.Count / all.Count), reputationMonth = Since(30), reputationHalfYear = Since(182), reputationYear = Since(365),
+				comments = page.Select(f => new { CommentatorRole = 2, CommentatorUserNumber = f.buyer, EnteredCommentary = f.text, EnteredReputationRating = Class(f), FeedbackTime = f.date, ProvidePurchaseFeedbackID = f.id, ProvidePurchaseTransactionID = f.id }),
 				ProductNameList = page.Select(f => ListingOf(f.listing)?.name ?? ""), PaidPriceList = page.Select(f => f.price), EncodedListingIDList = page.Select(f => f.listing.ToString()),
 				CommentsNextPageAddress = all.Count > skip + size ? "?user=" + r["user"] + "&skip=" + (skip + size) : null
 			};
@@ -120,10 +129,17 @@ namespace VelsavoServer
 		public object ProductListingDefaultHandler(Req r) => S.listingDefaults;
 		public object ProductListingCategories(Req r) => new { success = true, hierarchy = S.listingCategories[r["categoryGroup"] ?? "Product"] ?? S.listingCategories["Product"], S.durations };
 
-		public object ProductListingShippingLocationAutoComplete(Req r) => new {
-			success = true, suggestions = S.locations.Where(l => ((string)l["LocationName"]).Contains(r["query"] ?? "", StringComparison.OrdinalIgnoreCase)
-				&& (r.Int("type") == 0 || (int)l["Type"] == r.Int("type")) && (r.Int("countryId") == 0 || (int)l["CountryLocationID"] == r.Int("countryId")))
-		};
+		static readonly string[] LocationTypes = { "", "Country", "State", "City", "PostalCode" };
+
+		/// <summary>type: a name of LocationTypes or its number; empty for any.</summary>
+		public object ProductListingShippingLocationAutoComplete(Req r)
+		{
+			int type = Array.IndexOf(LocationTypes, r["type"] ?? "") is int t && t >= 0 ? t : r.Int("type");
+			return new {
+				success = true, suggestions = S.locations.Where(l => ((string)l["LocationName"]).Contains(r["query"] ?? "", StringComparison.OrdinalIgnoreCase)
+					&& (type == 0 || (int)l["Type"] == type) && (r.Int("countryId") == 0 || (int)l["CountryLocationID"] == r.Int("countryId")))
+			};
+		}
 
 		public object ProductListingPhotoUpload(Req r)
 		{
@@ -132,6 +148,9 @@ namespace VelsavoServer
 			var p = AddPhoto(r.User, bytes, "Listing photo");
 			return new { success = true, urlTemplate = PhotoUrl(p.id), widthTemplate = p.w.ToString(), heightTemplate = p.h.ToString(), storageLocation = p.id.ToString() };
 		}
+
+		/// <summary>The number a label starts with ("15 days" is 15), else 0.</summary>
+		static int Lead(string label) => int.TryParse(label?.Split(' ')[0], out var n) ? n : 0;
 
 		public object ProductListing(Req r)
 		{
@@ -162,8 +181,9 @@ namespace VelsavoServer
 			l.shipping = r.Dec("shippingCost");
 			l.quantity = Math.Max(1, r.Int("quantity"));
 			l.notes = r["sellerNotes"];
+			l.sponsorDays = string.Equals(r["sponsoringAllowed"], "true", StringComparison.OrdinalIgnoreCase) ? Lead(r["sponsorDurationDays"]) : 0;
 			l.location = r["targetLocation"];
-			l.ends = l.created.AddDays(int.TryParse(S.durations.GetValueOrDefault(r.Int("duration"))?.Split(' ')[0], out var days) ? days : 7);
+			l.ends = l.created.AddDays(Lead(S.durations.GetValueOrDefault(r.Int("duration"))) is int days && days > 0 ? days : 7);
 			l.photos = Enumerable.Range(0, 4).Select(i => r.Long("photoStorageLocation" + i)).Where(id => PhotoOf(id) != null).ToList();
 			l.version++;
 			if (!S.stories.Any(s => s.listing == l.id))

@@ -44,7 +44,19 @@ namespace VelsavoServer
 		public object AppPerformanceTrackHandler(Req r) => Rec(r);
 		public object PushNotificationStatsTrackingHandler(Req r) => Rec(r);
 		public object InviteSyncStatsHandler(Req r) => Rec(r);
-		public object SaveTestimonialHandler(Req r) => Rec(r);
+		/// <summary>Keeps the testimonial as a record; its photo, if sent, is stored and named by URL in the record.</summary>
+		public object SaveTestimonialHandler(Req r)
+		{
+			if (r.User == null)
+				return Fail(NotSignedIn);
+			var answer = Rec(r);
+			if (r.Files.TryGetValue("photoFile", out var b)) {
+				long id = S.NextId();
+				S.Uploads[id] = b;
+				S.Records[^1].Fields["photo"] = PhotoUrl(id);
+			}
+			return answer;
+		}
 		public object ApplicationFeedback(Req r) => r.User == null ? Fail(NotSignedIn) : Rec(r);
 		public object UserBugReport(Req r) => new { BugReported = !string.IsNullOrWhiteSpace(r["Description"]) && Rec(r) != null };
 
@@ -56,7 +68,12 @@ namespace VelsavoServer
 			return new { Success = true };
 		}
 
-		public object MobileCashOutKeyCodeHandler(Req r) => r.User == null ? Fail(NotSignedIn) : new { Success = true, Message = FormCode(r.User).Substring(20) + ":" + r["deviceID"] };
+		/// <summary>A key code for the caller, else for the member the device was last registered to (PushNotificationStatusRecordHandler).</summary>
+		public object MobileCashOutKeyCodeHandler(Req r)
+		{
+			var u = r.User ?? S.users.Find(x => !string.IsNullOrEmpty(r["deviceID"]) && x.Get("deviceID") == r["deviceID"]);
+			return u == null ? Fail(NotSignedIn) : new { Success = true, Message = FormCode(u).Substring(20) + ":" + r["deviceID"] };
+		}
 
 		public object ONGOptimize(Req r)
 		{
@@ -81,15 +98,15 @@ namespace VelsavoServer
 				earningsLessThan90DaysMatured = Earned(90), totalEarningsNotFullyMatured = Earned(90), sixtyDayMaturedEarnings = Earned(100000, 60), topupsAvailable = topups, unutilizedTopups = topups,
 				pendingMarketplacePurchases = held, totalPending = held, totalPendingBalance = held, availableForMarketplace = total - held, availableForAds = total - held,
 				totalAvailableToPurchaseAdsAndBoosts = total - held, availableForCashouts = Math.Max(0, Math.Min(matured, total - held)), totalAvailableToCashOutAndPayFees = Math.Max(0, Math.Min(matured, total - held)),
-				earningsAvailableToCashOutAndPayFees = Math.Max(0, Math.Min(matured, total - held)), showBalanceChangeInfo = mine.Any(t => t.date > now.AddDays(-7)), cashoutMinimum = 25m, CashOutUrl = Page("CashOut", u)
+				earningsAvailableToCashOutAndPayFees = Math.Max(0, Math.Min(matured, total - held)), showBalanceChangeInfo = mine.Any(t => t.date > now.AddDays(-7)), cashoutMinimum = 25m, CashOutUrl = Page("CashOut", u) + "&me=" + (u.token ??= Guid.NewGuid().ToString("N"))
 			};
 		}
 
 		public object BankTransactionHistory(Req r) => new {
 			TransactionHistory = r.User == null ? null : S.transactions.Where(t => t.user == r.User.number).OrderByDescending(t => t.date).Select((t, i) => new {
 				MobileDisplayDescription = t.description, MobileDisplayTransactionDescription = t.explanation?.Split(':')[0] switch { "purchase" => "Purchase", "sale" => "Sale", "topup" => "Top-up", "bonus" => "Bonus", _ => "Earnings" },
-				MobileDisplayCreateDate = t.date.ToString("MMM d, yyyy", System.Globalization.CultureInfo.InvariantCulture), MobileDisplayAmount = (t.amount < 0 ? "-$" : "$") + Math.Abs(t.amount).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
-				MobileDisplayExplanation = t.description, IsPositive = t.amount >= 0, SortOrder = i
+				MobileDisplayCreateDate = t.date.ToString("MMM d, yyyy", System.Globalization.CultureInfo.InvariantCulture), MobileDisplayAmount = (t.amount < 0 ? "-" : "") + Math.Abs(t.amount).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
+				MobileDisplayExplanation = Page("LearningCenter", r.User) + "Transaction.aspx?id=" + t.id, IsPositive = t.amount >= 0, SortOrder = i
 			})
 		};
 

@@ -130,18 +130,31 @@ namespace VelsavoServer
 
 		IEnumerable<User> Search(string q) => S.users.Where(u => !string.IsNullOrWhiteSpace(q) && (u.name.Contains(q.Trim(), StringComparison.OrdinalIgnoreCase) || u.id.Contains(q.Trim(), StringComparison.OrdinalIgnoreCase)));
 
+		/// <summary>A user's recent searches, newest first: people queries, "#tag" for hashtags, and the ids of profiles opened from search.</summary>
+		internal void Remember(User u, string q)
+		{
+			if (u != null && !string.IsNullOrWhiteSpace(q))
+				u.settings["recent"] = string.Join("|", (u.Get("recent") ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries).Prepend(q.Trim()).Distinct().Take(10));
+		}
+
 		public object UserSearchHandler(Req r)
 		{
-			if (r.User != null && !string.IsNullOrWhiteSpace(r["query"]))
-				r.User.settings["recent"] = string.Join("|", (r.User.Get("recent") ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries).Prepend(r["query"].Trim()).Distinct().Take(10));
+			Remember(r.User, r["query"]);
 			return new { Success = true, searchResultsList = Search(r["query"]).Select(u => Info(u, r.User)) };
 		}
 
+		/// <summary>Hashtags go without their "#", as the app adds it.</summary>
 		object Suggestions(IEnumerable<string> queries, User v) => new {
-			Success = true, Suggestions = queries.SelectMany(q => q.StartsWith("#") ? new[] { (object)new { isVelsavoUser = false, HashTag = q } } : Search(q).Select(u => (object)new { isVelsavoUser = true, UserInfo = Info(u, v) })).Take(10)
+			Success = true, Suggestions = queries.SelectMany(q => q.StartsWith("#") ? new object[] { q.Substring(1) } : Search(q).Cast<object>()).Distinct().Take(10)
+				.Select(x => x is User u ? (object)new { isVelsavoUser = true, UserInfo = Info(u, v) } : new { isVelsavoUser = false, HashTag = (string)x })
 		};
 
-		public object RecentSearchHandler(Req r) => Suggestions((U(r.Int("userno")) ?? r.User)?.Get("recent")?.Split('|') ?? new string[0], r.User);
+		/// <summary>userno: a profile opened from search, remembered; the answer is the caller's recent searches.</summary>
+		public object RecentSearchHandler(Req r)
+		{
+			Remember(r.User, U(r.Int("userno"))?.id);
+			return Suggestions(r.User?.Get("recent")?.Split('|') ?? new string[0], r.User);
+		}
 
 		public object SearchAutoCompleteSuggestionsHandler(Req r)
 		{

@@ -20,7 +20,7 @@ namespace VelsavoServer
 		public object SecurityQuestions(Req r) => new { SecurityQuestionsList = S.securityQuestions };
 		public object CountryStateListHandler(Req r) => new { success = true, countryIDs = S.countries.Keys, countryNames = S.countries, stateIDs = S.states.Keys, stateNames = S.states };
 		public object CountryDialingCodeHandler(Req r) => new { success = true, countryDialingCodes = S.dialingCodes, countryNames = S.dialingCodes.Keys.ToDictionary(k => k, k => S.countries.GetValueOrDefault(k)), countryIDs = S.dialingCodes.Keys, phoneNumberMaximumLength = 15 };
-		public object SecurityProgress(Req r) => r.User == null ? Fail(NotSignedIn) : new { success = true, percentageValueText = SecuritySteps(r.User).Count(b => b) * 25 };
+		public object SecurityProgress(Req r) => r.User == null ? Fail(NotSignedIn) : new { success = true, percentageValueText = new[] { 5, 5, 20, 50, 100 }[SecuritySteps(r.User).Count(b => b)] };
 		public object SecurityFlowPayPal(Req r) => r.User == null ? Fail(NotSignedIn) : new { success = true, PayPalURL = "https://secure.velsavo.com/Bank/ConnectPayPal.aspx?u=" + r.User.number };
 		public object SecurityPayPalCheck(Req r) => new { success = r.User?.Get("paypal") != null, status = r.User?.Get("paypal") ?? "NotConnected" };
 		public object RegistrationFlowBankCheck(Req r) => Rec(r);
@@ -55,7 +55,7 @@ namespace VelsavoServer
 				errors.Add("The card has expired.");
 			if (!(r["CSC"] ?? "").All(char.IsDigit) || (r["CSC"] ?? "").Length is < 3 or > 4)
 				errors.Add("The security code is not valid.");
-			foreach (var f in new[] { "FirstName", "LastName", "BillingAddress", "City", "ZipCode", "Country" })
+			foreach (var f in new[] { "FirstName", "LastName", "BillingAddress", "City", "State", "ZipCode", "Country" })
 				if (string.IsNullOrWhiteSpace(r[f]))
 					errors.Add(f + " is required.");
 			if (errors.Count > 0)

@@ -49,6 +49,7 @@ namespace VelsavoServer
 		{
 			if (r.User == null)
 				return Rec(r);
+			S.users.ForEach(x => x.settings.Remove("deviceID"));
 			foreach (var k in new[] { "status", "deviceID", "appVersion", "deviceToken" })
 				r.User.settings[k == "status" ? "pushEnabled" : k] = r[k];
 			return new { Success = true };

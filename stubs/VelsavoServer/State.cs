@@ -91,12 +91,15 @@ namespace VelsavoServer
 		public List<long> photos = new List<long>();
 		public List<int> likes = new List<int>();
 		public List<Comment> comments = new List<Comment>();
+		/// <summary>Who a post is for: friends (in these friend categories, if any) and fans.</summary>
+		public bool friends = true, fans = true;
+		public List<long> groups = new List<long>();
 	}
 
 	public class Listing
 	{
 		/// <summary>A seeded auction ends this many days after the server starts.</summary>
-		public int id, seller, quantity = 1, days;
+		public int id, seller, quantity = 1, days, sponsorDays;
 		public string name, description, category, group = "Product", notes, location;
 		public decimal price, shipping, reserve;
 		public bool auction;

@@ -44,7 +44,9 @@ namespace VelsavoServer
 			if (u == null || r.User == null)
 				return Fail("No such member.");
 			r.User.settings["loop" + u.number] = r["loopPercentage"];
-			return new { success = true, TrustBarPercentageDisplay = u.trust, LoopFillingPercentageDisplay = r.Dec("loopPercentage") };
+			// Next page: ask a member with nothing for sale to list something (11), else one who never synced contacts to sync them (10).
+			int next = !S.listings.Any(l => l.seller == r.User.number && Open(l)) ? 11 : !Invitations(r.User).Any(x => x.Fields["sync"] == "1") ? 10 : 0;
+			return new { success = true, TrustBarPercentageDisplay = u.trust, LoopFillingPercentageDisplay = r.Dec("loopPercentage"), IsNextPageInterstitial = next > 0, NextPageInterstitialType = next };
 		}
 
 		public object TrustFlowProfileLandHandler(Req r)
@@ -149,7 +151,7 @@ namespace VelsavoServer
 		internal JObject Gauges(User u)
 		{
 			var posts = S.stories.Where(s => s.user == u.number && s.type <= 2).ToList();
-			decimal Cap(double x) => (decimal)Math.Round(Math.Min(100, x), 1);
+			decimal Cap(double x) => (decimal)Math.Round(Math.Min(100, x) / 100, 3);
 			var o = JObject.FromObject(new {
 				success = true, EarningsOptimized = u.Get("earningOptimized") == "1", videoCenterURL = Page("VideoCenter", u), watchPercentage = 0,
 				BuildALargeNetworkGaugePercentile = Cap((u.friends.Count + S.users.Count(x => x.following.Contains(u.number))) * 10),
@@ -160,7 +162,7 @@ namespace VelsavoServer
 				EarningBySellingGaugePercentile = Cap(S.listings.Where(l => l.seller == u.number).Sum(l => l.buyers.Count) * 20),
 				OfferManyItemsForSaleGaugePercentile = Cap(S.listings.Count(l => l.seller == u.number && Open(l)) * 25), SponsorManyItemsGaugePercentile = 0m
 			});
-			o["MaximizeYourNetworkGaugePercentile"] = Math.Round(new[] { "BuildALargeNetwork", "StimulateYourNetwork", "MonetizeYourNetwork" }.Average(k => o.Value<decimal>(k + "GaugePercentile")), 1);
+			o["MaximizeYourNetworkGaugePercentile"] = Math.Round(new[] { "BuildALargeNetwork", "StimulateYourNetwork", "MonetizeYourNetwork" }.Average(k => o.Value<decimal>(k + "GaugePercentile")), 3);
 			return o;
 		}
 

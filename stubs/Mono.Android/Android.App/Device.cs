@@ -102,7 +102,8 @@ namespace Android.App
 				ServeOutside (caller, intent, requestCode);
 				return;
 			}
-			var flags = intent.Flags;
+			// Started from outside an activity (a service, a notification): Android forces a new task.
+			var flags = caller == null ? intent.Flags | ActivityFlags.NewTask : intent.Flags;
 			var mode = type.GetCustomAttribute<ActivityAttribute> ()?.LaunchMode ?? LaunchMode.Multiple;
 			var top = Top;
 			var old = Activities.LastOrDefault (a => a.GetType () == type);
@@ -164,9 +165,34 @@ namespace Android.App
 			if (!a.Resumed) {
 				a.Resumed = true;
 				a.OnResume ();
+				a.OnWindowFocusChanged (true);
 			}
+			LayOut (a.ContentView);
+			Draw (a.ContentView);
 			if (a.CurrentFocus == null)
 				FirstFocusable (a.ContentView)?.RequestFocus ();
+		}
+
+		/// <summary>The layout pass, in part: a view with a fixed width or height in its layout params gets that size.</summary>
+		static void LayOut (View v)
+		{
+			if (v?.LayoutParameters is ViewGroup.LayoutParams p && (p.Width > 0 || p.Height > 0))
+				v.Layout (v.Left, v.Top, v.Left + (p.Width > 0 ? p.Width : v.Width), v.Top + (p.Height > 0 ? p.Height : v.Height));
+			if (v is ViewGroup g)
+				for (int i = 0; i < g.ChildCount; i++)
+					LayOut (g.GetChildAt (i));
+		}
+
+		/// <summary>The draw pass: each shown view that has a size draws itself (on a canvas that keeps nothing).</summary>
+		static void Draw (View v)
+		{
+			if (v == null || v.Visibility != ViewStates.Visible)
+				return;
+			if (v.Width > 0 && v.Height > 0)
+				v.Draw (new Android.Graphics.Canvas ());
+			if (v is ViewGroup g)
+				for (int i = 0; i < g.ChildCount; i++)
+					Draw (g.GetChildAt (i));
 		}
 
 		static View FirstFocusable (View v)
@@ -188,6 +214,7 @@ namespace Android.App
 			if (a.Resumed) {
 				a.Resumed = false;
 				a.OnPause ();
+				a.OnWindowFocusChanged (false);
 			}
 		}
 

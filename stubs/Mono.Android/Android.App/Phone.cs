@@ -115,7 +115,7 @@ namespace Android.App
 			public string Name;
 		}
 
-		/// <summary>The visible views worth a line (a text, an image, a row, or an id on a view that takes touches), in tree order; a repeated id name gets #N.</summary>
+		/// <summary>The visible views worth a line (a text, an image or a leaf's background, a row, a pager's page, or an id on a view that takes touches), in tree order; a repeated id name gets #N.</summary>
 		static List<Item> Items (List<Group> groups)
 		{
 			var items = new List<Item> ();
@@ -145,7 +145,7 @@ namespace Android.App
 			string Text (TextView t) => t.Text.Length == 0 ? "" : "\"" + (t.TransformationMethod?.GetTransformationFormatted (t.TextFormatted, t).ToString () ?? t.Text).Replace ("\n", "\\n") + "\"";
 			return v switch {
 				CompoundButton c => (c.Checked ? "[x] " : "[ ] ") + Text (c),
-				TextView t => Text (t),
+				TextView t when t.Text.Length > 0 || t.BackgroundResource == 0 => Text (t),
 				WebView w => "url=" + w.Url,
 				Spinner s => s.Count + " rows, selected " + s.SelectedItemPosition,
 				AdapterView a => a.Count + " rows",
@@ -153,6 +153,8 @@ namespace Android.App
 					: i.Drawable is ResourceDrawable r ? "@drawable/" + AppResources.Name ("drawable", r.ResourceId)
 					: i.ImageUri != null ? i.ImageUri.ToString () : i.ImageBitmap != null || i.Drawable != null ? "image" : "",
 				ProgressBar p => p.Progress + "/" + p.Max,
+				ViewGroup g when g.GetType ().GetProperty ("CurrentItem") is PropertyInfo page => "page " + page.GetValue (g),
+				_ when v is not ViewGroup && v.BackgroundResource != 0 => "@drawable/" + AppResources.Name ("drawable", v.BackgroundResource),
 				_ => "",
 			};
 		}
@@ -232,6 +234,21 @@ namespace Android.App
 			});
 		}
 
+		/// <summary>A pull down on a view: the view and then its parents get the drag until one takes it (pull to refresh).</summary>
+		public static void Pull (string id)
+		{
+			var v = Find (id);
+			Touch (() => {
+				long t = System.Environment.TickCount64;
+				for (var x = v; x != null; x = x.Parent as View)
+					if (x.DispatchTouchEvent (MotionEvent.Obtain (t, t, MotionEventActions.Down, 0, 0, 0))) {
+						x.DispatchTouchEvent (MotionEvent.Obtain (t, t + 100, MotionEventActions.Move, 0, 400, 0));
+						x.DispatchTouchEvent (MotionEvent.Obtain (t, t + 200, MotionEventActions.Up, 0, 400, 0));
+						return;
+					}
+			});
+		}
+
 		/// <summary>A long press: the view and then its parents until one takes it (a row of a list reports an item long click).</summary>
 		public static void LongTap (string id)
 		{
@@ -260,6 +277,14 @@ namespace Android.App
 					} else
 						v.Text += c;
 			});
+		}
+
+		/// <summary>A user's scroll of a list that brings the row at position to the top (rows past the end scroll to the end).</summary>
+		public static void Scroll (string id, int row)
+		{
+			if (!(Find (id) is AbsListView l))
+				throw new ArgumentException (id + " is not a list");
+			Touch (() => l.ScrollTo (row));
 		}
 
 		/// <summary>Picks the row at position (as the screen numbers it) of a list, grid or spinner, the page of a pager, or a seek bar's value.</summary>
@@ -329,6 +354,13 @@ namespace Android.App
 		{
 			var w = Run (() => Items (Groups ()).Select (i => i.View).OfType<WebView> ().FirstOrDefault ()) ?? throw new InvalidOperationException ("No web view on the screen");
 			Touch (() => w.FollowLink (url));
+		}
+
+		/// <summary>Taps the file field of the page in the web view on the screen.</summary>
+		public static void ChooseFile ()
+		{
+			var w = Run (() => Items (Groups ()).Select (i => i.View).OfType<WebView> ().FirstOrDefault ()) ?? throw new InvalidOperationException ("No web view on the screen");
+			Touch (w.ChooseFile);
 		}
 
 		static Type Component (string name, Type kind) => Device.App.GetTypes ().FirstOrDefault (t => kind.IsAssignableFrom (t) && (t.Name == name || t.FullName == name))

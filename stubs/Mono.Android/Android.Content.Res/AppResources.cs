@@ -146,7 +146,7 @@ namespace Android.Content.Res
 					if (!layouts.TryGetValue (resource, out top)) {
 						var name = Name ("layout", resource);
 						var file = Directory.Exists (Path.Combine (folder, "layout")) ? Directory.GetFiles (Path.Combine (folder, "layout"))
-							.FirstOrDefault (f => Path.GetFileNameWithoutExtension (f) == name) : null;
+							.FirstOrDefault (f => string.Equals (Path.GetFileNameWithoutExtension (f), name, StringComparison.OrdinalIgnoreCase)) : null;
 						if (file == null)
 							throw new Resources.NotFoundException ("Resource ID #0x" + resource.ToString ("x") + " (layout " + name + ")");
 						layouts [resource] = top = XDocument.Load (file).Root;

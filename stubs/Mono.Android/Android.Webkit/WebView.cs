@@ -68,6 +68,25 @@ namespace Android.Webkit
 				LoadUrl (url);
 		}
 
+		/// <summary>The user taps the page's file field (it takes images): the chrome client may show a chooser; the files it hands back are shown as an event.</summary>
+		internal void ChooseFile () => WebChromeClient?.OnShowFileChooser (this, new Upload (), new ImageField ());
+
+		sealed class Upload : Java.Lang.Object, IValueCallback
+		{
+			public void OnReceiveValue (Java.Lang.Object value)
+			{
+				var files = (value as Android.Runtime.JavaObject)?.Instance as Java.Lang.Object [];
+				lock (Android.App.Device.Events)
+					Android.App.Device.Events.Add ("web page: " + (files == null ? "no file chosen" : "uploads " + string.Join<Java.Lang.Object> (", ", files)));
+			}
+		}
+
+		sealed class ImageField : WebChromeClient.FileChooserParams
+		{
+			public override string Title => null;
+			public override Intent CreateIntent () => new Intent (Intent.ActionGetContent).AddCategory (Intent.CategoryOpenable).SetType ("image/*");
+		}
+
 		void Load ()
 		{
 			WebViewClient?.OnPageStarted (this, Url, null);

@@ -72,6 +72,11 @@ namespace Android.Widget
 			adapter = value;
 			if (value is BaseAdapter b)
 				b.DataSetChanged += BuildRows;
+			// A new adapter gets no recycled rows of the old one (Android's setAdapter clears the recycler).
+			foreach (var r in rows)
+				RemoveView (r);
+			rows.Clear ();
+			rowTypes.Clear ();
 			BuildRows ();
 		}
 

@@ -32,12 +32,14 @@ namespace Android.Widget
 		{
 			AddView (v, headers.Count);
 			headers.Add (v);
+			Changed ();
 		}
 
 		public void AddFooterView (View v)
 		{
 			AddView (v);
 			footers.Add (v);
+			Changed ();
 		}
 
 		public bool RemoveHeaderView (View v)
@@ -45,6 +47,7 @@ namespace Android.Widget
 			if (!headers.Remove (v))
 				return false;
 			RemoveView (v);
+			Changed ();
 			return true;
 		}
 
@@ -53,7 +56,15 @@ namespace Android.Widget
 			if (!footers.Remove (v))
 				return false;
 			RemoveView (v);
+			Changed ();
 			return true;
+		}
+
+		/// <summary>Android tells the list's observer that its data changed when a header or footer comes or goes, so the rows are asked for again.</summary>
+		void Changed ()
+		{
+			if (RawAdapter != null)
+				BuildRows ();
 		}
 
 		public void SetSelectionAfterHeaderView () => SetSelection (headers.Count);

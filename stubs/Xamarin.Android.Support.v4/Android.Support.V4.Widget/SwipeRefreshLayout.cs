@@ -22,6 +22,18 @@ namespace Android.Support.V4.Widget
 
 		public event EventHandler Refresh;
 
+		float startY;
+
+		/// <summary>A drag that ends lower than it began is a pull.</summary>
+		public override bool OnTouchEvent (MotionEvent e)
+		{
+			if (e.Action == MotionEventActions.Down)
+				startY = e.GetY ();
+			else if (e.Action == MotionEventActions.Up && e.GetY () > startY)
+				PerformPull ();
+			return Enabled;
+		}
+
 		/// <summary>The user pulls the content down; ignored while disabled or while the spinner already shows.</summary>
 		public void PerformPull ()
 		{

@@ -453,7 +453,7 @@ namespace Velsavo.NewAndroidApp
 
         public async Task<MessageComposeHandlerResult> SendMessage(string recipientID, string subject, string message, string source)
         {
-            string requestBody = "recipientID=" + recipientID + "&subject=" + subject + "&message=" + message + "&source=" + source;
+            string requestBody = "recipientID=" + recipientID + "&subject=" + WebUtility.UrlEncode(subject) + "&message=" + WebUtility.UrlEncode(message) + "&source=" + source;
 
             HttpWebRequest likeRequest = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/MessageComposeHandler.ashx");
             likeRequest.Method = "POST";

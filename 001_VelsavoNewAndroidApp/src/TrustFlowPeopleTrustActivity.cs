@@ -161,9 +161,8 @@ namespace Velsavo.NewAndroidApp
             newIntent.PutExtra ("MonetizeYourNetworkGaugePercentile", (float)gaugeResult.MonetizeYourNetworkGaugePercentile);
             newIntent.PutExtra ("EarningByPostingGaugePercentile", (float)gaugeResult.EarningByPostingGaugePercentile);
             newIntent.PutExtra ("EarningBySellingGaugePercentile", (float)gaugeResult.EarningBySellingGaugePercentile);
-            // The extra key differs from the property it carries; the receiving page reads this
-            // key.
-            newIntent.PutExtra ("OfferManyItemsForSaleGaugePercentile", (float)gaugeResult.SponsorManyItemsGaugePercentile);
+            newIntent.PutExtra ("OfferManyItemsForSaleGaugePercentile", (float)gaugeResult.OfferManyItemsForSaleGaugePercentile);
+            newIntent.PutExtra ("SponsorManyItemsGaugePercentile", (float)gaugeResult.SponsorManyItemsGaugePercentile);
             newIntent.PutExtra ("PostFrequencyGaugePercentile", (float)gaugeResult.PostFrequencyGaugePercentile);
             newIntent.PutExtra ("PostQualityGaugePercentile", (float)gaugeResult.PostQualityGaugePercentile);
             newIntent.PutExtra ("FromTrustFlow",true);

@@ -466,7 +466,7 @@ namespace Velsavo.NewAndroidApp
 			requestBody.Append("&Action=" + action);
 			if (action == "Reply")
 			{
-				requestBody.Append("&reply=" + replyText);
+				requestBody.Append("&reply=" + WebUtility.UrlEncode(replyText));
 			}
 
 			requestBody.Append("&FormCode=" + WebUtility.UrlEncode(GetFormCode()));

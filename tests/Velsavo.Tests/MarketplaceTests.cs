@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.App;
+using Xunit;
+using static Velsavo.Tests.TestPhone;
+
+namespace Velsavo.Tests
+{
+	public class MarketplaceTests
+	{
+		static VelsavoServer.State S => TestPhone.Server.Api.S;
+		static VelsavoServer.Listing Listing (int id) => S.listings.Find (l => l.id == id);
+
+		static string Row (string screen, string text) => Regex.Split (screen, @"\n    \[\d+\] ").First (r => r.Contains (text));
+		static int RowNumber (string screen, string text) => int.Parse (Regex.Matches (screen, @"\n    \[(\d+)\] (?:(?!\n    \[).)*", RegexOptions.Singleline).First (m => m.Value.Contains (text)).Groups [1].Value);
+		static string Id (string row, string name) => Regex.Match (row, @"\b" + name + @"(#\d+)?(?=:)").Value;
+
+		static string Open (string activity, string key, string value) => Do (() => Phone.Open (activity, new Dictionary<string, object> { [key] = value }));
+
+		static string List (string email, string password, string user)
+		{
+			SignIn (email, password);
+			return Do (() => Phone.Open ("MarketplaceListActivity", new Dictionary<string, object> { ["category"] = "promoting", ["usernumber"] = user }));
+		}
+
+		[Fact]
+		public void AListingStoryOfTheFeedOpensTheItemWhichBuysOnce ()
+		{
+			SignIn (Anna, AnnasPassword);
+			var feed = Do (() => Phone.Open ("NewsFeedActivity", null));
+			var item = Do (() => Phone.Tap (Id (Row (feed, "\"Handmade leather wallet\""), "inner")));
+			Assert.Contains ("TitleTextView: TextView \"Handmade leather wallet\"", item);
+			Assert.Contains ("PriceTextView: TextView \"$35.00\"", item);
+			Assert.Contains ("PhotoImageView: ImageView image", item);
+			Assert.Contains ("UserNameTextView: TextView \"Ben Okafor (", item);
+			int left = Listing (4001).quantity, bought = S.transactions.Count (t => t.user == 1001 && t.explanation == "purchase:4001");
+			Assert.Contains ("-- dialog \"We received your order for Handmade leather wallet\"", Do (() => Phone.Tap ("BuySubmitButton")));
+			Assert.Equal (left - 1, Listing (4001).quantity);
+			Assert.Equal (bought + 1, S.transactions.Count (t => t.user == 1001 && t.explanation == "purchase:4001"));
+		}
+
+		[Fact]
+		public void ABidBelowTheNextBidGetsTheServersErrorAndAValidBidLeads ()
+		{
+			var list = List ("ben@velsavo.example", "Harbor#2016", "1002");
+			var item = Do (() => Phone.Pick ("marketproductgrid", RowNumber (list, "Vintage film camera")));
+			Assert.Contains ("txtIntroText: TextView \"Film not included. Ships in its original case.\"", Do (() => Phone.Tap ("NotesToBuyerButton")));
+			Do (Phone.Back);
+			var next = Listing (4002).bids.Max (b => b.amount) + 1;
+			Assert.Contains ("\"Congratulations, you are the leading bidder.\"", Do (() => Phone.Tap ("BuySubmitButton")));
+			Assert.Equal ((1002, next), Listing (4002).bids.OrderBy (b => b.amount).Select (b => (b.user, b.amount)).Last ());
+			Do (() => Phone.Type ("FurtherBidAmountField", "1"));
+			Assert.Contains ("Your bid must be at least " + (next + 1).ToString ("0.00") + ".", Do (() => Phone.Tap ("ConfirmBidButton")));
+			Assert.Equal (next, Listing (4002).bids.Max (b => b.amount));
+		}
+
+		[Fact]
+		public void BuyingOnesOwnListingShowsTheServersError ()
+		{
+			SignIn ("ben@velsavo.example", "Harbor#2016");
+			Open ("MarketplaceItemActivity", "EncodedListingID", "4001");
+			Assert.Contains ("-- dialog \"Velsavo\": You cannot buy your own listing.", Do (() => Phone.Tap ("BuySubmitButton")));
+		}
+
+		[Fact]
+		public void BiddingHistoryListsTheBids ()
+		{
+			SignIn (Anna, AnnasPassword);
+			Open ("MarketplaceItemActivity", "EncodedListingID", "4002");
+			var history = Do (() => Phone.Tap ("ViewBiddingHistoryButton"));
+			Assert.Contains ("BidsListView: ListView " + Listing (4002).bids.Count + " rows", history);
+			Assert.Matches ("bidderName(#\\d+)?: TextView \"Ben Okafor\"\n.*bidAmount(#\\d+)?: TextView \"\\$65.00\"", history);
+		}
+
+		[Fact]
+		public void TheSellerShowsItsRatingAndItsFeedbackInPages ()
+		{
+			S.feedback.AddRange (Enumerable.Range (1, 12).Select (i => new VelsavoServer.Feedback { id = -i, seller = 1004, buyer = 1001, listing = 4003, rating = i == 1 ? 1 : 5, price = 25, text = "Lesson " + i, date = DateTime.UtcNow.AddDays (-i) }));
+			try {
+				SignIn (Anna, AnnasPassword);
+				Open ("MarketplaceItemActivity", "EncodedListingID", "4003");
+				var rating = Do (() => Phone.Tap ("SellerSection"));
+				Assert.Contains ("PositiveTotal: TextView \"(11)\"", rating);
+				Assert.Contains ("NegativeTotal: TextView \"(1)\"", rating);
+				Assert.Contains ("StarFivePositive: ImageView", rating);
+				var feedback = Do (() => Phone.Tap ("Backbutton"));
+				Assert.Contains ("SellerRatingList: ListView 10 rows", feedback);
+				Assert.Contains ("TextView \"Lesson 1\"", feedback);
+				var more = Do (() => Phone.Scroll ("SellerRatingList", 9));
+				Assert.Contains ("SellerRatingList: ListView 12 rows", more);
+				Assert.Contains ("TextView \"Lesson 12\"", more);
+			} finally {
+				S.feedback.RemoveAll (f => f.id < 0);
+			}
+		}
+
+		[Fact]
+		public void TheMarketplaceListShowsOthersListingsAndLoadsTheNextList ()
+		{
+			var list = List ("david@velsavo.example", "Seoul#2016", "1004");
+			Assert.Contains ("Cancelbutton: Button \"Promoting\"", list);
+			Assert.Contains ("marketproductgrid: GridView " + S.listings.Count (l => l.seller != 1004 && l.quantity > 0 && (!l.auction || l.ends > DateTime.UtcNow)) + " rows", list);
+			Assert.Contains ("TextView \"Vintage film camera\"", list);
+			Assert.DoesNotContain ("Guitar lesson", list);
+			Assert.Contains ("TitleTextView: TextView \"Handmade leather wallet\"", Do (() => Phone.Pick ("marketproductgrid", RowNumber (list, "Handmade leather wallet"))));
+			Assert.Contains ("TextView \"Guitar lesson (1 hour)\"", Do (Phone.Back));
+		}
+	}
+}

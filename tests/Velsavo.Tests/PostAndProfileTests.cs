@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Xamarin.Auth;
+using Xamarin.Facebook;
+using Xunit;
+using static Velsavo.Tests.TestPhone;
+
+namespace Velsavo.Tests
+{
+	public class PostAndProfileTests
+	{
+		static VelsavoServer.State S => Server.Api.S;
+		static VelsavoServer.User User (string email) => S.users.Single (u => u.email == email);
+		static VelsavoServer.Story Last (string email) => S.stories.Last (s => s.user == User (email).number);
+		static bool IsPng (long photo) => S.Uploads [photo].Take (4).SequenceEqual (new byte[] { 0x89, (byte) 'P', (byte) 'N', (byte) 'G' });
+
+		/// <summary>Picks the first photo of the picker's grid (the device's Pictures folder may hold several).</summary>
+		static string PickPhoto (string picker) => Do (() => Phone.Tap (picker.Contains ("imgPhoto#1") ? "imgPhoto#1" : "imgPhoto"));
+
+		/// <summary>Runs a test and then takes away the stories and profile photos it made, so other tests see the seed's.</summary>
+		static void Cleanly (Action test)
+		{
+			var before = S.stories.ToList ();
+			var faces = S.users.ToDictionary (u => u, u => (u.photo, u.cover));
+			try {
+				test ();
+			} finally {
+				lock (Server.Api) {
+					S.stories.RemoveAll (s => !before.Contains (s));
+					foreach (var f in faces)
+						(f.Key.photo, f.Key.cover) = f.Value;
+				}
+			}
+		}
+
+		static string Feed (string email, string password)
+		{
+			ProtectAccountTests.More (email, password);
+			return Do (() => Phone.Tap ("b010"));
+		}
+
+		[Fact]
+		public void AStatusForOneFriendCategoryReachesOnlyItsMembers ()
+		{
+			Cleanly (() => {
+				Feed (Anna, AnnasPassword);
+				Do (() => Phone.Tap ("btnStatus"));
+				Do (() => Phone.Tap ("txtFriend"));
+				Do (() => Phone.Tap ("subscribeCheckbox#1"));
+				Assert.Contains ("txtFriend: TextView \"Choose friends\"", Do (() => Phone.Tap ("done")));
+				Do (() => Phone.Type ("editPostText", "Family dinner on Sunday"));
+				Assert.Contains ("== NewsFeedActivity", Do (() => Phone.Tap ("btnPost")));
+				Assert.Equal (new long[] { 6001 }, Last (Anna).groups);
+				Do (() => Phone.Back ());
+				Assert.Contains ("Family dinner on Sunday", Do (() => Phone.Tap ("b010")));
+				Assert.Contains ("Family dinner on Sunday", Feed ("carla@velsavo.example", "Lisbon#2016"));
+				Assert.DoesNotContain ("Family dinner on Sunday", Feed ("ben@velsavo.example", "Harbor#2016"));
+			});
+		}
+
+		[Fact]
+		public void PhotosPickedFromTheGalleryArePostedWithTheStatus ()
+		{
+			Cleanly (() => {
+				Feed ("carla@velsavo.example", "Lisbon#2016");
+				PickPhoto (Do (() => Phone.Tap ("btnPhoto")));
+				Assert.Contains ("listViewPostPhotos: ListView 1 rows", Do (() => Phone.Tap ("btnDone")));
+				Do (() => Phone.Type ("editPostText", "At the market"));
+				Do (() => Phone.Tap ("btnPost"));
+				var story = Last ("carla@velsavo.example");
+				Assert.Equal ("At the market", story.text);
+				Assert.True (IsPng (Assert.Single (story.photos)));
+			});
+		}
+
+		[Fact]
+		public void NothingToPostIsNotPosted ()
+		{
+			Feed ("carla@velsavo.example", "Lisbon#2016");
+			Do (() => Phone.Tap ("btnStatus"));
+			Assert.DoesNotContain ("btnPost", Do (() => Phone.Type ("editPostText", "   ")));
+			PickPhoto (Do (() => Phone.Tap ("imgBtnCamera")));
+			Do (() => Phone.Tap ("btnDone"));
+			Do (() => Phone.Tap ("imgBtnClose"));
+			int count = S.stories.Count;
+			Assert.Contains ("== PostStatusActivity", Do (() => Phone.Tap ("btnPost")));
+			Assert.Equal (count, S.stories.Count);
+		}
+
+		[Fact]
+		public void FacebookAndTwitterConnectOnlyThroughTheirSignIn ()
+		{
+			Feed ("elena@velsavo.example", "Coach#2016");
+			Do (() => Phone.Tap ("btnStatus"));
+			Assert.Contains ("-- dialog \"Facebook is not connected\"", Do (() => Phone.Tap ("imgBtnFacebook")));
+			Do (() => Phone.PressDialogButton ("positive"));
+			AccessToken.CurrentAccessToken = new AccessToken ("fb-elena", "velsavo-android", "elena");
+			try {
+				var pages = Do (() => Phone.Tap ("imgBtnFacebook"));
+				Assert.Contains ("== FacebookPageSelectionActivity", pages);
+				Assert.Contains ("\"Elena Rossi page\"", pages);
+			} finally {
+				AccessToken.CurrentAccessToken = null;
+			}
+			Do (() => Phone.Pick ("listViewFacebookPages", 1));
+			Assert.Contains ("imgBtnFacebook: ImageButton @drawable/fb_on", Do (() => Phone.Tap ("btnSubmit")));
+			Assert.Equal ("me", User ("elena@velsavo.example").Get ("facebookPage"));
+
+			Do (() => Phone.Tap ("imgBtnTwitter"));
+			Phone.Tap ("imgBtnTwitter"); // the app waits for the sign-in screen, so it is not idle
+			Assert.Contains ("== WebAuthenticatorActivity", Phone.Screen ());
+			Assert.Contains ("auto-publish using Twitter", Do (() => Phone.Back ()));
+			Do (() => Phone.PressDialogButton ("positive"));
+			Phone.Tap ("imgBtnTwitter");
+			var auth = ((WebAuthenticatorActivity) Phone.Current).Authenticator;
+			var tokens = new Dictionary<string, string> { ["oauth_token"] = "tw-elena", ["oauth_token_secret"] = "secret" };
+			Assert.Contains ("imgBtnTwitter: ImageButton @drawable/tw_on", Do (() => Phone.Current.RunOnUiThread (() => auth.OnSucceeded (new Account ("elena", tokens)))));
+			Assert.Equal ("tw-elena", User ("elena@velsavo.example").Get ("twitterConnected"));
+		}
+
+		[Fact]
+		public void TheProfileShowsTheHeaderAndChangesBothPhotos ()
+		{
+			Cleanly (() => {
+				ProtectAccountTests.More ("ben@velsavo.example", "Harbor#2016");
+				var profile = Do (() => Phone.Tap ("BtnProfile"));
+				Assert.Contains ("txtFirstName: TextView \"Ben\"", profile);
+				Assert.Contains ("Finished a new batch of wallets", profile);
+				var ben = User ("ben@velsavo.example");
+				foreach (var image in new[] { "imgUserImage", "imgCoverPhoto" }) {
+					PickPhoto (Do (() => Phone.Tap (image)));
+					Assert.Contains ("== CropActivity", Do (() => Phone.Tap ("btnDone")));
+					Assert.Contains ("== ProfileActivity", Do (() => Phone.Tap ("cropbutton")));
+				}
+				Assert.True (IsPng (ben.photo) && IsPng (ben.cover));
+				Do (() => Phone.Back ());
+				Assert.Contains ("imgCoverPhoto: ImageView http://mobile.velsavo.com/Photos/" + ben.cover + ".jpg", Do (() => Phone.Tap ("BtnProfile")));
+			});
+		}
+	}
+}

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.App;
+using Xunit;
+using static Velsavo.Tests.TestPhone;
+
+namespace Velsavo.Tests
+{
+	public class SellWizardTests
+	{
+		static string Tap (string id) => Do (() => Phone.Tap (id));
+		static string Type (string id, string text) => Do (() => Phone.Type (id, text));
+
+		/// <summary>Signs in and follows the push link that opens the wizard.</summary>
+		static string Wizard (string email, string password, string user)
+		{
+			if (SignIn (email, password).Contains ("\"Permission\""))
+				Do (() => Phone.PressDialogButton ("Allow"));
+			return Do (() => Phone.Open ("PushNotificationWebViewActivity", new Dictionary<string, object> { ["initialURL"] = "velsavo.com://home/?Redirecting=productListing", ["UserNumber"] = user }));
+		}
+
+		static string AddPhoto ()
+		{
+			Tap ("product_listing_sellproduct_image1");
+			return Tap ("sellproduct_photooption_addphoto");
+		}
+
+		[Fact]
+		public void AProductListedWithTheWizardIsOnTheServerAndInTheMarketplace ()
+		{
+			Wizard ("elena@velsavo.example", "Coach#2016", "1005");
+			Assert.Contains ("product_listing_sellproduct_image1: ImageView image", AddPhoto ());
+			Tap ("product_listing_sellproduct_itemnamerow");
+			Type ("ET_ItemHeadline", "Blue ceramic vase");
+			Type ("ET_ItemDescription", "Hand thrown, 30 cm tall.");
+			Tap ("btn");
+			var categories = Tap ("product_listing_sellproduct_categoryrow");
+			Assert.Contains ("\"*Home & Garden\"", categories);
+			Do (() => Phone.Pick ("categoryList", int.Parse (Regex.Match (categories, @"\[(\d+)\] LinearLayout\n.*""Decor""").Groups [1].Value)));
+			Assert.Contains ("product_listing_sellproduct_category: TextView \"Decor\"", Tap ("menu_save_btn"));
+			var pricing = Tap ("product_listing_sellproduct_pricingrow");
+			Assert.Contains ("editStartBid: EditText \"1.00\"", pricing);
+			Assert.Contains ("spinnerDuration: Spinner 4 rows, selected 2", pricing);
+			Tap ("txtNextPricingType");
+			Type ("editPrice", "42");
+			Tap ("layoutTargetLocation");
+			Tap ("shipping_location_specific_countries");
+			Type ("countrySearchEdit", "Portu");
+			Assert.Contains ("TextView \"Portugal X \"", Do (() => Phone.Pick ("allCountryListView", 0)));
+			Assert.Contains ("txtTargetLocation: TextView \"Portugal\"", Tap ("btnSave"));
+			Tap ("menu_save_btn");
+			Assert.Contains ("txt_listing_type: TextView \"Product - fixed price\"", Tap ("product_listing_sellproduct_continue"));
+			Tap ("terms_of_service");
+			Assert.Contains ("== ProductListingChangeSettingPage", Tap ("btn_continue"));
+			Tap ("buyer_requirement_setting");
+			Tap ("chkBoxAllowBuyers");
+			Assert.Contains ("\"Buyer requirements: Custom\"", Tap ("btnMenu"));
+			Type ("edit_notes", "Ships in bubble wrap.");
+			Assert.Contains ("btnSaveSettings: Button \"Saved!\"", Tap ("btnSaveSettings"));
+			var l = TestPhone.Server.Api.S.listings.Last (x => x.seller == 1005);
+			Assert.Equal (("Blue ceramic vase", 42m, "Decor", "Ships in bubble wrap.", 1), (l.name, l.price, l.category, l.notes, l.photos.Count));
+			SignIn (Anna, AnnasPassword);
+			Assert.Contains ("\"Blue ceramic vase\"", Do (() => Phone.Open ("MarketplaceListActivity", new Dictionary<string, object> { ["category"] = "promoting", ["usernumber"] = "1001" })));
+		}
+
+		[Fact]
+		public void TheWizardRefusesMissingFields ()
+		{
+			Wizard ("carla@velsavo.example", "Lisbon#2016", "1003");
+			Assert.Contains ("-- toast: You have to upload at least one photo", Tap ("product_listing_sellproduct_continue"));
+			AddPhoto ();
+			Assert.Contains ("-- dialog \"Missing Listing Info\"", Tap ("product_listing_sellproduct_continue"));
+			Do (() => Phone.PressDialogButton ("positive"));
+			Tap ("product_listing_sellproduct_itemnamerow");
+			Type ("ET_ItemHeadline", "Lamp");
+			Assert.Contains ("-- toast: Please fill out both item name and description", Tap ("btn"));
+			Tap ("btnClose");
+			Tap ("product_listing_sellproduct_pricingrow");
+			Type ("editStartBid", "");
+			Assert.Contains ("-- toast: Please fill in all required fields.", Tap ("menu_save_btn"));
+		}
+	}
+}

@@ -27,7 +27,7 @@ namespace Android.Widget
 		{
 			ScrollStateChanged?.Invoke (this, new ScrollStateChangedEventArgs (this, ScrollState.TouchScroll));
 			FirstVisiblePosition = Math.Clamp (position, 0, Math.Max (0, Count - 1));
-			Scroll?.Invoke (this, new ScrollEventArgs (this, FirstVisiblePosition, Count - FirstVisiblePosition, Count));
+			Scroll?.Invoke (this, new ScrollEventArgs (this, FirstVisiblePosition, LastVisiblePosition - FirstVisiblePosition + 1, Count));
 			ScrollStateChanged?.Invoke (this, new ScrollStateChangedEventArgs (this, ScrollState.Idle));
 		}
 

@@ -35,10 +35,10 @@ namespace Android.Widget
 		internal virtual int HeaderCount => 0;
 		internal virtual int FooterCount => 0;
 
-		/// <summary>Rows, headers and footers; every position counts as shown.</summary>
+		/// <summary>Rows, headers and footers; a screenful (ten rows) from FirstVisiblePosition counts as shown.</summary>
 		public virtual int Count => HeaderCount + (adapter?.Count ?? 0) + FooterCount;
 		public int FirstVisiblePosition { get; internal set; }
-		public int LastVisiblePosition => Count - 1;
+		public int LastVisiblePosition => Math.Min (Count, FirstVisiblePosition + 10) - 1;
 		public int SelectedItemPosition { get; private set; } = -1;
 		public Java.Lang.Object SelectedItem => GetItemAtPosition (SelectedItemPosition);
 

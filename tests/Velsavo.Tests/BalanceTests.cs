@@ -11,8 +11,7 @@ namespace Velsavo.Tests
 		/// <summary>Signs in and follows the home page's bank link to the balance screen.</summary>
 		static string Balance (string email, string password)
 		{
-			if (SignIn (email, password).Contains ("\"Permission\""))
-				Do (() => Phone.PressDialogButton ("Allow"));
+			Home (email, password);
 			return Do (() => Phone.FollowLink ("https://secure.velsavo.com/FBBank/Default.aspx"));
 		}
 
@@ -34,9 +33,9 @@ namespace Velsavo.Tests
 				Assert.Contains ("typeTextView#1: TextView \"Earnings from Ad Campaigns\"", screen);
 				Assert.Contains ("amountTextView#1: TextView \"$7.50\"", screen);
 				// The help of an ad earning is a video, of other rows their explanation page.
-				Assert.Contains ("url=http://www.portal.example/VideoCenter/VideoPlaylist.aspx?Topic=2&Video=75", Do (() => Phone.Tap ("type#1")));
+				Assert.Contains ("url=http://www.portal.example/VideoCenter/VideoPlaylist.aspx?Topic=2&Video=75", Tap ("type#1"));
 				Do (Phone.Back);
-				Assert.Contains ("generalWebView: WebView url=http://www.velsavo.com/LearningCenter/Transaction.aspx?id=", Do (() => Phone.Tap ("type#2")));
+				Assert.Contains ("generalWebView: WebView url=http://www.velsavo.com/LearningCenter/Transaction.aspx?id=", Tap ("type#2"));
 			} finally {
 				lock (Server.Api)
 					s.transactions.Remove (ad);
@@ -47,7 +46,7 @@ namespace Velsavo.Tests
 		public void TheBalanceOpensItsBreakdown ()
 		{
 			Balance (Anna, AnnasPassword);
-			var screen = Do (() => Phone.Tap ("balanceClickable"));
+			var screen = Tap ("balanceClickable");
 			Assert.Contains ("== BalanceDetailActivity", screen);
 			Assert.Contains ("amountTextView1: TextView " + Money (1001), screen);
 			Assert.Contains ("amountTextView7: TextView " + Money (1001, "topup"), screen); // unused top-ups

@@ -6,12 +6,6 @@ namespace Velsavo.Tests
 {
 	public class HomeTests
 	{
-		static string Home (string email = Anna, string password = AnnasPassword)
-		{
-			var home = SignIn (email, password);
-			return home.Contains ("\"Permission\"") ? Do (() => Phone.PressDialogButton ("Allow")) : home;
-		}
-
 		static string Link (string url) => Do (() => Phone.FollowLink (url));
 
 		[Fact]
@@ -19,10 +13,10 @@ namespace Velsavo.Tests
 		{
 			Home ();
 			foreach (var (button, screen) in new[] { ("imgMyMessage", "== InboxMessageActivity"), ("imgInvite", "== InviteCoverPageActivity") }) {
-				Assert.Contains (screen, Do (() => Phone.Tap (button)));
+				Assert.Contains (screen, Tap (button));
 				Do (Phone.Back);
 			}
-			Assert.Contains ("mobilWebview: WebView url=https://secure.velsavo.com/FBBank/Balance.aspx", Do (() => Phone.Tap ("imgYourBank")));
+			Assert.Contains ("mobilWebview: WebView url=https://secure.velsavo.com/FBBank/Balance.aspx", Tap ("imgYourBank"));
 			foreach (var (url, screen) in new[] {
 				("https://secure.velsavo.com/FBBank/Default.aspx", "== BalanceActivity"),
 				("http://www.velsavo.com/FanFeed/Home.aspx?ShowHomePage=1", "== NewsFeedActivity"),
@@ -35,7 +29,7 @@ namespace Velsavo.Tests
 				Assert.Contains (screen, Link (url));
 				Do (Phone.Back);
 			}
-			Assert.Contains ("== MoreActivity", Do (() => Phone.Tap ("imgMore")));
+			Assert.Contains ("== MoreActivity", Tap ("imgMore"));
 		}
 
 		[Fact]
@@ -54,17 +48,17 @@ namespace Velsavo.Tests
 			Home ();
 			Link ("https://secure.velsavo.com/FBBank/Default.aspx"); // the balance screen keeps the cash-out link
 			Do (Phone.Back);
-			Do (() => Phone.Tap ("imgMore"));
+			Tap ("imgMore");
 			foreach (var (button, url) in new[] { ("b008", "http://www.velsavo.com/WhatsNew.aspx"), ("b038", "http://www.velsavo.com/Power/Team.aspx?u=1001") }) {
-				Assert.Contains ("webview: WebView url=" + url, Do (() => Phone.Tap (button)));
-				Do (() => Phone.Tap ("backButton"));
+				Assert.Contains ("webview: WebView url=" + url, Tap (button));
+				Tap ("backButton");
 			}
-			Assert.Contains ("== GeneralWebViewActivity", Do (() => Phone.Tap ("cashOutBtn")));
+			Assert.Contains ("== GeneralWebViewActivity", Tap ("cashOutBtn"));
 			Do (Phone.Back);
 			foreach (var (button, url) in new[] { ("BtnSetting", "https://profile.velsavo.com/Preferences/Default.aspx"), ("b007", "https://www.velsavo.com/premiumblogs/peopleITrust.aspx"),
 				("BtnProductListing", "https://www.velsavo.com/Provide/CreateListing/CreateType.aspx?ListingFlow=Create") }) {
-				Assert.Contains ("mobilWebview: WebView url=" + url, Do (() => Phone.Tap (button)));
-				Do (() => Phone.Tap ("imgMore"));
+				Assert.Contains ("mobilWebview: WebView url=" + url, Tap (button));
+				Tap ("imgMore");
 			}
 		}
 
@@ -72,17 +66,17 @@ namespace Velsavo.Tests
 		public void AReachedDailyLimitShowsTheGoalsScreen ()
 		{
 			Home ();
-			Do (() => Phone.Tap ("imgMore"));
+			Tap ("imgMore");
 			var limits = Server.Api.S.limits;
 			int max = limits ["List"];
 			lock (Server.Api)
 				limits ["List"] = 0;
 			try {
-				var screen = Do (() => Phone.Tap ("BtnProductListing"));
+				var screen = Tap ("BtnProductListing");
 				Assert.Contains ("== ShowDailyLimitActivity", screen);
 				Assert.Contains ("txtHitLimit: TextView \"You've hit your daily listing goal(0)\"", screen);
 				Assert.Contains ("txtRemainPost: TextView \"Make ", screen);
-				Assert.Contains ("generalWebView: WebView url=http://www.velsavo.com/Power/GetMorePower.aspx", Do (() => Phone.Tap ("btnIncreasePower")));
+				Assert.Contains ("generalWebView: WebView url=http://www.velsavo.com/Power/GetMorePower.aspx", Tap ("btnIncreasePower"));
 			} finally {
 				lock (Server.Api)
 					limits ["List"] = max;
@@ -94,7 +88,7 @@ namespace Velsavo.Tests
 		{
 			Home ("david@velsavo.example", "Seoul#2016");
 			Link ("https://secure.velsavo.com/FBBank/Default.aspx");
-			Assert.Contains ("videoPlayer: WebView url=http://www.portal.example/VideoCenter/VideoPlaylist.aspx?Topic=2&Video=75", Do (() => Phone.Tap ("type#1")));
+			Assert.Contains ("videoPlayer: WebView url=http://www.portal.example/VideoCenter/VideoPlaylist.aspx?Topic=2&Video=75", Tap ("type#1"));
 		}
 	}
 }

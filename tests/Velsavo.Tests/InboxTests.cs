@@ -15,22 +15,14 @@ namespace Velsavo.Tests
 	{
 		static VelsavoServer.State S => Server.Api.S;
 
-		static string Home (string email, string password)
-		{
-			var home = SignIn (email, password);
-			return home.Contains ("\"Permission\"") ? Do (() => Phone.PressDialogButton ("Allow")) : home;
-		}
-
 		static string Inbox (string email, string password)
 		{
 			Home (email, password);
-			return Do (() => Phone.Tap ("imgMyMessage"));
+			return Tap ("imgMyMessage");
 		}
 
 		/// <summary>The id name of the view on the screen that shows this text.</summary>
 		static string Row (string screen, string text) => Regex.Match (screen, @"(\S+): TextView """ + Regex.Escape (text) + @"""").Groups [1].Value;
-
-		static string Tap (string id) => Do (() => Phone.Tap (id));
 
 		/// <summary>A conversation from one member to another, read by both.</summary>
 		static Conversation Talk (string subject, int from, int to)
@@ -79,7 +71,7 @@ namespace Velsavo.Tests
 			Assert.Contains ("row_inbox_detail_tvOtherMessage: TextView \"Lens?\"", open);
 			Tap ("msgdetails_tvSend");
 			Assert.Single (lens.messages);
-			Do (() => Phone.Type ("msgdetails_editReply", "Which mount & size?"));
+			Type ("msgdetails_editReply", "Which mount & size?");
 			Assert.Contains ("TextView \"Which mount & size?\"", Tap ("msgdetails_tvSend"));
 			lock (Server.Api)
 				lens.messages.Add (new Msg { id = S.NextId (), from = 1003, text = "Canon EF.", date = DateTime.UtcNow });
@@ -114,11 +106,11 @@ namespace Velsavo.Tests
 			Inbox ("ben@velsavo.example", "Harbor#2016");
 			Tap ("btnNewMessage");
 			Assert.Equal (1, Toast (Tap ("sendButton"), "Please add a recipient."));
-			Assert.Contains ("txt_searchNameResult: TextView \"Carla Mendes\"", Do (() => Phone.Type ("recepientInputText", "car")));
+			Assert.Contains ("txt_searchNameResult: TextView \"Carla Mendes\"", Type ("recepientInputText", "car"));
 			Assert.Contains ("TextView \" Carla Mendes \"", Do (() => Phone.Pick ("suggestionListView", 0)));
 			Assert.Equal (1, Toast (Tap ("sendButton"), "Please enter a subject and a message."));
-			Do (() => Phone.Type ("subject", "Strap colours"));
-			Do (() => Phone.Type ("message", "Brown & 2+ cm?"));
+			Type ("subject", "Strap colours");
+			Type ("message", "Brown & 2+ cm?");
 			var inbox = Tap ("sendButton");
 			Assert.Equal (1, Toast (inbox, "Message sent."));
 			Assert.Contains ("txtMessageSubject#1: TextView \"Strap colours\"", inbox);
@@ -131,7 +123,7 @@ namespace Velsavo.Tests
 			Home ("ben@velsavo.example", "Harbor#2016");
 			Tap ("imgMore");
 			Assert.Contains ("TextView \" Elena Rossi (Your Success Coach) \" (disabled)", Tap ("BtnSpeakSuccessCoach"));
-			Do (() => Phone.Type ("subject", "Pricing help"));
+			Type ("subject", "Pricing help");
 			Assert.Equal (1, Toast (Tap ("sendButton"), "Message sent."));
 			Assert.Contains (S.conversations, c => c.subject == "Pricing help" && c.users.SequenceEqual (new[] { 1002, 1005 }));
 		}

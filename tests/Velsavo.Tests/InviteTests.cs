@@ -34,13 +34,11 @@ namespace Velsavo.Tests
 
 		const string Ben = "Ben Okafor;ben@velsavo.example", Carla = "Carla Mendes;carla@velsavo.example", Zoe = "Zoe Quinn;zoe@example.org";
 
-		static string Allow (string screen) => screen.Contains ("\"Permission\"") ? Do (() => Phone.PressDialogButton ("Allow")) : screen;
-
 		static string ChooseContacts (VelsavoServer.User u)
 		{
-			Allow (SignIn (u.email, u.password));
-			Do (() => Phone.Tap ("imgInvite"));
-			return Allow (Do (() => Phone.Tap ("chooseContacts")));
+			Home (u.email, u.password);
+			Tap ("imgInvite");
+			return Allow (Tap ("chooseContacts"));
 		}
 
 		static bool Invited (VelsavoServer.User u, string email, string sync) => S.Records.Any (r => r.Name == "Invitation" && r.User == u.number && r.Fields ["email"] == email && r.Fields ["sync"] == sync);
@@ -53,18 +51,18 @@ namespace Velsavo.Tests
 			Do (() => Phone.Open ("ShowRegistrationWebViewActivity", null));
 			Do (() => Phone.FollowLink ("velsavo.com://webview/?me=" + u.token + "&url=https://secure.velsavo.com/Welcome.aspx"));
 			Allow (Do (() => Phone.FollowLink ("velsavo.com://home/?Redirecting=regFinished")));
-			var members = Do (() => Phone.Tap ("btnSync"));
+			var members = Tap ("btnSync");
 			Assert.Contains ("txtName: TextView \"Ben Okafor\"", members);
 			Assert.DoesNotContain ("Zoe", members);
 			Assert.True (Invited (u, "zoe@example.org", "1"));
-			Do (() => Phone.Type ("editProfileURL", "http://www.velsavo.com/annaberg"));
-			Assert.Contains ("-- toast: annaberg is taken.", Do (() => Phone.Tap ("btnSet")));
-			Do (() => Phone.Type ("editProfileURL", "http://www.velsavo.com/" + u.id + "x"));
-			Assert.Contains ("-- toast: Success", Do (() => Phone.Tap ("btnSet")));
+			Type ("editProfileURL", "http://www.velsavo.com/annaberg");
+			Assert.Contains ("-- toast: annaberg is taken.", Tap ("btnSet"));
+			Type ("editProfileURL", "http://www.velsavo.com/" + u.id + "x");
+			Assert.Contains ("-- toast: Success", Tap ("btnSet"));
 			Assert.Equal (u.id + "x", u.Get ("vanity"));
-			Do (() => Phone.Tap ("btnContinue"));
-			Do (() => Phone.Type ("edit_address", "Bryggen 1, Bergen, Norway"));
-			Assert.Contains ("== MobileProfileWebViewActivity", Do (() => Phone.Tap ("btn_set_location")));
+			Tap ("btnContinue");
+			Type ("edit_address", "Bryggen 1, Bergen, Norway");
+			Assert.Contains ("== MobileProfileWebViewActivity", Tap ("btn_set_location"));
 			Assert.Equal ("Norway", u.Get ("country"));
 			Assert.Contains ("txt_location_shown: TextView \"Bryggen 1, Bergen, Norway\"", Do (() => Phone.Open ("TrustFlowGeoLocationPageActivity", null)));
 		}
@@ -76,11 +74,11 @@ namespace Velsavo.Tests
 			Contacts (Ben, Zoe);
 			var list = ChooseContacts (u);
 			Assert.Contains ("tvPhoneContactCount: TextView \"2 contacts\"", list);
-			Assert.Contains ("imgGiveCheck", Do (() => Phone.Tap ("btnGive")));
+			Assert.Contains ("imgGiveCheck", Tap ("btnGive"));
 			Assert.True (Invited (u, "zoe@example.org", "0"));
-			Assert.Contains ("imgFanCheck", Do (() => Phone.Tap ("btnFan")));
+			Assert.Contains ("imgFanCheck", Tap ("btnFan"));
 			Assert.Contains (1002, u.following);
-			Assert.Contains ("== FriendCategoryActivity", Do (() => Phone.Tap ("btnFriend")));
+			Assert.Contains ("== FriendCategoryActivity", Tap ("btnFriend"));
 		}
 
 		[Fact]
@@ -89,21 +87,21 @@ namespace Velsavo.Tests
 			var u = NewMember ();
 			Contacts (Carla);
 			ChooseContacts (u);
-			Assert.Contains ("categoryList: ListView 0 rows", Do (() => Phone.Tap ("btnFriend")));
-			Assert.Contains ("Please choose at least one person.", Do (() => Phone.Tap ("done")));
+			Assert.Contains ("categoryList: ListView 0 rows", Tap ("btnFriend"));
+			Assert.Contains ("Please choose at least one person.", Tap ("done"));
 			Do (() => Phone.PressDialogButton ("OK"));
 			foreach (var name in new[] { "Neighbours", " ", "Work" }) {
-				Do (() => Phone.Tap ("createButton"));
-				Do (() => Phone.Type ("categoryNameInput", name));
-				Do (() => Phone.Tap ("createButton"));
+				Tap ("createButton");
+				Type ("categoryNameInput", name);
+				Tap ("createButton");
 			}
 			Assert.Equal (new[] { "Neighbours", "Work" }, S.groups.Where (g => g.owner == u.number).Select (g => g.name));
-			Do (() => Phone.Tap ("subscribeCheckbox#1"));
-			Do (() => Phone.Tap ("deleteButton"));
-			Assert.Contains ("Untick it", Do (() => Phone.Tap ("deleteCategory#1")));
+			Tap ("subscribeCheckbox#1");
+			Tap ("deleteButton");
+			Assert.Contains ("Untick it", Tap ("deleteCategory#1"));
 			Do (() => Phone.PressDialogButton ("OK"));
-			Do (() => Phone.Tap ("deleteCategory#2"));
-			Assert.Contains ("== InviteActivity", Do (() => Phone.Tap ("done")));
+			Tap ("deleteCategory#2");
+			Assert.Contains ("== InviteActivity", Tap ("done"));
 			var kept = Assert.Single (S.groups, g => g.owner == u.number);
 			Assert.Equal ("Neighbours " + 1003, kept.name + " " + string.Join (",", kept.members));
 			Assert.Contains (1003, u.requests);
@@ -116,12 +114,12 @@ namespace Velsavo.Tests
 			var saved = new[] { "friendshown", "fanshown", "influencersshown", "glist" }.ToDictionary (k => k, anna.Get);
 			try {
 				anna.settings ["glist"] = "";
-				Allow (SignIn (Anna, AnnasPassword));
-				Do (() => Phone.Tap ("imgMore"));
-				Do (() => Phone.Tap ("b010"));
-				Assert.Contains ("category#2: TextView \"Makers\"", Do (() => Phone.Tap ("filter_friends")));
-				Do (() => Phone.Tap ("subscribeCheckbox#2"));
-				Assert.Contains ("== NewsFeedActivity", Do (() => Phone.Tap ("done")));
+				Home ();
+				Tap ("imgMore");
+				Tap ("b010");
+				Assert.Contains ("category#2: TextView \"Makers\"", Tap ("filter_friends"));
+				Tap ("subscribeCheckbox#2");
+				Assert.Contains ("== NewsFeedActivity", Tap ("done"));
 				Assert.Equal ("6002", anna.Get ("glist"));
 			} finally {
 				foreach (var k in saved)
@@ -139,7 +137,7 @@ namespace Velsavo.Tests
 			var screen = ChooseContacts (u);
 			Assert.Contains ("inviteSyncLimitProfileUrlTextView: TextView \"Share your profile instead: http://www.velsavo.com/" + u.id + "\"", screen);
 			Assert.Contains ("InviteListView: ListView 0 rows", screen);
-			Assert.DoesNotContain ("-- dialog", Do (() => Phone.Tap ("inviteSyncLimitOKButton")));
+			Assert.DoesNotContain ("-- dialog", Tap ("inviteSyncLimitOKButton"));
 		}
 	}
 }

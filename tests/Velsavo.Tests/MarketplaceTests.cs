@@ -13,9 +13,7 @@ namespace Velsavo.Tests
 		static VelsavoServer.State S => TestPhone.Server.Api.S;
 		static VelsavoServer.Listing Listing (int id) => S.listings.Find (l => l.id == id);
 
-		static string Row (string screen, string text) => Regex.Split (screen, @"\n    \[\d+\] ").First (r => r.Contains (text));
 		static int RowNumber (string screen, string text) => int.Parse (Regex.Matches (screen, @"\n    \[(\d+)\] (?:(?!\n    \[).)*", RegexOptions.Singleline).First (m => m.Value.Contains (text)).Groups [1].Value);
-		static string Id (string row, string name) => Regex.Match (row, @"\b" + name + @"(#\d+)?(?=:)").Value;
 
 		static string Open (string activity, string key, string value) => Do (() => Phone.Open (activity, new Dictionary<string, object> { [key] = value }));
 
@@ -30,13 +28,13 @@ namespace Velsavo.Tests
 		{
 			SignIn (Anna, AnnasPassword);
 			var feed = Do (() => Phone.Open ("NewsFeedActivity", null));
-			var item = Do (() => Phone.Tap (Id (Row (feed, "\"Handmade leather wallet\""), "inner")));
+			var item = Tap (Id (Row (feed, "\"Handmade leather wallet\""), "inner"));
 			Assert.Contains ("TitleTextView: TextView \"Handmade leather wallet\"", item);
 			Assert.Contains ("PriceTextView: TextView \"$35.00\"", item);
 			Assert.Contains ("PhotoImageView: ImageView image", item);
 			Assert.Contains ("UserNameTextView: TextView \"Ben Okafor (", item);
 			int left = Listing (4001).quantity, bought = S.transactions.Count (t => t.user == 1001 && t.explanation == "purchase:4001");
-			Assert.Contains ("-- dialog \"We received your order for Handmade leather wallet\"", Do (() => Phone.Tap ("BuySubmitButton")));
+			Assert.Contains ("-- dialog \"We received your order for Handmade leather wallet\"", Tap ("BuySubmitButton"));
 			Assert.Equal (left - 1, Listing (4001).quantity);
 			Assert.Equal (bought + 1, S.transactions.Count (t => t.user == 1001 && t.explanation == "purchase:4001"));
 		}
@@ -46,13 +44,13 @@ namespace Velsavo.Tests
 		{
 			var list = List ("ben@velsavo.example", "Harbor#2016", "1002");
 			var item = Do (() => Phone.Pick ("marketproductgrid", RowNumber (list, "Vintage film camera")));
-			Assert.Contains ("txtIntroText: TextView \"Film not included. Ships in its original case.\"", Do (() => Phone.Tap ("NotesToBuyerButton")));
+			Assert.Contains ("txtIntroText: TextView \"Film not included. Ships in its original case.\"", Tap ("NotesToBuyerButton"));
 			Do (Phone.Back);
 			var next = Listing (4002).bids.Max (b => b.amount) + 1;
-			Assert.Contains ("\"Congratulations, you are the leading bidder.\"", Do (() => Phone.Tap ("BuySubmitButton")));
+			Assert.Contains ("\"Congratulations, you are the leading bidder.\"", Tap ("BuySubmitButton"));
 			Assert.Equal ((1002, next), Listing (4002).bids.OrderBy (b => b.amount).Select (b => (b.user, b.amount)).Last ());
-			Do (() => Phone.Type ("FurtherBidAmountField", "1"));
-			Assert.Contains ("Your bid must be at least " + (next + 1).ToString ("0.00") + ".", Do (() => Phone.Tap ("ConfirmBidButton")));
+			Type ("FurtherBidAmountField", "1");
+			Assert.Contains ("Your bid must be at least " + (next + 1).ToString ("0.00") + ".", Tap ("ConfirmBidButton"));
 			Assert.Equal (next, Listing (4002).bids.Max (b => b.amount));
 		}
 
@@ -61,7 +59,7 @@ namespace Velsavo.Tests
 		{
 			SignIn ("ben@velsavo.example", "Harbor#2016");
 			Open ("MarketplaceItemActivity", "EncodedListingID", "4001");
-			Assert.Contains ("-- dialog \"Velsavo\": You cannot buy your own listing.", Do (() => Phone.Tap ("BuySubmitButton")));
+			Assert.Contains ("-- dialog \"Velsavo\": You cannot buy your own listing.", Tap ("BuySubmitButton"));
 		}
 
 		[Fact]
@@ -69,7 +67,7 @@ namespace Velsavo.Tests
 		{
 			SignIn (Anna, AnnasPassword);
 			Open ("MarketplaceItemActivity", "EncodedListingID", "4002");
-			var history = Do (() => Phone.Tap ("ViewBiddingHistoryButton"));
+			var history = Tap ("ViewBiddingHistoryButton");
 			Assert.Contains ("BidsListView: ListView " + Listing (4002).bids.Count + " rows", history);
 			Assert.Matches ("bidderName(#\\d+)?: TextView \"Ben Okafor\"\n.*bidAmount(#\\d+)?: TextView \"\\$65.00\"", history);
 		}
@@ -81,11 +79,11 @@ namespace Velsavo.Tests
 			try {
 				SignIn (Anna, AnnasPassword);
 				Open ("MarketplaceItemActivity", "EncodedListingID", "4003");
-				var rating = Do (() => Phone.Tap ("SellerSection"));
+				var rating = Tap ("SellerSection");
 				Assert.Contains ("PositiveTotal: TextView \"(11)\"", rating);
 				Assert.Contains ("NegativeTotal: TextView \"(1)\"", rating);
 				Assert.Contains ("StarFivePositive: ImageView", rating);
-				var feedback = Do (() => Phone.Tap ("Backbutton"));
+				var feedback = Tap ("Backbutton");
 				Assert.Contains ("SellerRatingList: ListView 10 rows", feedback);
 				Assert.Contains ("TextView \"Lesson 1\"", feedback);
 				var more = Do (() => Phone.Scroll ("SellerRatingList", 9));

@@ -23,17 +23,12 @@ namespace Velsavo.Tests
 
 		static string Feed ()
 		{
-			if (SignIn (Anna, AnnasPassword).Contains ("\"Permission\""))
-				Do (() => Phone.PressDialogButton ("Allow"));
-			Do (() => Phone.Tap ("imgMore"));
-			return Do (() => Phone.Tap ("b010"));
+			More ();
+			return Tap ("b010");
 		}
 
 		/// <summary>The row of a list that shows text (a feed row that is not a repost).</summary>
-		static string Row (string screen, string text) => Regex.Split (screen, @"\n    \[\d+\] ").First (r => r.Contains (text) && !r.Contains ("outterUserName"));
-
-		/// <summary>The screen's name (with #N) of the view named name in that row.</summary>
-		static string Id (string row, string name) => Regex.Match (row, @"\b" + name + @"(#\d+)?(?=:)").Value;
+		static string Row (string screen, string text) => TestPhone.Row (screen, text, "outterUserName");
 
 		static int Likes (string row) => int.Parse (Regex.Match (row, "LikeNum(#\\d+)?: TextView \"(\\d+) like").Groups [2].Value);
 
@@ -49,13 +44,13 @@ namespace Velsavo.Tests
 				Assert.Contains ("\"Ben Okafor posted a status\"", ben);
 				Assert.Matches ("LikeNum(#\\d+)?: TextView \"2 likes\"", ben);
 				Assert.Matches ("CommentNum(#\\d+)?: TextView \"\\d+ comments?\"", ben);
-				var fans = Do (() => Phone.Tap ("filter_fans"));
+				var fans = Tap ("filter_fans");
 				Assert.Contains ("New strings, new songs.", fans);
 				Assert.DoesNotContain ("Evening walk by the river.", fans);
-				Do (() => Phone.Tap ("filter_friends"));
-				var friends = Do (() => Phone.Tap ("done"));
+				Tap ("filter_friends");
+				var friends = Tap ("done");
 				Assert.DoesNotContain ("New strings, new songs.", friends);
-				Assert.Contains ("== ZoomInActivity", Do (() => Phone.Tap (Id (Row (friends, "Evening walk by the river."), "StatusPost"))));
+				Assert.Contains ("== ZoomInActivity", Tap (Id (Row (friends, "Evening walk by the river."), "StatusPost")));
 			} finally {
 				Change (() => {
 					foreach (var k in keys)
@@ -89,17 +84,17 @@ namespace Velsavo.Tests
 			var row = Row (Feed (), "New strings, new songs.");
 			int n = Likes (row);
 			bool liked = story.likes.Contains (1001);
-			Assert.Equal (liked ? n - 1 : n + 1, Likes (Row (Do (() => Phone.Tap (Id (row, "like_button"))), "New strings, new songs.")));
+			Assert.Equal (liked ? n - 1 : n + 1, Likes (Row (Tap (Id (row, "like_button")), "New strings, new songs.")));
 			Assert.NotEqual (liked, story.likes.Contains (1001));
-			Assert.Equal (n, Likes (Row (Do (() => Phone.Tap (Id (row, "like_button"))), "New strings, new songs.")));
+			Assert.Equal (n, Likes (Row (Tap (Id (row, "like_button")), "New strings, new songs.")));
 			Assert.Equal (liked, story.likes.Contains (1001));
 
-			Do (() => Phone.Tap (Id (row, "StatusPost")));
+			Tap (Id (row, "StatusPost"));
 			bool photoLiked = photo.likes.Contains (1001);
-			var detail = Do (() => Phone.Tap ("storyDetailListview_like#2"));
+			var detail = Tap ("storyDetailListview_like#2");
 			Assert.Contains (photoLiked ? "button_like_unlit" : "button_like_lit", Row (detail, "Photos/2102"));
 			Assert.NotEqual (photoLiked, photo.likes.Contains (1001));
-			Do (() => Phone.Tap ("storyDetailListview_like#2"));
+			Tap ("storyDetailListview_like#2");
 			Assert.Equal (photoLiked, photo.likes.Contains (1001));
 		}
 
@@ -107,47 +102,47 @@ namespace Velsavo.Tests
 		public void CommentsAreListedANewOneAppearsAndAnEmptyOneIsNotSent ()
 		{
 			var story = S.stories.Find (s => s.id == 3003);
-			var comments = Do (() => Phone.Tap (Id (Row (Feed (), "Trying Velsavo's trust flow"), "comment_button")));
+			var comments = Tap (Id (Row (Feed (), "Trying Velsavo's trust flow"), "comment_button"));
 			Assert.Contains ("commentTextView: TextView \"Welcome aboard!\"", comments);
 			int n = story.comments.Count;
-			Do (() => Phone.Tap ("PostButton"));
+			Tap ("PostButton");
 			Assert.Equal (n, story.comments.Count);
-			Do (() => Phone.Type ("InputArea", "Thanks, Carla!"));
-			Assert.Contains ("\"Thanks, Carla!\"", Do (() => Phone.Tap ("PostButton")));
+			Type ("InputArea", "Thanks, Carla!");
+			Assert.Contains ("\"Thanks, Carla!\"", Tap ("PostButton"));
 			Assert.Equal ("Thanks, Carla!", story.comments.Last ().text);
 
-			var feed = Do (() => Phone.Tap ("BackButton"));
-			Do (() => Phone.Tap (Id (Row (feed, "New strings, new songs."), "StatusPost")));
-			Do (() => Phone.Tap ("storyDetailListview_comment#2"));
-			Do (() => Phone.Type ("InputArea", "Nice studio"));
-			Assert.Contains ("\"Nice studio\"", Do (() => Phone.Tap ("PostButton")));
+			var feed = Tap ("BackButton");
+			Tap (Id (Row (feed, "New strings, new songs."), "StatusPost"));
+			Tap ("storyDetailListview_comment#2");
+			Type ("InputArea", "Nice studio");
+			Assert.Contains ("\"Nice studio\"", Tap ("PostButton"));
 			Assert.Equal ("Nice studio", S.photos.Find (p => p.id == 2102).comments.Last ().text);
 		}
 
 		[Fact]
 		public void WhoLikedListsThePeopleWithFanAndFriendActions ()
 		{
-			var likers = Do (() => Phone.Tap (Id (Row (Feed (), "New strings, new songs."), "LikeNum")));
+			var likers = Tap (Id (Row (Feed (), "New strings, new songs."), "LikeNum"));
 			Assert.DoesNotContain ("FanButton", Row (likers, "\"Anna Berg\""));
 			var elena = Row (likers, "\"Elena Rossi\"");
 			Assert.Contains ("@drawable/not_fan", elena);
-			Assert.Contains ("ImageButton @drawable/fan", Row (Do (() => Phone.Tap (Id (elena, "FanButton"))), "\"Elena Rossi\""));
+			Assert.Contains ("ImageButton @drawable/fan", Row (Tap (Id (elena, "FanButton")), "\"Elena Rossi\""));
 			Assert.Contains (1005, AnnaOnServer.following);
-			Assert.Contains ("@drawable/not_fan", Row (Do (() => Phone.Tap (Id (elena, "FanButton"))), "\"Elena Rossi\""));
+			Assert.Contains ("@drawable/not_fan", Row (Tap (Id (elena, "FanButton")), "\"Elena Rossi\""));
 			Assert.DoesNotContain (1005, AnnaOnServer.following);
-			Assert.Contains ("== FriendCategoryActivity", Do (() => Phone.Tap (Id (elena, "FriendButton"))));
+			Assert.Contains ("== FriendCategoryActivity", Tap (Id (elena, "FriendButton")));
 		}
 
 		[Fact]
 		public void ARepostAppearsInTheFeed ()
 		{
 			try {
-				var repost = Do (() => Phone.Tap (Id (Row (Feed (), "Evening walk by the river."), "share_button")));
+				var repost = Tap (Id (Row (Feed (), "Evening walk by the river."), "share_button"));
 				Assert.Contains ("repostImageViewtext: TextView \"Carla Mendes\"", repost);
-				Do (() => Phone.Type ("repostReponse", "What a view"));
-				Assert.Contains ("== NewsFeedActivity", Do (() => Phone.Tap ("buttonNewPost")));
+				Type ("repostReponse", "What a view");
+				Assert.Contains ("== NewsFeedActivity", Tap ("buttonNewPost"));
 				Do (Phone.Back);
-				var feed = Do (() => Phone.Tap ("b010"));
+				var feed = Tap ("b010");
 				Assert.Matches ("outterUserName(#\\d+)?: TextView \"Anna Berg shared a post\"\n.*\n.*OutterPostText(#\\d+)?: TextView \"What a view\"", feed);
 			} finally {
 				Change (() => S.stories.RemoveAll (s => s.text == "What a view"));
@@ -163,14 +158,14 @@ namespace Velsavo.Tests
 				var feed = Feed ();
 				Assert.DoesNotContain ("similarStories", Row (feed, "Evening walk by the river."));
 				var row = Row (feed, "New strings, new songs.");
-				var detail = Do (() => Phone.Tap (Id (row, "StatusPost")));
+				var detail = Tap (Id (row, "StatusPost"));
 				Assert.Contains ("storyDetailListview_image#1: ImageView http://mobile.velsavo.com/Photos/2102.jpg", detail);
 				Assert.Contains ("storyDetailListview_image#2: ImageView http://mobile.velsavo.com/Photos/2103.jpg", detail);
-				Assert.Contains ("== ZoomInActivity", Do (() => Phone.Tap ("storyDetailListview_image#2")));
+				Assert.Contains ("== ZoomInActivity", Tap ("storyDetailListview_image#2"));
 				Assert.NotNull (Phone.Current.FindViewById<PhotoView> (Resource.Id.image).bm);
 				Do (Phone.Back);
 				Do (Phone.Back);
-				var similar = Do (() => Phone.Tap (Id (row, "similarStories")));
+				var similar = Tap (Id (row, "similarStories"));
 				Assert.Contains ("== SimilarStoriesActivity", similar);
 				Assert.Contains ("\"Jam session tonight #music\"", similar);
 			} finally {

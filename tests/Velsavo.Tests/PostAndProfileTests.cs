@@ -17,7 +17,7 @@ namespace Velsavo.Tests
 		static bool IsPng (long photo) => S.Uploads [photo].Take (4).SequenceEqual (new byte[] { 0x89, (byte) 'P', (byte) 'N', (byte) 'G' });
 
 		/// <summary>Picks the first photo of the picker's grid (the device's Pictures folder may hold several).</summary>
-		static string PickPhoto (string picker) => Do (() => Phone.Tap (picker.Contains ("imgPhoto#1") ? "imgPhoto#1" : "imgPhoto"));
+		static string PickPhoto (string picker) => Tap (picker.Contains ("imgPhoto#1") ? "imgPhoto#1" : "imgPhoto");
 
 		/// <summary>Runs a test and then takes away the stories and profile photos it made, so other tests see the seed's.</summary>
 		static void Cleanly (Action test)
@@ -37,8 +37,8 @@ namespace Velsavo.Tests
 
 		static string Feed (string email, string password)
 		{
-			ProtectAccountTests.More (email, password);
-			return Do (() => Phone.Tap ("b010"));
+			More (email, password);
+			return Tap ("b010");
 		}
 
 		[Fact]
@@ -46,15 +46,15 @@ namespace Velsavo.Tests
 		{
 			Cleanly (() => {
 				Feed (Anna, AnnasPassword);
-				Do (() => Phone.Tap ("btnStatus"));
-				Do (() => Phone.Tap ("txtFriend"));
-				Do (() => Phone.Tap ("subscribeCheckbox#1"));
-				Assert.Contains ("txtFriend: TextView \"Choose friends\"", Do (() => Phone.Tap ("done")));
-				Do (() => Phone.Type ("editPostText", "Family dinner on Sunday"));
-				Assert.Contains ("== NewsFeedActivity", Do (() => Phone.Tap ("btnPost")));
+				Tap ("btnStatus");
+				Tap ("txtFriend");
+				Tap ("subscribeCheckbox#1");
+				Assert.Contains ("txtFriend: TextView \"Choose friends\"", Tap ("done"));
+				Type ("editPostText", "Family dinner on Sunday");
+				Assert.Contains ("== NewsFeedActivity", Tap ("btnPost"));
 				Assert.Equal (new long[] { 6001 }, Last (Anna).groups);
 				Do (() => Phone.Back ());
-				Assert.Contains ("Family dinner on Sunday", Do (() => Phone.Tap ("b010")));
+				Assert.Contains ("Family dinner on Sunday", Tap ("b010"));
 				Assert.Contains ("Family dinner on Sunday", Feed ("carla@velsavo.example", "Lisbon#2016"));
 				Assert.DoesNotContain ("Family dinner on Sunday", Feed ("ben@velsavo.example", "Harbor#2016"));
 			});
@@ -65,10 +65,10 @@ namespace Velsavo.Tests
 		{
 			Cleanly (() => {
 				Feed ("carla@velsavo.example", "Lisbon#2016");
-				PickPhoto (Do (() => Phone.Tap ("btnPhoto")));
-				Assert.Contains ("listViewPostPhotos: ListView 1 rows", Do (() => Phone.Tap ("btnDone")));
-				Do (() => Phone.Type ("editPostText", "At the market"));
-				Do (() => Phone.Tap ("btnPost"));
+				PickPhoto (Tap ("btnPhoto"));
+				Assert.Contains ("listViewPostPhotos: ListView 1 rows", Tap ("btnDone"));
+				Type ("editPostText", "At the market");
+				Tap ("btnPost");
 				var story = Last ("carla@velsavo.example");
 				Assert.Equal ("At the market", story.text);
 				Assert.True (IsPng (Assert.Single (story.photos)));
@@ -79,13 +79,13 @@ namespace Velsavo.Tests
 		public void NothingToPostIsNotPosted ()
 		{
 			Feed ("carla@velsavo.example", "Lisbon#2016");
-			Do (() => Phone.Tap ("btnStatus"));
-			Assert.DoesNotContain ("btnPost", Do (() => Phone.Type ("editPostText", "   ")));
-			PickPhoto (Do (() => Phone.Tap ("imgBtnCamera")));
-			Do (() => Phone.Tap ("btnDone"));
-			Do (() => Phone.Tap ("imgBtnClose"));
+			Tap ("btnStatus");
+			Assert.DoesNotContain ("btnPost", Type ("editPostText", "   "));
+			PickPhoto (Tap ("imgBtnCamera"));
+			Tap ("btnDone");
+			Tap ("imgBtnClose");
 			int count = S.stories.Count;
-			Assert.Contains ("== PostStatusActivity", Do (() => Phone.Tap ("btnPost")));
+			Assert.Contains ("== PostStatusActivity", Tap ("btnPost"));
 			Assert.Equal (count, S.stories.Count);
 		}
 
@@ -93,22 +93,22 @@ namespace Velsavo.Tests
 		public void FacebookAndTwitterConnectOnlyThroughTheirSignIn ()
 		{
 			Feed ("elena@velsavo.example", "Coach#2016");
-			Do (() => Phone.Tap ("btnStatus"));
-			Assert.Contains ("-- dialog \"Facebook is not connected\"", Do (() => Phone.Tap ("imgBtnFacebook")));
+			Tap ("btnStatus");
+			Assert.Contains ("-- dialog \"Facebook is not connected\"", Tap ("imgBtnFacebook"));
 			Do (() => Phone.PressDialogButton ("positive"));
 			AccessToken.CurrentAccessToken = new AccessToken ("fb-elena", "velsavo-android", "elena");
 			try {
-				var pages = Do (() => Phone.Tap ("imgBtnFacebook"));
+				var pages = Tap ("imgBtnFacebook");
 				Assert.Contains ("== FacebookPageSelectionActivity", pages);
 				Assert.Contains ("\"Elena Rossi page\"", pages);
 			} finally {
 				AccessToken.CurrentAccessToken = null;
 			}
 			Do (() => Phone.Pick ("listViewFacebookPages", 1));
-			Assert.Contains ("imgBtnFacebook: ImageButton @drawable/fb_on", Do (() => Phone.Tap ("btnSubmit")));
+			Assert.Contains ("imgBtnFacebook: ImageButton @drawable/fb_on", Tap ("btnSubmit"));
 			Assert.Equal ("me", User ("elena@velsavo.example").Get ("facebookPage"));
 
-			Do (() => Phone.Tap ("imgBtnTwitter"));
+			Tap ("imgBtnTwitter");
 			Phone.Tap ("imgBtnTwitter"); // the app waits for the sign-in screen, so it is not idle
 			Assert.Contains ("== WebAuthenticatorActivity", Phone.Screen ());
 			Assert.Contains ("auto-publish using Twitter", Do (() => Phone.Back ()));
@@ -124,19 +124,19 @@ namespace Velsavo.Tests
 		public void TheProfileShowsTheHeaderAndChangesBothPhotos ()
 		{
 			Cleanly (() => {
-				ProtectAccountTests.More ("ben@velsavo.example", "Harbor#2016");
-				var profile = Do (() => Phone.Tap ("BtnProfile"));
+				More ("ben@velsavo.example", "Harbor#2016");
+				var profile = Tap ("BtnProfile");
 				Assert.Contains ("txtFirstName: TextView \"Ben\"", profile);
 				Assert.Contains ("Finished a new batch of wallets", profile);
 				var ben = User ("ben@velsavo.example");
 				foreach (var image in new[] { "imgUserImage", "imgCoverPhoto" }) {
-					PickPhoto (Do (() => Phone.Tap (image)));
-					Assert.Contains ("== CropActivity", Do (() => Phone.Tap ("btnDone")));
-					Assert.Contains ("== ProfileActivity", Do (() => Phone.Tap ("cropbutton")));
+					PickPhoto (Tap (image));
+					Assert.Contains ("== CropActivity", Tap ("btnDone"));
+					Assert.Contains ("== ProfileActivity", Tap ("cropbutton"));
 				}
 				Assert.True (IsPng (ben.photo) && IsPng (ben.cover));
 				Do (() => Phone.Back ());
-				Assert.Contains ("imgCoverPhoto: ImageView http://mobile.velsavo.com/Photos/" + ben.cover + ".jpg", Do (() => Phone.Tap ("BtnProfile")));
+				Assert.Contains ("imgCoverPhoto: ImageView http://mobile.velsavo.com/Photos/" + ben.cover + ".jpg", Tap ("BtnProfile"));
 			});
 		}
 	}

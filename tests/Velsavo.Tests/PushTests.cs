@@ -19,8 +19,6 @@ namespace Velsavo.Tests
 		static string Push (string url) => Do (() => Phone.StartService ("CloudNotificationListenerService", "com.google.android.c2dm.intent.RECEIVE",
 			new Dictionary<string, object> { ["title"] = "Velsavo", ["message"] = "News", ["initialURL"] = url, ["UserNumber"] = "1001", ["me"] = "anna-autologin", ["qid"] = "7" }));
 
-		static string Allow (string screen) => screen.Contains ("\"Permission\"") ? Do (() => Phone.PressDialogButton ("Allow")) : screen;
-
 		[Fact]
 		public void TheStartRecordsThePushTokenWithTheServer ()
 		{
@@ -67,9 +65,9 @@ namespace Velsavo.Tests
 		[Fact]
 		public void CashOutOpensThePageWithTheServersKeyCode ()
 		{
-			Allow (SignIn (Anna, AnnasPassword));
+			Home ();
 			Do (() => Phone.FollowLink ("https://secure.velsavo.com/FBBank/Default.aspx"));
-			var screen = Do (() => Phone.Tap ("btnCashOut"));
+			var screen = Tap ("btnCashOut");
 			Assert.Contains ("PushNotificationWebView: WebView url=https://secure.velsavo.com/Bank/VelsavoCashOut.aspx?u=1001&me=anna-autologin&KeyCode=", screen);
 			Assert.Contains ("%3A" + Android.OS.Build.Serial, screen);
 			Assert.True (Prefs.GetBoolean ("SignedIn", false)); // signed in again by the link's token
@@ -83,11 +81,11 @@ namespace Velsavo.Tests
 				["initialURL"] = "velsavo.com://home/?Redirecting=SaveTestimonial&TestimonialFormCode=t1&CashOutStoryId=55", ["UserNumber"] = "1001" })));
 			int Sent () { lock (Server.Api) return Server.Api.S.Records.Count (r => r.Name == "SaveTestimonialHandler"); }
 			int before = Sent ();
-			Assert.Contains ("== PostCashOutStoryActivity", Do (() => Phone.Tap ("post_submit")));
+			Assert.Contains ("== PostCashOutStoryActivity", Tap ("post_submit"));
 			Assert.Equal (before, Sent ());
-			Do (() => Phone.Type ("add_story", "Cashed out at last"));
-			Do (() => Phone.Tap ("post_photo"));
-			Do (() => Phone.Tap ("popup_tv_upload"));
+			Type ("add_story", "Cashed out at last");
+			Tap ("post_photo");
+			Tap ("popup_tv_upload");
 			Assert.Contains ("== BalanceActivity", Do (() => Phone.PressDialogButton ("Confirm")));
 			lock (Server.Api) {
 				var r = Server.Api.S.Records.Last (x => x.Name == "SaveTestimonialHandler");

@@ -11,30 +11,21 @@ namespace Velsavo.Tests
 	{
 		static VelsavoServer.State S => Server.Api.S;
 
-		static string More (string email, string password)
-		{
-			if (SignIn (email, password).Contains ("\"Permission\""))
-				Do (() => Phone.PressDialogButton ("Allow"));
-			return Tap ("imgMore");
-		}
-
-		static string Tap (string id) => Do (() => Phone.Tap (id));
-
 		[Fact]
 		public void SearchShowsSuggestionsPeopleHashtagsAndRecentSearches ()
 		{
 			More ("elena@velsavo.example", "Coach#2016");
 			Tap ("BtnSearch");
-			Assert.Contains ("TextView \"David Kim\"", Do (() => Phone.Type ("editText1", "davi"))); // the answers to "d", "da"... may come in any order
+			Assert.Contains ("TextView \"David Kim\"", Type ("editText1", "davi")); // the answers to "d", "da"... may come in any order
 			var people = Tap ("imageButtonSubmitUserSearch");
 			Assert.Contains ("== SearchUserActivity", people);
 			Assert.Contains ("userNameTextView: TextView \"David Kim\"", people);
 			Do (Phone.Back);
-			Do (() => Phone.Type ("editText1", ""));
-			Assert.Contains ("textViewHashtag: TextView \"#music\"", Do (() => Phone.Type ("editText1", "#mus")));
+			Type ("editText1", "");
+			Assert.Contains ("textViewHashtag: TextView \"#music\"", Type ("editText1", "#mus"));
 			Assert.Contains ("story_statusPost: TextView \"New strings, new songs. #music\"", Do (() => Phone.Pick ("searchHistoryListView", 0)));
 			Do (Phone.Back);
-			Do (() => Phone.Type ("editText1", ""));
+			Type ("editText1", "");
 			var empty = Tap ("imageButtonSubmitUserSearch");
 			Assert.Contains ("== SearchActivity", empty);
 			Assert.DoesNotContain ("-- dialog", empty);
@@ -51,7 +42,7 @@ namespace Velsavo.Tests
 		{
 			More ("carla@velsavo.example", "Lisbon#2016");
 			Tap ("BtnSearch");
-			Do (() => Phone.Type ("editText1", "ben"));
+			Type ("editText1", "ben");
 			Tap ("imageButtonSubmitUserSearch");
 			var home = Tap ("rltvContainer");
 			Assert.Contains ("== MobileProfileWebViewActivity ==", home);

@@ -9,14 +9,11 @@ namespace Velsavo.Tests
 {
 	public class SellWizardTests
 	{
-		static string Tap (string id) => Do (() => Phone.Tap (id));
-		static string Type (string id, string text) => Do (() => Phone.Type (id, text));
 
 		/// <summary>Signs in and follows the push link that opens the wizard.</summary>
 		static string Wizard (string email, string password, string user)
 		{
-			if (SignIn (email, password).Contains ("\"Permission\""))
-				Do (() => Phone.PressDialogButton ("Allow"));
+			Home (email, password);
 			return Do (() => Phone.Open ("PushNotificationWebViewActivity", new Dictionary<string, object> { ["initialURL"] = "velsavo.com://home/?Redirecting=productListing", ["UserNumber"] = user }));
 		}
 

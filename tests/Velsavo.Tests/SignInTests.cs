@@ -60,11 +60,11 @@ namespace Velsavo.Tests
 		public void ForgotPasswordSendsTheEmailOnlyForAKnownAddress ()
 		{
 			Do (() => Phone.Open ("SignInActivity", null));
-			Do (() => Phone.Tap ("forgotPassword"));
-			Do (() => Phone.Type ("EmailInput", "nobody@velsavo.example"));
-			Assert.Contains ("ErrorMessage: TextView \"We could not reset", Do (() => Phone.Tap ("UpdateButton")));
-			Do (() => Phone.Type ("EmailInput", "ben@velsavo.example"));
-			var screen = Do (() => Phone.Tap ("UpdateButton"));
+			Tap ("forgotPassword");
+			Type ("EmailInput", "nobody@velsavo.example");
+			Assert.Contains ("ErrorMessage: TextView \"We could not reset", Tap ("UpdateButton"));
+			Type ("EmailInput", "ben@velsavo.example");
+			var screen = Tap ("UpdateButton");
 			Assert.Contains ("== SignInActivity", screen);
 			Assert.Contains ("We have sent you an email to reset your password.", screen);
 		}
@@ -74,9 +74,9 @@ namespace Velsavo.Tests
 		{
 			Prefs.Edit ().PutBoolean ("SignedIn", false).Remove ("FirstTimeLaunch").Commit ();
 			Do (() => Phone.Open ("SignInActivity", null));
-			Assert.Contains ("myWebView: WebView url=https://secure.velsavo.com/Navigation/RegistrationWelcome.aspx", Do (() => Phone.Tap ("button_signUp_Back")));
+			Assert.Contains ("myWebView: WebView url=https://secure.velsavo.com/Navigation/RegistrationWelcome.aspx", Tap ("button_signUp_Back"));
 			Assert.Contains ("== SignInActivity", Do (() => Phone.FollowLink ("velsavo.com://signinpage/")));
-			Do (() => Phone.Tap ("button_signUp_Back"));
+			Tap ("button_signUp_Back");
 			Do (() => Phone.FollowLink ("velsavo.com://webview/?me=anna-autologin&url=https%3A%2F%2Fsecure.velsavo.com%2FNext.aspx"));
 			Assert.True (Prefs.GetBoolean ("SignedIn", false));
 			Assert.Contains ("== SISUActivity", Do (Phone.Back));
@@ -87,11 +87,9 @@ namespace Velsavo.Tests
 		public void SignOutLeavesTheNextStartSignedOut ()
 		{
 			Prefs.Edit ().PutBoolean ("FirstTimeLaunch", false).Commit ();
-			var home = SignIn (Anna, AnnasPassword);
-			if (home.Contains ("\"Permission\""))
-				Do (() => Phone.PressDialogButton ("Allow"));
-			Do (() => Phone.Tap ("imgMore"));
-			Assert.Contains ("== SignInActivity ==", Do (() => Phone.Tap ("BtnSignOut")));
+			Home ();
+			Tap ("imgMore");
+			Assert.Contains ("== SignInActivity ==", Tap ("BtnSignOut"));
 			Assert.False (Prefs.GetBoolean ("SignedIn", true));
 			Assert.Contains ("== SignInActivity", Do (() => Phone.Open ("MainActivity", null)));
 		}

@@ -1,7 +1,9 @@
 // The test run's phone: the back-end stand-in and the device stand-in, booted once (the phone boots once per process).
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Android.App;
 using Xunit;
 
@@ -38,10 +40,32 @@ namespace Velsavo.Tests
 		public static string SignIn (string email, string password)
 		{
 			Do (() => Phone.Open ("SignInActivity", null));
-			Do (() => Phone.Type ("emailInput", email));
-			Do (() => Phone.Type ("passwordInput", password));
-			return Do (() => Phone.Tap ("button_signIn"));
+			Type ("emailInput", email);
+			Type ("passwordInput", password);
+			return Tap ("button_signIn");
 		}
+
+		public static string Tap (string id) => Do (() => Phone.Tap (id));
+		public static string Type (string id, string text) => Do (() => Phone.Type (id, text));
+
+		/// <summary>Accepts the "Permission" dialog if the screen shows it; gives the screen.</summary>
+		public static string Allow (string screen) => screen.Contains ("\"Permission\"") ? Do (() => Phone.PressDialogButton ("Allow")) : screen;
+
+		/// <summary>Signs in and accepts the permissions the first sign-in on the device asks for.</summary>
+		public static string Home (string email = Anna, string password = AnnasPassword) => Allow (SignIn (email, password));
+
+		/// <summary>Signs in and opens More.</summary>
+		public static string More (string email = Anna, string password = AnnasPassword)
+		{
+			Home (email, password);
+			return Tap ("imgMore");
+		}
+
+		/// <summary>The row of a list that shows text (and not without).</summary>
+		public static string Row (string screen, string text, string without = null) => Regex.Split (screen, @"\n    \[\d+\] ").First (r => r.Contains (text) && (without == null || !r.Contains (without)));
+
+		/// <summary>The screen's name (with #N) of the view named name in that row.</summary>
+		public static string Id (string row, string name) => Regex.Match (row, @"\b" + name + @"(#\d+)?(?=:)").Value;
 
 		public const string Anna = "anna@velsavo.example", AnnasPassword = "Sunrise#2016";
 	}

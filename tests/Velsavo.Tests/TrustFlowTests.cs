@@ -14,8 +14,7 @@ namespace Velsavo.Tests
 		/// <summary>Signs Anna in and opens the people she trusts, as the system opens that screen.</summary>
 		static string PeopleITrust ()
 		{
-			if (SignIn (Anna, AnnasPassword).Contains ("\"Permission\""))
-				Do (() => Phone.PressDialogButton ("Allow"));
+			Home ();
 			return Do (() => Phone.Open ("TrustFlowPeopleTrustActivity", null));
 		}
 
@@ -33,9 +32,9 @@ namespace Velsavo.Tests
 			Assert.Matches ("txtMonetizePercent: TextView \"\\d{1,3}%\"", list);
 			Assert.Contains ("txtPeopleTrust: TextView \"People I trust ( " + Regex.Matches (list, "txtFirstName#").Count + " )\"", list);
 			var star = Row (list, "imgTrust", "Carla");
-			Assert.Contains ("-- toast: Carla Mendes is now in your top 25.", Do (() => Phone.Tap (star)));
+			Assert.Contains ("-- toast: Carla Mendes is now in your top 25.", Tap (star));
 			Assert.Contains (1003, Me.favorites);
-			var screen = Do (() => Phone.Tap (star));
+			var screen = Tap (star);
 			Assert.Contains ("-- toast: Carla Mendes was removed from your top 25.", screen);
 			Assert.Contains (star + StarOff, screen);
 			Assert.DoesNotContain (1003, Me.favorites);
@@ -51,7 +50,7 @@ namespace Velsavo.Tests
 			}
 			try {
 				var star = Row (PeopleITrust (), "imgTrust", "Carla");
-				var screen = Do (() => Phone.Tap (star));
+				var screen = Tap (star);
 				Assert.Contains ("-- toast: Your top 25 is full.", screen);
 				Assert.Contains (star + StarOff, screen);
 			} finally {
@@ -68,8 +67,8 @@ namespace Velsavo.Tests
 			lock (Server.Api)
 				Me.settings.Remove ("earningOptimized");
 			PeopleITrust ();
-			Assert.Contains ("optimize_successTitle: TextView \"Your account is optimized\"", Do (() => Phone.Tap ("btnOptimize")));
-			Do (() => Phone.Tap ("optimize_descriptionOk"));
+			Assert.Contains ("optimize_successTitle: TextView \"Your account is optimized\"", Tap ("btnOptimize"));
+			Tap ("optimize_descriptionOk");
 			Assert.Equal ("1", Me.Get ("earningOptimized"));
 			Assert.DoesNotContain ("btnOptimize", Do (() => Phone.Open ("TrustFlowPeopleTrustActivity", null)));
 		}
@@ -78,25 +77,25 @@ namespace Velsavo.Tests
 		public void TheGaugesOpenOptimizeMaximizeMonetizeAndTheirHistoryCharts ()
 		{
 			PeopleITrust ();
-			var max = Do (() => Phone.Tap ("txtMaximizeMore"));
+			var max = Tap ("txtMaximizeMore");
 			Assert.Contains ("viewpager: ViewPager page 1", max);
 			Assert.Contains ("\"MAXIMIZE your circle of trust\"", max);
-			var chart = Do (() => Phone.Tap ("maximizeTrust_gauge1Help"));
+			var chart = Tap ("maximizeTrust_gauge1Help");
 			Assert.Contains ("graph: TextView \"NetworkQuantity by day\"", chart);
 			Assert.Contains ("Button @drawable/graphTile", chart);
 			Assert.Contains ("dayAndWeekText10: TextView \"" + DateTime.UtcNow.ToString ("MMM-dd") + "\\n", chart);
 			Assert.Contains ("monthText9: TextView \"" + DateTime.UtcNow.Date.AddDays (-29).ToString ("MMM-yyyy") + "\"", Do (() => Phone.Pick ("questionSpinner", 2)));
-			Do (() => Phone.Tap ("historyBackButton"));
+			Tap ("historyBackButton");
 			Do (() => Phone.Pick ("viewpager", 0));
-			Assert.Contains ("changesAccepted: TextView \"Accept changes\"", Do (() => Phone.Tap ("optimize_now")));
-			var done = Do (() => Phone.Tap ("changesAccepted"));
+			Assert.Contains ("changesAccepted: TextView \"Accept changes\"", Tap ("optimize_now"));
+			var done = Tap ("changesAccepted");
 			Assert.Contains ("optimizeSeenButton: Button \"Done\"", done);
 			Assert.DoesNotContain ("optimize_now", done);
 			Assert.Contains ("\"MONETIZE your circle of trust\"", Do (() => Phone.Pick ("viewpager", 2)));
-			var sell = Do (() => Phone.Tap ("earnBySellDetailLink"));
+			var sell = Tap ("earnBySellDetailLink");
 			Assert.Contains ("== MorePagesOnMonetizeActivity", sell);
 			Assert.Contains ("leftGaugeTitle: TextView \"Items offered\"", sell);
-			Assert.Contains ("graph: TextView \"ProvideSaleEarnings by day\"", Do (() => Phone.Tap ("goHistoryLinkMJC")));
+			Assert.Contains ("graph: TextView \"ProvideSaleEarnings by day\"", Tap ("goHistoryLinkMJC"));
 		}
 
 		[Fact]
@@ -106,27 +105,27 @@ namespace Velsavo.Tests
 			var ben = Do (() => Phone.Open ("TrustFlowProfilePageActivity", null));
 			Assert.Contains ("txtProfileName: TextView \"Ben Okafor\"", ben);
 			Assert.Contains ("txtTrustFlowOuterNameDesc#1: TextView \"Ben Okafor", ben);
-			Do (() => Phone.Tap ("btnFeedLike#1"));
-			Assert.Contains ("section_item: RelativeLayout", Do (() => Phone.Tap ("mobile_backDownload_nextBtn")));
-			Do (() => Phone.Tap ("btnGoHome"));
+			Tap ("btnFeedLike#1");
+			Assert.Contains ("section_item: RelativeLayout", Tap ("mobile_backDownload_nextBtn"));
+			Tap ("btnGoHome");
 			Assert.Contains ("txtProfileName: TextView \"Carla Mendes\"", Do (() => Phone.Open ("TrustFlowProfilePageActivity", null)));
-			var back = Do (() => Phone.Tap ("btn_trustflow_landingpage_back"));
+			var back = Tap ("btn_trustflow_landingpage_back");
 			Assert.Contains ("txtFirstName#1: TextView \"Carla\"", back);
 			Assert.Contains ("txtFirstName#2: TextView \"Ben\"", back);
 			Do (() => Phone.Pick ("gvUserInfo", 1));
-			var history = Do (() => Phone.Tap ("trustBuiltBar"));
+			var history = Tap ("trustBuiltBar");
 			Assert.Contains ("== TrustFlowTrustBuiltHistoryPage", history);
 			Assert.Matches ("txt_time_range(#1)?: TextView \"(Today|Earlier)\"", history);
 			Assert.Matches ("txt_history_description(#\\d)?: TextView \"Anna Berg bought \\d+, \\d+ transactions?\"", history);
 			Do (Phone.Back);
-			Assert.Contains ("webView1: WebView url=http://www.velsavo.com/Earnings/Slider.aspx", Do (() => Phone.Tap ("LayoutPhotoIconPanel")));
+			Assert.Contains ("webView1: WebView url=http://www.velsavo.com/Earnings/Slider.aspx", Tap ("LayoutPhotoIconPanel"));
 		}
 
 		[Fact]
 		public void TheDisplaySettingsButtonOpensTheNotificationSettingsPage ()
 		{
 			Assert.Contains ("btnDisplaySettings: Button \"Display settings\"", Do (() => Phone.Open ("DisplaySettingsActivity", null)));
-			Assert.Contains ("generalWebView: WebView url=http://profile.example/Navigation/ControlNotificationSettings.aspx?source=mobile", Do (() => Phone.Tap ("btnDisplaySettings")));
+			Assert.Contains ("generalWebView: WebView url=http://profile.example/Navigation/ControlNotificationSettings.aspx?source=mobile", Tap ("btnDisplaySettings"));
 		}
 	}
 }

@@ -54,8 +54,10 @@ namespace Velsavo.NewAndroidApp
 
             await GetTargetProfileOwnerUserInfo();
 
-            // History needs both the profile owner and the visitor info. Without them the dialog
-            // is simply dismissed with an empty list.
+            if (TrustFlowUserInfoDownloader.visitorUserInfo == null)
+                await TrustFlowUserInfoDownloader.GetVisitorUserInfo();
+
+            // History needs both the profile owner and the visitor info.
             if (userProfileInfo != null && TrustFlowUserInfoDownloader.visitorUserInfo != null)
                 await GetTrustBuiltHistoryList();
 

@@ -23,7 +23,7 @@ namespace Velsavo.Tests
 		const string StarOff = ": ImageView @drawable/activity_my_profile_my_posts_my_trust_star_off";
 
 		[Fact]
-		public void PeopleITrustShowTheGaugesAndAFavouriteIsAddedAndRemoved ()
+		public void PeopleITrustShowTheGaugesAFavouriteIsAddedAndRemovedAndATrustBuiltLineOpensItsHistory ()
 		{
 			lock (Server.Api)
 				Me.favorites.Remove (1003);
@@ -38,6 +38,8 @@ namespace Velsavo.Tests
 			Assert.Contains ("-- toast: Carla Mendes was removed from your top 25.", screen);
 			Assert.Contains (star + StarOff, screen);
 			Assert.DoesNotContain (1003, Me.favorites);
+			Velsavo.NewAndroidApp.TrustFlowUserInfoDownloader.visitorUserInfo = null;
+			Assert.Contains ("txt_history_description: TextView \"Anna Berg bought", Tap (Row (screen, "txtTrustBuiltDescription", "Ben")));
 		}
 
 		[Fact]

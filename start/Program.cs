@@ -11,14 +11,17 @@ namespace Velsavo.Start
 	{
 		const string Help = "touches: screen | tap ID | longtap ID | pull ID | type ID TEXT | pick ID N | scroll ID N | back | button positive|negative|neutral|TEXT | link URL | choosefile | open [ACTIVITY key=value key:int=1 ...] | service SERVICE ACTION key=value ... | notification N | contact NAME;EMAIL;PHONE | wait | quit";
 
-		/// <summary>start [DATA-FOLDER] [--wipe]: the device keeps its data (preferences, files) in DATA-FOLDER (./device-data); --wipe clears it first.</summary>
+		/// <summary>start [DATA-FOLDER] [--wipe]: the device keeps its data (preferences, files) and the server its state (server-state.json) in DATA-FOLDER (./device-data); --wipe clears it first.</summary>
 		static void Main (string[] args)
 		{
-			var server = new VelsavoServer.Server ();
+			var data = args.FirstOrDefault (a => !a.StartsWith ("--")) ?? "device-data";
+			var state = System.IO.Path.Combine (data, "server-state.json");
+			if (args.Contains ("--wipe") && System.IO.File.Exists (state))
+				System.IO.File.Delete (state);
+			var server = new VelsavoServer.Server (state);
 			server.Start ();
 			WebRequest.DefaultWebProxy = server.Proxy;
 			server.TrustOnDevice ();
-			var data = args.FirstOrDefault (a => !a.StartsWith ("--")) ?? "device-data";
 			Phone.Boot (typeof (Velsavo.NewAndroidApp.MainActivity).Assembly, data, args.Contains ("--wipe"));
 			var contacts = System.IO.Path.Combine (data, "contacts.txt");
 			if (System.IO.File.Exists (contacts))

@@ -59,7 +59,7 @@ namespace Velsavo.NewAndroidApp {
             if (!Intent.GetBooleanExtra("IsFromNotificationPage", false)) {
                 if (userNo == 0 || userNo.ToString() != userNum) {
                     MoreActivity.LogOutAccount();
-                    Utilities.AutoSignIn(me);
+                    await Utilities.AutoSignIn(me);
                 }
             }
 
@@ -181,7 +181,7 @@ namespace Velsavo.NewAndroidApp {
 
                 if (partialUrls[0] == PushNotificaionWebViewClient.HomePageUrl) {
                     Log.Warn("VelsavoAndroid", "Parse home case");
-                    Utilities.LoadHomeScheme(parameters, this);
+                    await Utilities.LoadHomeScheme(parameters, this);
                     Log.Warn("VelsavoAndroid", "Home case complete");
                     Finish();
                 }
@@ -206,7 +206,7 @@ namespace Velsavo.NewAndroidApp {
 
             if (!string.IsNullOrEmpty(parameters["me"])) {
                 MoreActivity.LogOutAccount();
-                Utilities.AutoSignIn(parameters["me"]);
+                await Utilities.AutoSignIn(parameters["me"]);
             }
 
             string deviceID = Utilities.GetDeviceID(this);

@@ -173,6 +173,7 @@ namespace Velsavo.NewAndroidApp
                 editor.PutString("Email", EmailField.Text);
 				editor.PutBoolean("WELCOMEPAGE", loginResult.isInfluencer);
                 editor.PutBoolean("AccountInfoMissing", loginResult.accountInfoMissing);
+                editor.PutBoolean("FirstTimeLaunch", false);
                 editor.Apply();
 
                 // The cookie update has to happen before WebDataRequest takes the cookies, or

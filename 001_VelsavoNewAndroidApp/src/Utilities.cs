@@ -518,13 +518,13 @@ namespace Velsavo.NewAndroidApp
 			return parameters;
 		}
 
-		public static void LoadHomeScheme(NameValueCollection parameters, Activity context)
+		public static async Task LoadHomeScheme(NameValueCollection parameters, Activity context)
 		{
 			// check if unsigned in user wants to use auto signin
 			if (!string.IsNullOrEmpty(parameters["me"]) && !Utilities.UserIsSignedIn())
 			{
 				MoreActivity.LogOutAccount();
-				Utilities.AutoSignIn(parameters["me"]);
+				await Utilities.AutoSignIn(parameters["me"]);
 			}
 
 			if (Utilities.UserIsSignedIn() && !string.IsNullOrEmpty(parameters["Redirecting"]))
@@ -630,7 +630,7 @@ namespace Velsavo.NewAndroidApp
 			}
 		}
 
-		public static async void AutoSignIn(string token)
+		public static async Task AutoSignIn(string token)
 		{
 			LoginHandlerResult returnStatus = new LoginHandlerResult();
 			try
@@ -656,6 +656,7 @@ namespace Velsavo.NewAndroidApp
 				editor.PutString("Email", returnStatus.emailAddress);
 				editor.PutBoolean("isInfluencer", returnStatus.isInfluencer);
 				editor.PutBoolean("AccountInfoMissing", returnStatus.accountInfoMissing);
+				editor.PutBoolean("FirstTimeLaunch", false);
 
 				editor.Apply();
 

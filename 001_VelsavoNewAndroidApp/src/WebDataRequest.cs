@@ -992,7 +992,7 @@ namespace Velsavo.NewAndroidApp
 			{
 				using (Stream stream = Application.Context.OpenFileInput("AppCookie.bin"))
 				{
-					cookies = RestoreCookies(stream);
+					cookies = UserAuthentication.RestoreCookies(stream);
 				}
 			}
 			catch (Exception ex)

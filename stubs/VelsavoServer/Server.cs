@@ -17,7 +17,8 @@ namespace VelsavoServer
 {
 	/// <summary>
 	/// The device reaches it as its proxy (WebRequest.DefaultWebProxy = server.Proxy) and trusts the CA it makes
-	/// (server.TrustOnDevice()). Each Start listens on a free port.
+	/// (server.TrustOnDevice()). Each Start listens on a free port. Given a state file, the state is read from it
+	/// (if it is there) and written to it after each handled call, so it outlives a start; without one it lives in memory.
 	/// </summary>
 	public class Server
 	{
@@ -27,17 +28,20 @@ namespace VelsavoServer
 		static readonly X509Certificate2Collection trusted = new X509Certificate2Collection();
 		readonly X509Certificate2 leaf;
 		readonly List<TcpClient> open = new List<TcpClient>();
+		readonly string stateFile;
 		TcpListener listener;
 
-		/// <summary>The state the answers are built from (seeded from seed.json).</summary>
-		public Api Api { get; } = new Api(State.Load());
+		/// <summary>The state the answers are built from (seeded from seed.json, or read from the state file).</summary>
+		public Api Api { get; }
 		public int Port { get; private set; }
 		/// <summary>The CA that signed the server's certificate (public part only).</summary>
 		public X509Certificate2 CaCertificate { get; }
 		public WebProxy Proxy => new WebProxy("http://127.0.0.1:" + Port);
 
-		public Server()
+		public Server(string stateFile = null)
 		{
+			this.stateFile = stateFile;
+			Api = new Api(State.Load(stateFile));
 			var now = DateTimeOffset.UtcNow;
 			using var caKey = ECDsa.Create(ECCurve.NamedCurves.nistP256);
 			var caReq = new CertificateRequest("CN=Velsavo server stand-in CA", caKey, HashAlgorithmName.SHA256);
@@ -176,6 +180,8 @@ namespace VelsavoServer
 					lock (Api) {
 						r.User = Api.FindUser(r);
 						result = h.Invoke(Api, new object[] { r });
+						if (stateFile != null)
+							Api.S.Save(stateFile);
 					}
 				} catch (TargetInvocationException e) {
 					Console.Error.WriteLine("VelsavoServer: " + r.Url + ": " + e.InnerException);

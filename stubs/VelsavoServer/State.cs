@@ -1,4 +1,4 @@
-// Stand-in for the back end's database: users, stories, photos, listings, conversations, notifications and money, in memory, seeded from seed.json.
+// Stand-in for the back end's database: users, stories, photos, listings, conversations, notifications and money, in memory, seeded from seed.json (or kept in a file between starts).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,18 +29,27 @@ namespace VelsavoServer
 		/// <summary>The device's signed-in user: the last one who logged in.</summary>
 		[JsonIgnore] public User SignedIn;
 		/// <summary>What was uploaded (photo id to bytes) and what was only recorded (stats, reports, feedback, invites).</summary>
-		[JsonIgnore] public readonly Dictionary<long, byte[]> Uploads = new Dictionary<long, byte[]>();
-		[JsonIgnore] public readonly List<Record> Records = new List<Record>();
-		long last;
+		public readonly Dictionary<long, byte[]> Uploads = new Dictionary<long, byte[]>();
+		public readonly List<Record> Records = new List<Record>();
+		[JsonProperty] long last = 100000;
+		[JsonProperty] int signedIn;
 
-		public static State Load()
+		/// <summary>The state saved in file if there is one, else the seed.</summary>
+		public static State Load(string file = null)
 		{
-			using var s = new StreamReader(typeof(State).Assembly.GetManifestResourceStream("seed.json"));
+			using var s = file != null && File.Exists(file) ? File.OpenText(file) : new StreamReader(typeof(State).Assembly.GetManifestResourceStream("seed.json"));
 			var state = JsonConvert.DeserializeObject<State>(s.ReadToEnd());
-			state.last = 100000;
+			state.SignedIn = state.users.Find(u => u.number == state.signedIn);
 			foreach (var l in state.listings.Where(l => l.auction && l.ends == default))
 				l.ends = DateTime.UtcNow.AddDays(l.days);
 			return state;
+		}
+
+		public void Save(string file)
+		{
+			signedIn = SignedIn?.number ?? 0;
+			File.WriteAllText(file + ".new", JsonConvert.SerializeObject(this));
+			File.Move(file + ".new", file, true);
 		}
 
 		public long NextId() => ++last;
@@ -98,7 +107,7 @@ namespace VelsavoServer
 
 	public class Listing
 	{
-		/// <summary>A seeded auction ends this many days after the server starts.</summary>
+		/// <summary>A seeded auction ends this many days after the server starts from the seed.</summary>
 		public int id, seller, quantity = 1, days, sponsorDays;
 		public string name, description, category, group = "Product", notes, location;
 		public decimal price, shipping, reserve;

@@ -45,9 +45,20 @@ namespace Velsavo.Tests
 		{
 			SignIn ("ben@velsavo.example", "Harbor#2016");
 			Push ("http://www.velsavo.com/WhatsNew.aspx");
-			Assert.Contains ("PushNotificationWebView: WebView url=http://www.velsavo.com/WhatsNew.aspx", Do (() => Phone.TapNotification (0)));
+			var screen = Do (() => Phone.TapNotification (0));
 			Assert.Equal (1001, Prefs.GetInt ("UserNumber", 0));
+			Assert.Contains ("PushNotificationWebView: WebView url=http://www.velsavo.com/WhatsNew.aspx?autologin=" + Prefs.GetString ("FormCode", "").Substring (0, 12), screen);
 			Assert.Contains ("== BalanceActivity", Do (() => Phone.FollowLink ("velsavo.com://home/?Redirecting=balance")));
+		}
+
+		[Fact]
+		public void APushWithASignInLinkOpensTheNativeScreenOnASignedOutPhone ()
+		{
+			Prefs.Edit ().PutBoolean ("SignedIn", false).Remove ("UserNumber").Remove ("FormCode").Commit ();
+			Push ("velsavo.com://home/?Redirecting=balance&me=anna-autologin");
+			var screen = Do (() => Phone.TapNotification (0));
+			Assert.Contains ("== BalanceActivity", screen);
+			Assert.Contains ("balance_Amount: TextView \"$" + Server.Api.S.transactions.Where (t => t.user == 1001).Sum (t => t.amount).ToString ("n2") + "\"", screen);
 		}
 
 		[Fact]

@@ -22,6 +22,14 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
+		public void ASignedInMemberIsSignedInAtTheNextStart ()
+		{
+			Prefs.Edit ().Remove ("FirstTimeLaunch").Commit ();
+			SignIn (Anna, AnnasPassword);
+			Assert.Contains ("mobilWebview: WebView url=http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx?u=1001&autologin=", Do (() => Phone.Open ("MainActivity", null)));
+		}
+
+		[Fact]
 		public void AWrongPasswordOrNoEmailIsShownAndKeepsTheUserOnSignIn ()
 		{
 			foreach (var email in new[] { Anna, "" }) {
@@ -86,7 +94,6 @@ namespace Velsavo.Tests
 		[Fact]
 		public void SignOutLeavesTheNextStartSignedOut ()
 		{
-			Prefs.Edit ().PutBoolean ("FirstTimeLaunch", false).Commit ();
 			Home ();
 			Tap ("imgMore");
 			Assert.Contains ("== SignInActivity ==", Tap ("BtnSignOut"));

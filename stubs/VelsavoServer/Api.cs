@@ -58,9 +58,22 @@ namespace VelsavoServer
 		internal decimal Balance(User u) => S.transactions.Where(t => t.user == u.number).Sum(t => t.amount);
 		internal static int Gauge(User u) => (int)Math.Min(4, u.trust / 20);
 
+		/// <summary>An image's width and height from its header (a PNG's IHDR, a JPEG's start-of-frame marker); null when it is neither.</summary>
+		internal static (short w, short h)? Size(byte[] b)
+		{
+			if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[12] == 'I' && b[13] == 'H')
+				return ((short)(b[18] << 8 | b[19]), (short)(b[22] << 8 | b[23]));
+			for (int i = 2; b.Length > 2 && b[0] == 0xFF && b[1] == 0xD8 && i + 8 < b.Length && b[i] == 0xFF; i += 2 + (b[i + 2] << 8 | b[i + 3]))
+				if (b[i + 1] >= 0xC0 && b[i + 1] <= 0xCF && b[i + 1] != 0xC4 && b[i + 1] != 0xC8 && b[i + 1] != 0xCC)
+					return ((short)(b[i + 7] << 8 | b[i + 8]), (short)(b[i + 5] << 8 | b[i + 6]));
+			return null;
+		}
+
+		/// <summary>Stores an uploaded photo at the size its header gives (the caller checked it has one).</summary>
 		internal Photo AddPhoto(User u, byte[] bytes, string title)
 		{
-			var p = new Photo { id = S.NextId(), owner = u.number, title = title };
+			var (w, h) = Size(bytes).Value;
+			var p = new Photo { id = S.NextId(), owner = u.number, title = title, w = w, h = h };
 			S.photos.Add(p);
 			S.Uploads[p.id] = bytes;
 			return p;

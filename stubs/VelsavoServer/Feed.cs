@@ -90,7 +90,7 @@ namespace VelsavoServer
 
 		public object FanFeedPostAttachmentAlbumPhotoUpload(Req r)
 		{
-			if (r.User == null || !r.Files.TryGetValue("photoFile", out var bytes) || bytes.Length == 0)
+			if (r.User == null || !r.Files.TryGetValue("photoFile", out var bytes) || Size(bytes) == null)
 				return Fail(r.User == null ? NotSignedIn : "No photo was received.");
 			var guid = string.IsNullOrEmpty(r["sessionGUID"]) ? Guid.NewGuid().ToString() : r["sessionGUID"];
 			var p = AddPhoto(r.User, bytes, null);
@@ -187,7 +187,7 @@ namespace VelsavoServer
 
 		object Upload(Req r, bool cover)
 		{
-			if (r.User == null || !r.Files.TryGetValue("photoFile", out var bytes) || bytes.Length == 0)
+			if (r.User == null || !r.Files.TryGetValue("photoFile", out var bytes) || Size(bytes) == null)
 				return Fail(r.User == null ? NotSignedIn : "No photo was received.");
 			var p = AddPhoto(r.User, bytes, cover ? "Cover photo" : "Profile photo");
 			if (cover)

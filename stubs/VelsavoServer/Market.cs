@@ -8,6 +8,14 @@ namespace VelsavoServer
 {
 	public partial class Api
 	{
+		/// <summary>Where a listing ships: its targets by name (a country is left out when a place in it is named); null for worldwide.</summary>
+		string Ships(Listing l)
+		{
+			var at = S.locations.Where(x => l.targets.Contains((long)x["LocationID"])).ToList();
+			var names = at.Where(x => (int)x["Type"] > 1 || !at.Any(y => (int)y["Type"] > 1 && (long)y["CountryLocationID"] == (long)x["LocationID"])).Select(x => (string)x["LocationName"]);
+			return at.Count == 0 ? null : string.Join("; ", names);
+		}
+
 		internal JObject Provide(Listing l, User v)
 		{
 			var seller = U(l.seller);
@@ -24,8 +32,8 @@ namespace VelsavoServer
 				leadingBidderName = top == null ? null : U(top.user).name, userIsHighBidder = v != null && top?.user == v.number,
 				ProductName = l.name, AuthorName = seller.name, AuthorProfilePhoto = PhotoUrl(seller.photo), AuthorFeedbackScore = fb.Count(f => f.rating >= 4) - fb.Count(f => f.rating <= 2),
 				AuthorPositivePercentage = fb.Count == 0 ? 100 : 100 * fb.Count(f => f.rating >= 4) / fb.Count, ProductPrice = l.Current, ProposedPrice = l.Current, ProposedPricePostRebate = l.Current, PreviousPrice = l.Current, sponsorDuration = sponsor > TimeSpan.Zero ? sponsor : TimeSpan.Zero, ShippingPrice = l.shipping,
-				ProductQuantity = l.quantity, ShippingDetails = l.shipping == 0 ? "Free shipping" : "Shipping " + l.shipping.ToString("0.00"), ListingCategory = l.category,
-				ListingDescription = l.description, ListingNotes = l.notes, NotesToBuyer = l.notes, TargetedLocationLabel = l.location, ListingTypeDisplayName = l.auction ? "Auction" : "Fixed price",
+				ProductQuantity = l.quantity, ShippingDetails = (l.shipping == 0 ? "Free shipping" : "Shipping " + l.shipping.ToString("0.00")) + (Ships(l) is string to ? " to " + to : " worldwide"), ListingCategory = l.category,
+				ListingDescription = l.description, ListingNotes = l.notes, NotesToBuyer = l.notes, TargetedLocationLabel = Ships(l) ?? "Worldwide", ListingTypeDisplayName = l.auction ? "Auction" : "Fixed price",
 				AuctionTimeRemainderHTML = !l.auction ? null : left > TimeSpan.Zero ? left.Days + "d " + left.Hours + "h left" : "Auction ended",
 				NextBid = next, NextBidCueText = l.auction ? "Enter " + next.ToString("0.00") + " or more" : null, RootSellerUserNo = l.seller, OwnerUserNo = l.seller,
 				RootSellerUserInfo = Info(seller, v), FundsAvailable = v == null ? 0 : Balance(v)
@@ -50,6 +58,17 @@ namespace VelsavoServer
 			};
 		}
 
+		/// <summary>A refused bid or purchase: the item as it stands, with purchaseSuccess false and the reason.</summary>
+		JObject Refuse(Listing l, User u, string message)
+		{
+			var o = Provide(l, u);
+			o["success"] = false;
+			o["purchaseSuccess"] = false;
+			o["priceAccepted"] = false;
+			o["errorMessage"] = message;
+			return o;
+		}
+
 		/// <summary>Item details; with purchase=1 a purchase at PreviousPrice, or with auction a bid of PreviousPrice.</summary>
 		public object MarketPlaceItemHandler(Req r)
 		{
@@ -60,21 +79,21 @@ namespace VelsavoServer
 			if (r["purchase"] != "1")
 				return Provide(l, u);
 			if (u == null)
-				return Fail(NotSignedIn);
+				return Refuse(l, u, NotSignedIn);
 			if (l.seller == u.number)
-				return Fail("You cannot buy your own listing.");
+				return Refuse(l, u, "You cannot buy your own listing.");
 			if (!Open(l))
-				return Fail(l.auction ? "This auction has ended." : "This item is sold out.");
+				return Refuse(l, u, l.auction ? "This auction has ended." : "This item is sold out.");
 			var amount = r.Dec("PreviousPrice");
 			JObject o;
 			if (!string.IsNullOrEmpty(r["auction"])) {
 				if (Limits(u, 3).Value<bool>("ActionReachLimit"))
-					return Fail("You have reached today's limit of bids.");
+					return Refuse(l, u, "You have reached today's limit of bids.");
 				var top = l.bids.OrderByDescending(b => b.amount).FirstOrDefault();
 				if (amount < (top == null ? l.price : top.amount + 1))
-					return Fail("Your bid must be at least " + (top == null ? l.price : top.amount + 1).ToString("0.00") + ".");
+					return Refuse(l, u, "Your bid must be at least " + (top == null ? l.price : top.amount + 1).ToString("0.00") + ".");
 				if (amount > Balance(u))
-					return Fail("Your balance is too low for this bid.");
+					return Refuse(l, u, "Your balance is too low for this bid.");
 				l.bids.Add(new Bid { id = (int)S.NextId(), user = u.number, amount = amount, date = DateTime.UtcNow });
 				Notify(U(l.seller), u, 34, 41, 33, l.id, null);
 				if (top != null)
@@ -85,10 +104,10 @@ namespace VelsavoServer
 				o["purchaseSuccess"] = true;
 			} else {
 				if (amount != l.Current || (r.Long("PreviousVersionCode") != 0 && r.Long("PreviousVersionCode") != l.version))
-					return JObject.FromObject(new { success = false, priceAccepted = false, errorMessage = "The price has changed to " + l.Current.ToString("0.00") + "." });
+					return Refuse(l, u, "The price has changed to " + l.Current.ToString("0.00") + ".");
 				var total = l.Current + l.shipping;
 				if (total > Balance(u))
-					return Fail("Your balance is too low for this purchase.");
+					return Refuse(l, u, "Your balance is too low for this purchase.");
 				var now = DateTime.UtcNow;
 				S.transactions.Add(new Txn { id = S.NextId(), user = u.number, amount = -total, description = "Purchase: " + l.name, explanation = "purchase:" + l.id, date = now });
 				S.transactions.Add(new Txn { id = S.NextId(), user = l.seller, amount = total, description = "Sale: " + l.name, explanation = "sale:" + l.id, date = now });
@@ -144,7 +163,7 @@ namespace VelsavoServer
 
 		public object ProductListingPhotoUpload(Req r)
 		{
-			if (r.User == null || !r.Files.TryGetValue("photoFile", out var bytes) || bytes.Length == 0)
+			if (r.User == null || !r.Files.TryGetValue("photoFile", out var bytes) || Size(bytes) == null)
 				return Fail(r.User == null ? NotSignedIn : "No photo was received.");
 			var p = AddPhoto(r.User, bytes, "Listing photo");
 			return new { success = true, urlTemplate = PhotoUrl(p.id), widthTemplate = p.w.ToString(), heightTemplate = p.h.ToString(), storageLocation = p.id.ToString() };
@@ -183,7 +202,8 @@ namespace VelsavoServer
 			l.quantity = Math.Max(1, r.Int("quantity"));
 			l.notes = r["sellerNotes"];
 			l.sponsorDays = string.Equals(r["sponsoringAllowed"], "true", StringComparison.OrdinalIgnoreCase) ? Lead(r["sponsorDurationDays"]) : 0;
-			l.location = r["targetLocation"];
+			l.location = u.Get("publicAddress") ?? u.location;
+			l.targets = r["targetLocation"] != "country" ? new List<long>() : new[] { "targetCountry", "targetState", "targetCity", "targetPostalCode" }.SelectMany(r.All).Select(x => long.TryParse(x, out var id) ? id : 0).Where(id => id != 0).ToList();
 			l.ends = l.created.AddDays(Lead(S.durations.GetValueOrDefault(r.Int("duration"))) is int days && days > 0 ? days : 7);
 			l.photos = Enumerable.Range(0, 4).Select(i => r.Long("photoStorageLocation" + i)).Where(id => PhotoOf(id) != null).ToList();
 			l.version++;

@@ -145,7 +145,11 @@ namespace VelsavoServer
 			};
 		}
 
-		/// <summary>The last 10 periods of one activity, each split by the power level of the members behind it.</summary>
+		/// <summary>
+		/// The last 10 periods of one activity, each split by the power level of the members behind it. Counts to date: network size and
+		/// trust, likes and comments on the member's stories (PostQuality), listings offered. In each period: earnings (all, from posts
+		/// and shares, from sales), posts, shares of listings (sponsoring, by seller), posts of the member's network (NetworkStrength).
+		/// </summary>
 		public object NetworkActivityHistory(Req r)
 		{
 			var u = r.User;
@@ -153,14 +157,22 @@ namespace VelsavoServer
 				return Fail(NotSignedIn);
 			var network = S.users.Where(x => u.friends.Contains(x.number) || x.following.Contains(u.number)).ToList();
 			var mine = S.stories.Where(s => s.user == u.number).ToList();
-			var events = r["Activity"] switch {
+			IEnumerable<(DateTime, User, decimal)> Earned(params string[] words) => S.transactions.Where(t => t.user == u.number && t.amount > 0 && (t.explanation == "earnings" || t.explanation?.StartsWith("sale:") == true)
+				&& words.Any(w => t.description.Contains(w, StringComparison.OrdinalIgnoreCase))).Select(t => (t.date, u, t.amount));
+			IEnumerable<(DateTime date, User who, decimal value)> events = r["Activity"] switch {
 				"NetworkQuantity" or "NetworkQuality" => network.Select(x => (date: x.joined, who: x, value: r["Activity"] == "NetworkQuality" ? x.trust : 1m)),
 				"TotalEarnings" => S.transactions.Where(t => t.user == u.number && t.explanation == "earnings").Select(t => (date: t.date, who: u, value: t.amount)),
+				"PostEarnings" => Earned("post", "share"),
+				"ProvideSaleEarnings" => Earned("sale"),
+				"PostFrequency" => mine.Where(s => s.type <= 2).Select(s => (s.date, u, 1m)),
+				"ProvideListingCount" => S.listings.Where(l => l.seller == u.number).Select(l => (l.created, u, 1m)),
+				"ProvideSponsorCount" => mine.Where(s => Sponsored(s) != null).Select(s => (s.date, U(Sponsored(s).seller), 1m)),
+				"NetworkStrength" => S.stories.Where(s => network.Any(x => x.number == s.user)).Select(s => (s.date, U(s.user), 1m)),
 				_ => mine.SelectMany(s => s.likes.Select(n => (date: s.date, who: U(n), value: 1m)).Concat(s.comments.Select(c => (date: c.date, who: U(c.user), value: 1m))))
 			};
 			int days = r["Period"] switch { "Week" => 7, "Month" => 30, "Quarter" => 91, "Year" => 365, _ => 1 };
 			var end = DateTime.UtcNow.Date.AddDays(1);
-			bool cumulative = r["Activity"] != "TotalEarnings" && r["Activity"] != "NetworkStrength";
+			bool cumulative = r["Activity"] is "NetworkQuantity" or "NetworkQuality" or "PostQuality" or "ProvideListingCount";
 			return new {
 				success = true, ChartTitle = r["Activity"] + " by " + (r["Period"] ?? "Day").ToLowerInvariant(),
 				aggregatedDataPoints = Enumerable.Range(0, 10).Reverse().Select(i => (from: end.AddDays(-days * (i + 1)), to: end.AddDays(-days * i))).Select(p => {

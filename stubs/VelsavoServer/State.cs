@@ -117,6 +117,8 @@ namespace VelsavoServer
 		public List<long> photos = new List<long>();
 		public List<Bid> bids = new List<Bid>();
 		public List<int> buyers = new List<int>();
+		/// <summary>The shipping targets the seller chose (LocationIDs of countries, states, cities or postal codes); none is worldwide.</summary>
+		public List<long> targets = new List<long>();
 		public decimal Current => bids.Count > 0 ? bids.Max(b => b.amount) : price;
 	}
 

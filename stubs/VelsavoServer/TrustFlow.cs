@@ -8,14 +8,26 @@ namespace VelsavoServer
 {
 	public partial class Api
 	{
-		static readonly string[] ToasterTexts = { "Like a post to build trust with {0}.", "Share one of {0}'s posts with your network.", "Bid on or buy something {0} is selling." };
-
-		object Toasters(User v, User u) => new {
-			toasterGroupList = ToasterTexts.Select((t, i) => (t, id: (short)(i + 1))).Where(x => v.Get("toaster" + x.id) == null).Select(x => new { toasterID = x.id, resolvedToasterTexts = new[] { string.Format(x.t, u.First) } })
-		};
+		/// <summary>
+		/// The toasters (the app's TrustFlowToasterType) the visitor's state calls for on u's profile, most pressing first:
+		/// no profile photo (24), none of u's posts liked (12), the swipe intro (13) and the intro's end (19) until the app marks them
+		/// seen, no post this week (20), nothing for sale (22).
+		/// </summary>
+		object Toasters(User v, User u)
+		{
+			var all = new (short id, bool due, string text)[] {
+				(24, PhotoOf(v.photo) == null, "Add a profile photo so {0} knows it is you."),
+				(12, S.stories.Any(s => s.user == u.number) && !S.stories.Any(s => s.user == u.number && s.likes.Contains(v.number)), "Like one of {0}'s posts to build trust."),
+				(13, v.Get("toaster13") == null, "Swipe to visit the next person you trust after {0}."),
+				(19, v.Get("toaster19") == null, "You know the trust flow now: build trust with {0} and the others you trust."),
+				(20, !S.stories.Any(s => s.user == v.number && s.type <= 2 && s.date > DateTime.UtcNow.AddDays(-7)), "<p>You have not posted this week: post something for {0} to see.</p>"),
+				(22, !S.listings.Any(l => l.seller == v.number && Open(l)), "List something {0} could buy.")
+			};
+			return new { toasterGroupList = all.Where(x => x.due).Select(x => new { toasterID = x.id, resolvedToasterTexts = new[] { string.Format(x.text, u.First) } }) };
+		}
 
 		object TrustProfile(User u, User v) => new {
-			userInfo = Info(u, v), CurrentTopUserLimit = 25, CoverPhoto = Cover(u), TransactionCount = Deals(v, u).Count(), TrustDate = u.joined, IsTop25 = v.favorites.Contains(u.number),
+			userInfo = Info(u, v), CurrentTopUserLimit = v.favorites.Count, CoverPhoto = Cover(u), TransactionCount = Deals(v, u).Count(), TrustDate = u.joined, IsTop25 = v.favorites.Contains(u.number),
 			Location = u.Get("publicAddress") ?? u.location, ToasterGroup = Toasters(v, u), DefaultDisplayLane = v.Get("read" + u.number) == null ? 1 : 2, SessionDateTicks = DateTime.UtcNow.Ticks, BufferEntryID = u.number,
 			StatusBarProgress = new { ShowStatusBar = true, ShowStatusBarList = true, ShowStatusBarGauge = true, ShowStatusBarSearch = true },
 			SocialActionsProgress = new { ShowSocialActions = true }, FilterBarProgress = new { ShowFilterBar = true, ShowFilterBarMore = true }
@@ -29,6 +41,8 @@ namespace VelsavoServer
 			var v = r.User;
 			if (v == null)
 				return Fail(NotSignedIn);
+			if (r["profileUserNo"] != null && U(r.Int("profileUserNo")) == null)
+				return Fail("No such member.");
 			var people = U(r.Int("profileUserNo")) is User one ? new List<User> { one }
 				: Trusted(v).Concat(S.users).Distinct().Where(u => u != v && !v.hidden.Contains(u.number)).Take(Math.Max(1, r.Int("num"))).ToList();
 			var o = Limits(v, -1);
@@ -148,19 +162,25 @@ namespace VelsavoServer
 			return new { Success = u.Get("latitude") != null, Latitude = lat, Longitude = lng, Address = u.Get("address"), Country = u.Get("country") };
 		}
 
+		/// <summary>The listing a story sponsors: a share of a listing's story.</summary>
+		internal Listing Sponsored(Story s) => s.type == 20 ? ListingOf(StoryOf(s.quoted)?.listing ?? 0) : null;
+
 		internal JObject Gauges(User u)
 		{
 			var posts = S.stories.Where(s => s.user == u.number && s.type <= 2).ToList();
+			// The learn-how steps done: optimize, post, share, list, bid or buy, invite.
+			var steps = new[] { u.Get("earningOptimized") == "1", posts.Count > 0, S.stories.Any(s => s.user == u.number && s.type == 20), S.listings.Any(l => l.seller == u.number),
+				S.listings.Any(l => l.buyers.Contains(u.number) || l.bids.Any(b => b.user == u.number)), Invitations(u).Any() };
 			decimal Cap(double x) => (decimal)Math.Round(Math.Min(100, x) / 100, 3);
 			var o = JObject.FromObject(new {
-				success = true, EarningsOptimized = u.Get("earningOptimized") == "1", videoCenterURL = Page("VideoCenter", u), watchPercentage = 0,
+				success = true, EarningsOptimized = u.Get("earningOptimized") == "1", videoCenterURL = Page("VideoCenter", u), watchPercentage = 100 * steps.Count(x => x) / steps.Length,
 				BuildALargeNetworkGaugePercentile = Cap((u.friends.Count + S.users.Count(x => x.following.Contains(u.number))) * 10),
 				StimulateYourNetworkGaugePercentile = Cap(posts.Sum(s => s.likes.Count + s.comments.Count) * 5),
 				MonetizeYourNetworkGaugePercentile = Cap((double)S.transactions.Where(t => t.user == u.number && t.amount > 0 && t.explanation != "topup").Sum(t => t.amount)),
 				EarningByPostingGaugePercentile = Cap(posts.Count * 10), PostFrequencyGaugePercentile = Cap(posts.Count(s => s.date > DateTime.UtcNow.AddDays(-7)) * 15),
 				PostQualityGaugePercentile = Cap(posts.Count == 0 ? 0 : posts.Average(s => s.likes.Count) * 20),
 				EarningBySellingGaugePercentile = Cap(S.listings.Where(l => l.seller == u.number).Sum(l => l.buyers.Count) * 20),
-				OfferManyItemsForSaleGaugePercentile = Cap(S.listings.Count(l => l.seller == u.number && Open(l)) * 25), SponsorManyItemsGaugePercentile = 0m
+				OfferManyItemsForSaleGaugePercentile = Cap(S.listings.Count(l => l.seller == u.number && Open(l)) * 25), SponsorManyItemsGaugePercentile = Cap(S.stories.Where(s => s.user == u.number).Select(Sponsored).Where(l => l != null).Distinct().Count() * 25)
 			});
 			o["MaximizeYourNetworkGaugePercentile"] = Math.Round(new[] { "BuildALargeNetwork", "StimulateYourNetwork", "MonetizeYourNetwork" }.Average(k => o.Value<decimal>(k + "GaugePercentile")), 3);
 			return o;

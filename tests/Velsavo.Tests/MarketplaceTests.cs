@@ -52,6 +52,10 @@ namespace Velsavo.Tests
 			Type ("FurtherBidAmountField", "1");
 			Assert.Contains ("Your bid must be at least " + (next + 1).ToString ("0.00") + ".", Tap ("ConfirmBidButton"));
 			Assert.Equal (next, Listing (4002).bids.Max (b => b.amount));
+			Do (() => Phone.PressDialogButton ("OK"));
+			Assert.Contains ("\"Congratulations, you are the leading bidder.\"", Tap ("BuySubmitButton"));
+			Assert.Equal (next + 1, Listing (4002).bids.Max (b => b.amount));
+			Assert.Contains ("NameTextView: TextView \"Carla Mendes (", Tap ("SellerSection"));
 		}
 
 		[Fact]
@@ -73,25 +77,21 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
-		public void TheSellerShowsItsRatingAndItsFeedbackInPages ()
+		public void TheSellerShowsItsRatingAndItsFeedbackInPagesWhoseRowsOpenTheirListings ()
 		{
-			S.feedback.AddRange (Enumerable.Range (1, 12).Select (i => new VelsavoServer.Feedback { id = -i, seller = 1004, buyer = 1001, listing = 4003, rating = i == 1 ? 1 : 5, price = 25, text = "Lesson " + i, date = DateTime.UtcNow.AddDays (-i) }));
-			try {
-				SignIn (Anna, AnnasPassword);
-				Open ("MarketplaceItemActivity", "EncodedListingID", "4003");
-				var rating = Tap ("SellerSection");
-				Assert.Contains ("PositiveTotal: TextView \"(11)\"", rating);
-				Assert.Contains ("NegativeTotal: TextView \"(1)\"", rating);
-				Assert.Contains ("StarFivePositive: ImageView", rating);
-				var feedback = Tap ("Backbutton");
-				Assert.Contains ("SellerRatingList: ListView 10 rows", feedback);
-				Assert.Contains ("TextView \"Lesson 1\"", feedback);
-				var more = Do (() => Phone.Scroll ("SellerRatingList", 9));
-				Assert.Contains ("SellerRatingList: ListView 12 rows", more);
-				Assert.Contains ("TextView \"Lesson 12\"", more);
-			} finally {
-				S.feedback.RemoveAll (f => f.id < 0);
-			}
+			var all = S.feedback.Where (f => f.seller == 1004).OrderByDescending (f => f.date).ToList ();
+			SignIn (Anna, AnnasPassword);
+			Open ("MarketplaceItemActivity", "EncodedListingID", "4003");
+			var rating = Tap ("SellerSection");
+			Assert.Contains ("PositiveTotal: TextView \"(" + all.Count (f => f.rating >= 4) + ")\"", rating);
+			Assert.Contains ("NegativeTotal: TextView \"(" + all.Count (f => f.rating <= 2) + ")\"", rating);
+			var feedback = Tap ("Backbutton");
+			Assert.Contains ("SellerRatingList: ListView 10 rows", feedback);
+			Assert.Contains ("TextView \"" + all [0].text + "\"", feedback);
+			var more = Do (() => Phone.Scroll ("SellerRatingList", 9));
+			Assert.Contains ("SellerRatingList: ListView " + all.Count + " rows", more);
+			Assert.Contains ("TextView \"" + all [^1].text + "\"", more);
+			Assert.Contains ("TitleTextView: TextView \"Guitar lesson (1 hour)\"", Do (() => Phone.Pick ("SellerRatingList", all.Count - 1)));
 		}
 
 		[Fact]

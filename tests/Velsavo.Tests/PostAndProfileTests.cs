@@ -72,6 +72,8 @@ namespace Velsavo.Tests
 				var story = Last ("carla@velsavo.example");
 				Assert.Equal ("At the market", story.text);
 				Assert.True (IsPng (Assert.Single (story.photos)));
+				var sent = Android.Graphics.BitmapFactory.DecodeByteArray (S.Uploads [story.photos [0]], 0, S.Uploads [story.photos [0]].Length);
+				Assert.Equal ((sent.Width, sent.Height), S.photos.Where (p => p.id == story.photos [0]).Select (p => ((int) p.w, (int) p.h)).Single ());
 			});
 		}
 

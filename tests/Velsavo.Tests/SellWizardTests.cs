@@ -59,6 +59,7 @@ namespace Velsavo.Tests
 			Assert.Equal (("Blue ceramic vase", 42m, "Decor", "Ships in bubble wrap.", 1), (l.name, l.price, l.category, l.notes, l.photos.Count));
 			SignIn (Anna, AnnasPassword);
 			Assert.Contains ("\"Blue ceramic vase\"", Do (() => Phone.Open ("MarketplaceListActivity", new Dictionary<string, object> { ["category"] = "promoting", ["usernumber"] = "1001" })));
+			Assert.Contains ("ShippingTextView: TextView \"Shipping 5.00 to Portugal\"", Do (() => Phone.Pick ("marketproductgrid", 0)));
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Android.App;
@@ -121,6 +122,19 @@ namespace Velsavo.Tests
 			Assert.Matches ("txt_history_description(#\\d)?: TextView \"Anna Berg bought \\d+, \\d+ transactions?\"", history);
 			Do (Phone.Back);
 			Assert.Contains ("webView1: WebView url=http://www.velsavo.com/Earnings/Slider.aspx", Tap ("LayoutPhotoIconPanel"));
+		}
+
+		[Fact]
+		public void ATrustProfileShowsAToasterAddsItsOwnerToTheTop25AndSlidesToAnEarningsPage ()
+		{
+			lock (Server.Api)
+				Me.favorites.Remove (1003);
+			PeopleITrust ();
+			var carla = Do (() => Phone.Open ("TrustFlowProfilePageActivity", new Dictionary<string, object> { ["ProfileOwnerUserNumber"] = 1003, ["SpecificProfileVisit"] = true }));
+			Assert.Matches ("txtToaster(Upper|Lower)Section: TextView \".*Carla", carla);
+			Assert.Contains ("-- toast: Carla Mendes is now in your top 25.", Tap ("imgTopUser"));
+			Assert.Contains (1003, Me.favorites);
+			Assert.Contains ("webView1: WebView url=http://www.velsavo.com/Earnings/Slider.aspx?u=1001&view=DisplaySelectedMetal%3d1", Do (() => Phone.Pick ("tfProfileEarningsSlider", 50)));
 		}
 
 		[Fact]

@@ -40,7 +40,7 @@ namespace Velsavo.Tests
 			Assert.Contains (star + StarOff, screen);
 			Assert.DoesNotContain (1003, Me.favorites);
 			Velsavo.NewAndroidApp.TrustFlowUserInfoDownloader.visitorUserInfo = null;
-			Assert.Contains ("txt_history_description: TextView \"Anna Berg bought", Tap (Row (screen, "txtTrustBuiltDescription", "Ben")));
+			Assert.Matches ("txt_history_description(#\\d)?: TextView \"Anna Berg bought", Tap (Row (screen, "txtTrustBuiltDescription", "Ben")));
 		}
 
 		[Fact]

@@ -431,9 +431,8 @@ namespace Velsavo.NewAndroidApp
                 {
                     if (replace)
                     {
-                        // A photo reload asks for as many comments as the list currently shows.
-                        // For example, 12 rows lead to a request for 12.
-                        commentlist = await nwf.getCommentList(this.attachmentID, this.CommentListView.Count, MainActivity.authentication);
+                        // A photo reload asks for the first 50 comments, as the first load does.
+                        commentlist = await nwf.getCommentList(this.attachmentID, 50, MainActivity.authentication);
                     }
                     else
                     {

@@ -92,6 +92,7 @@ namespace Velsavo.NewAndroidApp
 
             var buildProgressDialog = Utilities.BuildProgressDialog(this, "Loading Contacts...");
 
+            Reward = Intent.GetStringExtra("Reward") ?? "20";
             // LoadContactList runs synchronously on the UI thread; only the upload in MatchContact
             // runs asynchronously.
             LoadContactList();
@@ -99,11 +100,6 @@ namespace Velsavo.NewAndroidApp
             buildProgressDialog.Dismiss();
 
             NumOfInvitation = Intent.GetIntExtra("NumOfInvitation", 0);
-
-            // Reward is assigned after LoadContactList has already parsed it. The first opening
-            // therefore parses the earlier static value (null gives 0), and later openings use the
-            // previous intent's value.
-            Reward = Intent.GetStringExtra("Reward") ?? "20";
         }
 
         /// <summary>

@@ -77,9 +77,8 @@ namespace Velsavo.NewAndroidApp
                     var result = await new UserInfoGetter().GetUserInfo(userNumbers, MainActivity.authentication);
                     var userID = result.users[liker.UserNumber].userID;
                     var mobileProfileURL = baseURL + userID;
-                   // NewTask and ReorderToFront reuse an already running profile activity rather
-                   // than stacking a new one per tap.
-                   context.StartActivity(new Intent(context, typeof(MobileProfileWebViewActivity)).PutExtra("URL", mobileProfileURL).AddFlags(ActivityFlags.NewTask | ActivityFlags.ReorderToFront));
+                   // NewTask and ClearTask open the liker's profile fresh, as StoryDetailAdapter does.
+                   context.StartActivity(new Intent(context, typeof(MobileProfileWebViewActivity)).PutExtra("URL", mobileProfileURL).AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask));
                 };
 
                 // ACTION 1 is passed to FriendCategoryActivity together with the liker's user

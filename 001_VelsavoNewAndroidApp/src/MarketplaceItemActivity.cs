@@ -210,10 +210,7 @@ namespace Velsavo.NewAndroidApp
 				{
 					System.Text.StringBuilder remainingTime = new System.Text.StringBuilder ();
 
-					// Any positive span passes this test, not just whole days. For example, 5h30m
-					// gives TotalDays 0.23, so "0" is written, followed by the day text and then
-					// the 5 hours.
-					if (result.remainingTime.TotalDays > 0)
+					if (result.remainingTime.TotalDays >= 1)
 					{
 						remainingTime.Append (((int)result.remainingTime.TotalDays).ToString () + " ");
 						if (result.remainingTime.TotalDays < 2)
@@ -241,7 +238,7 @@ namespace Velsavo.NewAndroidApp
 					}
 					else if (result.remainingTime.Hours > 0)
 					{
-						// This branch is reached only when TotalDays is zero or less.
+						// This branch is reached only when less than a whole day is left.
 						remainingTime.Append (result.remainingTime.Hours.ToString () + " ");
 						if (result.remainingTime.Hours < 2)
 						{

@@ -161,11 +161,7 @@ namespace Velsavo.NewAndroidApp
 											adapter.NotifyDataSetChanged ();
 										}
 									
-								}
-	
-								// This is not an else. After promoting turns into sponsoring just
-								// above, the same scroll event goes on to load "sharing" too.
-								if (category == "sponsoring") {
+								} else if (category == "sponsoring") {
 									category = "sharing";
 
 									try {

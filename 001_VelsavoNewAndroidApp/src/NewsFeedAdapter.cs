@@ -1032,7 +1032,7 @@ namespace Velsavo.NewAndroidApp {
 				// Once any days remain, whole days are shown plus the Hours component. Example: 2
 				// d 5 h shows "2 days, 5 hours". Under a day only hours are shown, and under an
 				// hour only minutes. Minutes use the singular at 0 and 1.
-				if (result.AuctionRemaingTime.TotalDays > 0)  //diaplay only in days when start days
+				if (result.AuctionRemaingTime.TotalDays >= 1)  //diaplay only in days when start days
 				{       
 					
 					AuctionRemainingTime.Append (((int)result.AuctionRemaingTime.TotalDays).ToString());

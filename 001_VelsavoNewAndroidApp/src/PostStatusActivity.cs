@@ -77,9 +77,9 @@ namespace Velsavo.NewAndroidApp
                         var selectedFriendCategory = data.GetLongArrayExtra("SELECTED").ToList();
                         statusResult.SelectedGroup = selectedFriendCategory;
                         // numOfGroup defaults to 0 when the extra is missing, making the float
-                        // ratio infinity or NaN; the result is scaled to a width with the same
-                        // /100 as a percentage, so 3 of 4 groups gives 0.75, not 75.
-                        SetFriendButtonUsage((float) selectedFriendCategory.Count / (float) numOfGroup);
+                        // ratio infinity or NaN; the ratio is passed as a percentage, so 3 of 4
+                        // groups gives 75.
+                        SetFriendButtonUsage((float) selectedFriendCategory.Count / (float) numOfGroup * 100);
                         // The first flag shows friends when any group is picked; the second
                         // switches the label to "all friends" only when every group is picked.
                         SetFriendButtonShownLogic(selectedFriendCategory.Count != 0, selectedFriendCategory.Count == numOfGroup);
@@ -364,9 +364,8 @@ namespace Velsavo.NewAndroidApp
 				imgBtnTwitter.Visibility = ViewStates.Gone;
 				imgBtnTwitter.Tag = false;
 			}
-            // Unlike Facebook, the on state checks only twitterAllowed and the limit, not
-            // twitterConnected.
-            if (statusResult.twitterAllowed && !statusResult.twitterHitLimit)
+            // As for Facebook, the on state needs a connection and no hit limit.
+            if (statusResult.twitterConnected && !statusResult.twitterHitLimit)
 			{
 				imgBtnTwitter.SetImageResource(Resource.Drawable.tw_on);
 				imgBtnTwitter.Tag = true;

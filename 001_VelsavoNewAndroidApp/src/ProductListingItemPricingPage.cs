@@ -98,6 +98,10 @@ namespace Velsavo.NewAndroidApp
 			selectedCountryList = Intent.GetStringArrayListExtra("SelectedCountryList") ?? new List<string>();
 			selectedRegionList = Intent.GetStringArrayListExtra("SelectedRegionList") ?? new List<string>();
 			selectedRegionTypeId = Intent.GetIntExtra("SelectedRegionTypeId", 0);
+			selectedCountryIdArray = Intent.GetStringArrayExtra("SelectedCountryIdArray");
+			selectedRegionIdArray = Intent.GetStringArrayExtra("SelectedRegionIdArray");
+			targetLocation = Intent.GetStringExtra("TargetLocation");
+			targetLocationType = Intent.GetStringExtra("TargetLocationType");
 
 			if (selectedCountryList.Count != 0)
 			{
@@ -205,7 +209,11 @@ namespace Velsavo.NewAndroidApp
 					new Intent(this, typeof(ProductListingShippingLocationSelectionPage))
 						.PutStringArrayListExtra("SelectedCountryList", selectedCountryList)
 						.PutStringArrayListExtra("SelectedRegionList", selectedRegionList)
-						.PutExtra("SelectedRegionTypeId", selectedRegionTypeId),
+						.PutExtra("SelectedRegionTypeId", selectedRegionTypeId)
+						.PutExtra("SelectedCountryIdArray", selectedCountryIdArray)
+						.PutExtra("SelectedRegionIdArray", selectedRegionIdArray)
+						.PutExtra("TargetLocation", targetLocation)
+						.PutExtra("TargetLocationType", targetLocationType),
 					SHIPPING_LOCATION_SELECTION_PAGE_REQUEST_CODE);
 			};
 
@@ -228,8 +236,8 @@ namespace Velsavo.NewAndroidApp
 				returnIntent.PutExtra("PricingType", isAuctionType ? "Auction" : "FixedPrice");
 				returnIntent.PutExtra("TargetLocation", this.targetLocation);
 				returnIntent.PutExtra("TargetLocationType", this.targetLocationType);
-				// The id arrays and targetLocation values are only set after a location selection
-				// returns. Without one they go out as null.
+				// The id arrays and targetLocation values come from the intent or the last location
+				// selection; with neither they go out as null.
 				returnIntent.PutExtra("SelectedCountryIdArray", this.selectedCountryIdArray);
 				returnIntent.PutExtra("SelectedRegionIdArray", this.selectedRegionIdArray);
 				returnIntent.PutStringArrayListExtra("SelectedCountryList", this.selectedCountryList);

@@ -74,7 +74,7 @@ namespace Velsavo.NewAndroidApp
 		private int currentImageViewId = 0;
 		private int selectedCategoryId = 0;
 		/// <summary>
-		/// Set whenever a slot is tapped for add, take or delete, not only when a cover is chosen.
+		/// Set only where a cover is chosen: made cover, first photo loaded, or promoted on delete.
 		/// </summary>
 		private int photoCoverIndex = 0;
 		/// <summary>
@@ -164,6 +164,10 @@ namespace Velsavo.NewAndroidApp
 				.PutExtra("Price", price)
 				.PutExtra("ShippingPrice", shippingPrice)
 				.PutExtra("SelectedRegionTypeId", selectedRegionTypeId)
+				.PutExtra("SelectedCountryIdArray", selectedCountryIdArray)
+				.PutExtra("SelectedRegionIdArray", selectedRegionIdArray)
+				.PutExtra("TargetLocation", targetLocation)
+				.PutExtra("TargetLocationType", targetLocationType)
 				.PutStringArrayListExtra("SelectedCountryList", selectedCountryList)
 				.PutStringArrayListExtra("SelectedRegionList", selectedRegionList), PRODUCT_PRICING_PAGE_REQUEST_CODE);
 
@@ -295,7 +299,6 @@ namespace Velsavo.NewAndroidApp
 				{
 					currentImage.Tag = 0;
 				}
-				this.photoCoverIndex = this.GetPhotoIndex(currentImage);
 
 				this.currentImageViewId = currentImage.Id; 
 				Intent intent = new Intent ();
@@ -311,7 +314,6 @@ namespace Velsavo.NewAndroidApp
 			TextView txtOptionTakePhoto = (TextView)view.FindViewById(Resource.Id.sellproduct_photooption_takephoto);
 			txtOptionTakePhoto.Click +=  (sender, e) =>
 			{				
-				this.photoCoverIndex = this.GetPhotoIndex(currentImage);
 				this.currentImageViewId = currentImage.Id; 
 				// The output URI is kept because the camera returns the picture there, not in the
 				// result intent.
@@ -329,7 +331,6 @@ namespace Velsavo.NewAndroidApp
 				// being deleted.
 				if (currentImage.Background != null) 
 				{
-					this.photoCoverIndex = this.GetPhotoIndex (currentImage);
 					// Promotes the first other filled slot to cover. Slots passed before a match
 					// clear the cover state, so with no other photo it stays unset.
 					foreach (ProductListingPhotoHolder s in photoHolderList) 
@@ -337,6 +338,7 @@ namespace Velsavo.NewAndroidApp
 						if (!String.IsNullOrEmpty (s.imgSourcePath) && s.imgProductPicture != currentImage) 
 						{
 							s.imgProductPicture.Background = ContextCompat.GetDrawable(this, Resource.Drawable.product_listing_photo_cover_drawable);
+							this.photoCoverIndex = photoHolderList.IndexOf (s);
 							lastProfilePicture = s.imgProductPicture;
 							primaryPictureSet = true;
 							break;
@@ -548,6 +550,7 @@ namespace Velsavo.NewAndroidApp
 			if (!primaryPictureSet) 
 			{					
 				image.Background = ContextCompat.GetDrawable(this, Resource.Drawable.product_listing_photo_cover_drawable);
+				this.photoCoverIndex = this.GetPhotoIndex(image);
 				lastProfilePicture = image;
 				primaryPictureSet = true;
 			}

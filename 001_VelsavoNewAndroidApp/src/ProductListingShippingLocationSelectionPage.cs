@@ -42,8 +42,7 @@ namespace Velsavo.NewAndroidApp
         private List<string> subregionIdList = new List<string>();
         /// <summary>
         /// selectedCountryIdList must stay index-aligned with selectedCountryList, because removal
-        /// uses one index for both lists. It starts empty even when names arrive through the
-        /// intent, so names restored from the intent have no ids.
+        /// uses one index for both lists. It is restored from the intent with the names.
         /// </summary>
         private List<string> selectedCountryIdList = new List<string>();
         private List<string> selectedRegionIdList = new List<string>();
@@ -74,6 +73,10 @@ namespace Velsavo.NewAndroidApp
             selectedCountryList = Intent.GetStringArrayListExtra("SelectedCountryList") ?? new List<string>();
             selectedRegionList = Intent.GetStringArrayListExtra("SelectedRegionList") ?? new List<string>();
 			selectedRegionTypeId = Intent.GetIntExtra ("SelectedRegionTypeId", 0);
+            selectedCountryIdList = new List<string>(Intent.GetStringArrayExtra("SelectedCountryIdArray") ?? new string[0]);
+            selectedRegionIdList = new List<string>(Intent.GetStringArrayExtra("SelectedRegionIdArray") ?? new string[0]);
+            targetLocation = Intent.GetStringExtra("TargetLocation") ?? "";
+            targetLocationType = Intent.GetStringExtra("TargetLocationType") ?? "everywhere";
             var radioGroupWorld = FindViewById<RadioGroup>(Resource.Id.shippingLocationGroup);
             regionContainer = FindViewById<RadioGroup>(Resource.Id.shippingSubLocationContainer);
             editCountry = FindViewById<EditText>(Resource.Id.countrySearchEdit);

@@ -1151,7 +1151,7 @@ namespace Velsavo.NewAndroidApp
 				// Remaining auction time shows days plus hours when the span has a day part, hours
 				// alone under a day, and minutes alone under an hour. For example, 2 days 6 hours
 				// shows "2 days, 6 hours".
-				if (result.AuctionRemaingTime.TotalDays > 0) {
+				if (result.AuctionRemaingTime.TotalDays >= 1) {
 					sBuilder.Append (((int)result.AuctionRemaingTime.TotalDays).ToString ());
 					if (result.AuctionRemaingTime.TotalDays < 2) {
 						sBuilder.Append (" " + context.Resources.GetString (Resource.String.marketplace_day));

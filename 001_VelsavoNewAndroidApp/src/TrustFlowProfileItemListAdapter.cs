@@ -1792,7 +1792,7 @@ namespace Velsavo.NewAndroidApp
 				holder.PurchaseButton.SetText(Resource.String.GenericBid);
 
 				var remainingTime = new StringBuilder();
-				if (result.AuctionRemaingTime.TotalDays > 0)
+				if (result.AuctionRemaingTime.TotalDays >= 1)
 				{
 					remainingTime.Append(((int)result.AuctionRemaingTime.TotalDays).ToString());
 					if (result.AuctionRemaingTime.TotalDays < 2)

@@ -232,13 +232,13 @@ namespace Velsavo.NewAndroidApp
 					// A decimal comma is sent as a dot, so "12,50" is posted as "12.50".
 					bidAmount = bidAmount.Replace(',', '.');
 
-					// The limit is checked before every rebid. When it is reached, the limit
-					// screen opens with no extras and no bid is sent. If the check itself does not
+					// The bid limit is checked before every rebid. When it is reached, the limit
+					// screen opens with its figures and no bid is sent. If the check itself does not
 					// succeed, the bid still goes ahead.
-					var limitResult = await WebDataRequest.GetDailyLimit(RateLimitingActionType.Share);
+					var limitResult = await WebDataRequest.GetDailyLimit(RateLimitingActionType.Bid);
 					if (limitResult.Success && limitResult.ActionReachLimit)
 					{
-						activity.StartActivity(new Intent(activity, typeof(ShowDailyLimitActivity)));
+						RedirectToDailyLimitActivity(activity, limitResult, DailyLimitOrigin.BidItem);
 						return;
 					}
 

@@ -599,7 +599,7 @@ namespace Velsavo.NewAndroidApp
                     }
                     else if (url.ToLowerInvariant().Contains("shippinglocation.aspx"))
                     {
-                        return HandleServicesSync(url);
+                        return HandleServicesSync(view, url);
                     }
 
                 }
@@ -612,7 +612,7 @@ namespace Velsavo.NewAndroidApp
                 return false;
             }
 
-            private bool HandleServicesSync(string url)
+            private bool HandleServicesSync(WebView view, string url)
             {
                 int indexOfParameters = url.IndexOf('?');
 
@@ -626,7 +626,8 @@ namespace Velsavo.NewAndroidApp
                     url = url + "&deviceID=" + System.Net.WebUtility.UrlEncode(Utilities.GetDeviceID(activity)) + "&platform=android";
 
                 }
-                return false;
+                view.LoadUrl(url);
+                return true;
             }
 
             private bool HandleRedirection(string url)

@@ -1091,8 +1091,8 @@ namespace Velsavo.NewAndroidApp
 				+ "&formCode=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
 			requestBody = requestBody + "&terms=" + listing.terms;
-			requestBody = requestBody + "&itemName=" + listing.itemName;
-			requestBody = requestBody + "&itemDescription=" + listing.itemDescription;
+			requestBody = requestBody + "&itemName=" + System.Net.WebUtility.UrlEncode(listing.itemName);
+			requestBody = requestBody + "&itemDescription=" + System.Net.WebUtility.UrlEncode(listing.itemDescription);
 			requestBody = requestBody + "&listingType=" + listing.listingType;
 			requestBody = requestBody + "&saleType=" + listing.saleType;
 			requestBody = requestBody + "&category=" + listing.category;
@@ -1134,7 +1134,7 @@ namespace Velsavo.NewAndroidApp
 			}
 			requestBody = requestBody + "&sponsoringAllowed=" + listing.sponsoringAllowed;
 			requestBody = requestBody + "&sponsorDurationDays=" + listing.sponsorDurationDays;
-			requestBody = requestBody + "&sellerNotes=" + listing.sellerNotes;
+			requestBody = requestBody + "&sellerNotes=" + System.Net.WebUtility.UrlEncode(listing.sellerNotes);
 			requestBody = requestBody + "&buyerRequirementsTemplate=" + listing.buyerRequirementsTemplate;
 			requestBody = requestBody + "&accountProtectionRequired=" + listing.accountProtetionRequired;
 			requestBody = requestBody + "&unpaidItemLimitRequired=" + listing.unpaidItemLimitRequired;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Android.App;
+using Velsavo.NewAndroidApp;
 using Xunit;
 using static Velsavo.Tests.TestPhone;
 
@@ -56,6 +57,41 @@ namespace Velsavo.Tests
 			Assert.Contains ("\"Congratulations, you are the leading bidder.\"", Tap ("BuySubmitButton"));
 			Assert.Equal (next + 1, Listing (4002).bids.Max (b => b.amount));
 			Assert.Contains ("NameTextView: TextView \"Carla Mendes (", Tap ("SellerSection"));
+		}
+
+		[Fact]
+		public void AnAuctionWithUnderADayLeftShowsHoursOnItsPageAndInTheFeed ()
+		{
+			var ends = Listing (4002).ends;
+			Listing (4002).ends = DateTime.UtcNow.AddHours (5.5);
+			try {
+				SignIn (Anna, AnnasPassword);
+				Assert.Contains ("TimeLeftTextView: TextView \"5 hours\"", Open ("MarketplaceItemActivity", "EncodedListingID", "4002"));
+				Assert.Matches ("AuctionTime(#\\d+)?: TextView \"Auction ends in 5 hours\"", Do (() => Phone.Open ("NewsFeedActivity", null)));
+			} finally {
+				Listing (4002).ends = ends;
+			}
+		}
+
+		[Fact]
+		public void ARebidAtTheBidLimitOpensTheLimitScreenWithItsFigures ()
+		{
+			Home ();
+			// As the back end answers a bid that another member's bid outran (the stand-in's bids always lead): the rebid dialog.
+			Do (() => Phone.Current.RunOnUiThread (() => TrustFlowUtility.HandleBidActionResult (new MarketPlaceItemHandlerResult { success = true, leadingBidderName = "Ben Okafor" },
+				Phone.Current, null, new providingStoryResult { EncodedListingID = "4002", auctionID = 4002 })));
+			int max = S.limits ["Bid"];
+			lock (TestPhone.Server.Api)
+				S.limits ["Bid"] = 0;
+			try {
+				Type ("edittext_bidamount", "99");
+				var screen = Tap ("button_submitbid");
+				Assert.Contains ("== ShowDailyLimitActivity", screen);
+				Assert.Contains ("txtHitLimit: TextView \"You've hit your daily bidding goal(0)\"", screen);
+			} finally {
+				lock (TestPhone.Server.Api)
+					S.limits ["Bid"] = max;
+			}
 		}
 
 		[Fact]

@@ -120,6 +120,19 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
+		public void TwoCommentsOnAPhotoAreBothListed ()
+		{
+			Tap (Id (Row (Feed (), "New strings, new songs."), "StatusPost"));
+			Tap ("storyDetailListview_comment#2");
+			Type ("InputArea", "Warm light");
+			Tap ("PostButton");
+			Type ("InputArea", "Which strings?");
+			var comments = Tap ("PostButton");
+			Assert.Contains ("CommentListView: ListView " + S.photos.Find (p => p.id == 2102).comments.Count + " rows", comments);
+			Assert.Contains ("\"Warm light\"", comments);
+		}
+
+		[Fact]
 		public void WhoLikedListsThePeopleWithFanAndFriendActions ()
 		{
 			var likers = Tap (Id (Row (Feed (), "New strings, new songs."), "LikeNum"));
@@ -131,6 +144,13 @@ namespace Velsavo.Tests
 			Assert.Contains ("@drawable/not_fan", Row (Tap (Id (elena, "FanButton")), "\"Elena Rossi\""));
 			Assert.DoesNotContain (1005, AnnaOnServer.following);
 			Assert.Contains ("== FriendCategoryActivity", Tap (Id (elena, "FriendButton")));
+		}
+
+		[Fact]
+		public void TappingALikerOpensThatLikersProfile ()
+		{
+			var likers = Tap (Id (Row (Feed (), "New strings, new songs."), "LikeNum"));
+			Assert.Contains ("NewCustomProfile.aspx?u=elenarossi", Tap (Id (Row (likers, "\"Elena Rossi\""), "likerInfoBar")));
 		}
 
 		[Fact]

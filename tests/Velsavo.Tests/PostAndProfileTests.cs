@@ -107,10 +107,11 @@ namespace Velsavo.Tests
 				AccessToken.CurrentAccessToken = null;
 			}
 			Do (() => Phone.Pick ("listViewFacebookPages", 1));
-			Assert.Contains ("imgBtnFacebook: ImageButton @drawable/fb_on", Tap ("btnSubmit"));
+			var status = Tap ("btnSubmit");
+			Assert.Contains ("imgBtnFacebook: ImageButton @drawable/fb_on", status);
+			Assert.Contains ("imgBtnTwitter: ImageButton @drawable/tw_off", status);
 			Assert.Equal ("me", User ("elena@velsavo.example").Get ("facebookPage"));
 
-			Tap ("imgBtnTwitter");
 			Phone.Tap ("imgBtnTwitter"); // the app waits for the sign-in screen, so it is not idle
 			Assert.Contains ("== WebAuthenticatorActivity", Phone.Screen ());
 			Assert.Contains ("auto-publish using Twitter", Do (() => Phone.Back ()));

@@ -63,6 +63,40 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
+		public void AListingKeepsTheFramedCoverItsShippingTargetsAfterATripBackToPricingAndItsSigns ()
+		{
+			Wizard ("david@velsavo.example", "Seoul#2016", "1004");
+			AddPhoto ();
+			Tap ("product_listing_sellproduct_image2");
+			Tap ("sellproduct_photooption_addphoto");
+			Tap ("product_listing_sellproduct_itemnamerow");
+			Type ("ET_ItemHeadline", "Guitar lessons + theory & ear training");
+			Type ("ET_ItemDescription", "Scales & chords + songs");
+			Tap ("btn");
+			Tap ("product_listing_sellproduct_categoryrow");
+			Do (() => Phone.Pick ("categoryList", 1));
+			Tap ("menu_save_btn");
+			Tap ("product_listing_sellproduct_pricingrow");
+			Tap ("layoutTargetLocation");
+			Tap ("shipping_location_specific_countries");
+			Type ("countrySearchEdit", "Portu");
+			Do (() => Phone.Pick ("allCountryListView", 0));
+			Tap ("btnSave");
+			Tap ("menu_save_btn");
+			Tap ("product_listing_sellproduct_pricingrow");
+			Tap ("menu_save_btn");
+			Tap ("product_listing_sellproduct_continue");
+			var sent = Phone.Current.Intent;
+			Assert.Equal ((0, "country", 1), (sent.GetIntExtra ("PhotoCoverIndex", -1), sent.GetStringExtra ("TargetLocation"), sent.GetStringArrayExtra ("SelectedCountryIdArray").Length));
+			Tap ("terms_of_service");
+			Tap ("btn_continue");
+			Type ("edit_notes", "Bring a pick & a tuner + notebook");
+			Tap ("btnSaveSettings");
+			var l = TestPhone.Server.Api.S.listings.Last (x => x.seller == 1004);
+			Assert.Equal (("Guitar lessons + theory & ear training", "Scales & chords + songs", "Bring a pick & a tuner + notebook"), (l.name, l.description, l.notes));
+		}
+
+		[Fact]
 		public void TheWizardRefusesMissingFields ()
 		{
 			Wizard ("carla@velsavo.example", "Lisbon#2016", "1003");

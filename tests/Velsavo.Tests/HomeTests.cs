@@ -33,6 +33,13 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
+		public void AShippingLocationLinkLoadsWithTheDeviceAndThePlatform ()
+		{
+			Home ();
+			Assert.Matches ("url=https://www.velsavo.com/Provide/ShippingLocation.aspx\\?listing=1&deviceID=\\w+&platform=android", Link ("https://www.velsavo.com/Provide/ShippingLocation.aspx?listing=1"));
+		}
+
+		[Fact]
 		public void ThePhotoChooserHandsTheWebPageADeviceImage ()
 		{
 			Home ();

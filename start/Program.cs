@@ -14,7 +14,7 @@ namespace Velsavo.Start
 		/// <summary>start [DATA-FOLDER] [--wipe]: the device keeps its data (preferences, files) and the server its state (server-state.json) in DATA-FOLDER (./device-data); --wipe clears it first.</summary>
 		static void Main (string[] args)
 		{
-			var data = args.FirstOrDefault (a => !a.StartsWith ("--")) ?? "device-data";
+			var data = System.IO.Path.GetFullPath (args.FirstOrDefault (a => !a.StartsWith ("--")) ?? "device-data");
 			var state = System.IO.Path.Combine (data, "server-state.json");
 			if (args.Contains ("--wipe") && System.IO.File.Exists (state))
 				System.IO.File.Delete (state);

@@ -99,8 +99,8 @@ namespace Android.App
 
 		bool Busy => pending > 0 || running || queue.Count > 0;
 
-		/// <summary>Waits until nothing is queued or pending and nothing new arrives for a moment; false on timeout.</summary>
-		internal bool WaitIdle (TimeSpan timeout)
+		/// <summary>Waits until nothing is queued or pending and nothing new arrives for a moment (quietMs); false on timeout.</summary>
+		internal bool WaitIdle (TimeSpan timeout, int quietMs = 50)
 		{
 			var end = DateTime.UtcNow + timeout;
 			lock (queue)
@@ -110,7 +110,7 @@ namespace Android.App
 						return false;
 					if (Busy)
 						Monitor.Wait (queue, left);
-					else if (!Monitor.Wait (queue, 50) && !Busy)
+					else if (!Monitor.Wait (queue, quietMs) && !Busy)
 						return true;
 				}
 		}

@@ -19,7 +19,7 @@ namespace Android.App
 	{
 		static int toastMark, eventMark;
 
-		/// <summary>Boots the phone with the app: its data folder (wiped first if asked), resources and manifest, the [Application] class, then the MainLauncher activity.</summary>
+		/// <summary>Boots the phone with the app: its data folder (wiped first if asked; the device's root, with its shared storage), resources and manifest, the [Application] class, then the MainLauncher activity.</summary>
 		public static void Boot (Assembly app, string dataDir, bool wipe)
 		{
 			if (Device.Main != null)
@@ -28,6 +28,9 @@ namespace Android.App
 			if (wipe && Directory.Exists (Device.DataDir))
 				Directory.Delete (Device.DataDir, true);
 			Directory.CreateDirectory (Device.DataDir);
+			// The data folder is the device's root: its shared storage is there, and relative paths resolve from it.
+			Directory.CreateDirectory (Android.OS.Environment.GetExternalStoragePublicDirectory (Android.OS.Environment.DirectoryPictures).Path);
+			Directory.SetCurrentDirectory (Device.DataDir);
 			Device.App = app;
 			AppResources.Load (app);
 			Device.LoadPermissions ();
@@ -62,11 +65,13 @@ namespace Android.App
 			return result;
 		}
 
-		/// <summary>Runs a touch on the main thread; what the app throws is a crash on the screen, not the caller's error.</summary>
-		static void Touch (Action touch)
+		/// <summary>Runs a touch on the main thread (a new one, unless it goes on the last); what the app throws is a crash on the screen, not the caller's error.</summary>
+		static void Touch (Action touch, bool goesOn = false)
 		{
-			toastMark = Toast.Shown.Count;
-			eventMark = Device.Events.Count;
+			if (!goesOn) {
+				toastMark = Toast.Shown.Count;
+				eventMark = Device.Events.Count;
+			}
 			Device.Main.Send (_ => {
 				try {
 					touch ();
@@ -260,7 +265,7 @@ namespace Android.App
 			});
 		}
 
-		/// <summary>Types into a text field as on the keyboard: the field takes the focus, its text is replaced character by character; "\n" presses Enter.</summary>
+		/// <summary>Types into a text field as on the keyboard: the field takes the focus, its text is replaced character by character, the app going idle after each; "\n" presses Enter.</summary>
 		public static void Type (string id, string text)
 		{
 			if (!(Find (id) is TextView v) || !v.Enabled)
@@ -270,13 +275,17 @@ namespace Android.App
 				Keyboard.ShowSoftInput (v, 0);
 				if (v.Text.Length > 0)
 					v.Text = "";
-				foreach (char c in text)
+			});
+			foreach (char c in text) {
+				Device.Main.WaitIdle (TimeSpan.FromSeconds (30), 0);
+				Touch (() => {
 					if (c == '\n') {
 						v.DispatchKeyEvent (new KeyEvent (KeyEventActions.Down, Keycode.Enter));
 						v.DispatchKeyEvent (new KeyEvent (KeyEventActions.Up, Keycode.Enter));
 					} else
 						v.Text += c;
-			});
+				}, true);
+			}
 		}
 
 		/// <summary>A user's scroll of a list that brings the row at position to the top (rows past the end scroll to the end).</summary>

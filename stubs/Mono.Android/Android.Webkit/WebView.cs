@@ -9,7 +9,7 @@ namespace Android.Webkit
 	public class WebView : ViewGroup
 	{
 		readonly List<string> history = new List<string> ();
-		int current = -1;
+		int current = -1, loads;
 
 		public WebView (Context context) : base (context)
 		{
@@ -51,6 +51,7 @@ namespace Android.Webkit
 			history.RemoveRange (current + 1, history.Count - current - 1);
 			history.Add (url);
 			current++;
+			loads++;
 			Data = null;
 			Load ();
 		}
@@ -61,10 +62,11 @@ namespace Android.Webkit
 			Data = data;
 		}
 
-		/// <summary>The user follows a link to url: the client may take it over, else the page loads here.</summary>
+		/// <summary>The user follows a link to url: the client may take it over, else the page loads here; a load the client starts meanwhile replaces it.</summary>
 		internal void FollowLink (string url)
 		{
-			if (WebViewClient?.ShouldOverrideUrlLoading (this, url) != true)
+			int before = loads;
+			if (WebViewClient?.ShouldOverrideUrlLoading (this, url) != true && loads == before)
 				LoadUrl (url);
 		}
 
@@ -98,6 +100,13 @@ namespace Android.Webkit
 			if (current >= 0)
 				Load ();
 		}
+
+		/// <summary>Whether the page's work (scripts, media) is paused; pages do not run here, so only the state is kept.</summary>
+		internal bool Paused { get; private set; }
+
+		public void OnPause () => Paused = true;
+
+		public void OnResume () => Paused = false;
 
 		public bool CanGoBack () => current > 0;
 

@@ -1,9 +1,11 @@
-// Stand-in for Android.Widget.TextView: keeps its text (plain and spanned) and style, and raises BeforeTextChanged/TextChanged.
+// Stand-in for Android.Widget.TextView: keeps its text (plain and spanned) and style, raises BeforeTextChanged/TextChanged, and with LinkMovementMethod passes a tap to its clickable span.
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.Text;
 using Android.Text.Method;
+using Android.Text.Style;
 using Android.Util;
 using Android.Views;
 using Java.Lang;
@@ -51,6 +53,16 @@ namespace Android.Widget
 		public Typeface Typeface { get; private set; }
 		internal TypefaceStyle TypefaceStyle { get; private set; }
 		internal Color TextColor { get; private set; } = Color.Black;
+
+		/// <summary>With LinkMovementMethod a tap on the text goes to its clickable span (a tap has no place on the text here, so the first one); on a compound button the tap lands on its box.</summary>
+		public override bool OnTouchEvent (MotionEvent e)
+		{
+			if (!(MovementMethod is LinkMovementMethod && Enabled && this is not CompoundButton && text is SpannableStringInternal s && s.Spans.Select (x => x.Span).OfType<ClickableSpan> ().FirstOrDefault () is ClickableSpan link))
+				return base.OnTouchEvent (e);
+			if (e.Action == MotionEventActions.Up)
+				link.OnClick (this);
+			return true;
+		}
 
 		public void SetText (int resid) => Text = Context.GetString (resid);
 

@@ -50,6 +50,7 @@ namespace Velsavo.Tests
 			Assert.Contains ("== BalanceDetailActivity", screen);
 			Assert.Contains ("amountTextView1: TextView " + Money (1001), screen);
 			Assert.Contains ("amountTextView7: TextView " + Money (1001, "topup"), screen); // unused top-ups
+			Assert.Contains ("generalWebView: WebView url=https://secure.portal.example/FBBank/AdCredits.aspx", Tap ("textView1")); // "Buy them here"
 		}
 
 		[Fact]

@@ -40,6 +40,14 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
+		public void OneBackAfterALinkReturnsToThePageBefore ()
+		{
+			Home ();
+			Link ("http://www.velsavo.com/WhatsNew.aspx");
+			Assert.Contains ("mobilWebview: WebView url=http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx", Do (Phone.Back));
+		}
+
+		[Fact]
 		public void ThePhotoChooserHandsTheWebPageADeviceImage ()
 		{
 			Home ();

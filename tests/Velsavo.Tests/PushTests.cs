@@ -104,5 +104,19 @@ namespace Velsavo.Tests
 				Assert.NotEmpty (Server.Api.S.Uploads [long.Parse (Path.GetFileNameWithoutExtension (r.Fields ["photo"]))]);
 			}
 		}
+
+		[Fact]
+		public void ATestimonialIsPostedWithAPhotoTakenWithTheCamera ()
+		{
+			SignIn (Anna, AnnasPassword);
+			Allow (Do (() => Phone.Open ("PushNotificationWebViewActivity", new Dictionary<string, object> {
+				["initialURL"] = "velsavo.com://home/?Redirecting=SaveTestimonial&TestimonialFormCode=t2&CashOutStoryId=56", ["UserNumber"] = "1001" })));
+			Type ("add_story", "Cashed out again");
+			Tap ("post_photo");
+			Assert.Contains ("-- camera: took ", Tap ("popup_tv_camera"));
+			Assert.Contains ("== BalanceActivity", Do (() => Phone.PressDialogButton ("Confirm")));
+			lock (Server.Api)
+				Assert.NotEmpty (Server.Api.S.Uploads [long.Parse (Path.GetFileNameWithoutExtension (Server.Api.S.Records.Last (x => x.Name == "SaveTestimonialHandler").Fields ["photo"]))]);
+		}
 	}
 }

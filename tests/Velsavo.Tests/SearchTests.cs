@@ -16,7 +16,7 @@ namespace Velsavo.Tests
 		{
 			More ("elena@velsavo.example", "Coach#2016");
 			Tap ("BtnSearch");
-			Assert.Contains ("TextView \"David Kim\"", Type ("editText1", "davi")); // the answers to "d", "da"... may come in any order
+			Assert.Contains ("TextView \"David Kim\"", Type ("editText1", "davi"));
 			var people = Tap ("imageButtonSubmitUserSearch");
 			Assert.Contains ("== SearchUserActivity", people);
 			Assert.Contains ("userNameTextView: TextView \"David Kim\"", people);

@@ -97,6 +97,29 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
+		public void APhotoTakenWithTheCameraIsPostedWithTheListing ()
+		{
+			Wizard ("ben@velsavo.example", "Harbor#2016", "1002");
+			Tap ("product_listing_sellproduct_image1");
+			Assert.Contains ("product_listing_sellproduct_image1: ImageView image", Tap ("sellproduct_photooption_takephoto"));
+			Tap ("product_listing_sellproduct_itemnamerow");
+			Type ("ET_ItemHeadline", "Old tripod");
+			Type ("ET_ItemDescription", "Steady legs.");
+			Tap ("btn");
+			Tap ("product_listing_sellproduct_categoryrow");
+			Do (() => Phone.Pick ("categoryList", 1));
+			Tap ("menu_save_btn");
+			Tap ("product_listing_sellproduct_pricingrow");
+			Tap ("menu_save_btn");
+			Tap ("product_listing_sellproduct_continue");
+			Tap ("terms_of_service");
+			Tap ("btn_continue");
+			var l = TestPhone.Server.Api.S.listings.Last (x => x.seller == 1002);
+			Assert.Equal ("Old tripod", l.name);
+			Assert.NotEmpty (TestPhone.Server.Api.S.Uploads [l.photos.Single ()]);
+		}
+
+		[Fact]
 		public void TheWizardRefusesMissingFields ()
 		{
 			Wizard ("carla@velsavo.example", "Lisbon#2016", "1003");

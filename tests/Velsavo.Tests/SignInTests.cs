@@ -85,7 +85,7 @@ namespace Velsavo.Tests
 			Assert.Contains ("myWebView: WebView url=https://secure.velsavo.com/Navigation/RegistrationWelcome.aspx", Tap ("button_signUp_Back"));
 			Assert.Contains ("== SignInActivity", Do (() => Phone.FollowLink ("velsavo.com://signinpage/")));
 			Tap ("button_signUp_Back");
-			Do (() => Phone.FollowLink ("velsavo.com://webview/?me=anna-autologin&url=https%3A%2F%2Fsecure.velsavo.com%2FNext.aspx"));
+			Assert.Contains ("myWebView: WebView url=https://secure.velsavo.com/Next.aspx", Do (() => Phone.FollowLink ("velsavo.com://webview/?me=anna-autologin&url=https%3A%2F%2Fsecure.velsavo.com%2FNext.aspx")));
 			Assert.True (Prefs.GetBoolean ("SignedIn", false));
 			Assert.Contains ("== SISUActivity", Do (Phone.Back));
 			Assert.Contains ("mobilWebview: WebView url=http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx?u=1001&autologin=", Do (() => Phone.Open ("MainActivity", null)));

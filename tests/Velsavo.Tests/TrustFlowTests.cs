@@ -87,7 +87,9 @@ namespace Velsavo.Tests
 			Assert.Contains ("graph: TextView \"NetworkQuantity by day\"", chart);
 			Assert.Contains ("Button @drawable/graphTile", chart);
 			Assert.Contains ("dayAndWeekText10: TextView \"" + DateTime.UtcNow.ToString ("MMM-dd") + "\\n", chart);
-			Assert.Contains ("monthText9: TextView \"" + DateTime.UtcNow.Date.AddDays (-29).ToString ("MMM-yyyy") + "\"", Do (() => Phone.Pick ("questionSpinner", 2)));
+			var month = Do (() => Phone.Pick ("questionSpinner", 2));
+			Assert.Contains ("monthText9: TextView \"" + DateTime.UtcNow.Date.AddDays (-29).ToString ("MMM-yyyy") + "\"", month);
+			Assert.DoesNotContain ("dayAndWeekText", month);
 			Tap ("historyBackButton");
 			Do (() => Phone.Pick ("viewpager", 0));
 			Assert.Contains ("changesAccepted: TextView \"Accept changes\"", Tap ("optimize_now"));

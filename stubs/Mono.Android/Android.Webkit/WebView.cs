@@ -101,12 +101,15 @@ namespace Android.Webkit
 				Load ();
 		}
 
-		/// <summary>Whether the page's work (scripts, media) is paused; pages do not run here, so only the state is kept.</summary>
-		internal bool Paused { get; private set; }
+		/// <summary>Pauses the page's work (scripts, media); no page runs here, so there is nothing to pause.</summary>
+		public void OnPause ()
+		{
+		}
 
-		public void OnPause () => Paused = true;
-
-		public void OnResume () => Paused = false;
+		/// <summary>Resumes the page's work; no page runs here.</summary>
+		public void OnResume ()
+		{
+		}
 
 		public bool CanGoBack () => current > 0;
 

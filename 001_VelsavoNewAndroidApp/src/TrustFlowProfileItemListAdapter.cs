@@ -1307,7 +1307,7 @@ namespace Velsavo.NewAndroidApp
 				if (removeTopUserResult.ActionStatus == TrustFlowUserFavoriteActionStatus.RemoveSuccess)
 				{
 					holder.imgTopUser.SetImageDrawable(ContextCompat.GetDrawable(activity, Resource.Drawable.not_top_user_icon));
-					topUserRemianCount--;
+					topUserRemianCount++;
 				}
 				if (!string.IsNullOrEmpty(removeTopUserResult.FeedBackString))
 				{

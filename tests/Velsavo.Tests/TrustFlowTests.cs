@@ -127,15 +127,22 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
-		public void ATrustProfileShowsAToasterAddsItsOwnerToTheTop25AndSlidesToAnEarningsPage ()
+		public void ATrustProfileShowsAToasterAddsItsOwnerToTheLastTop25PlaceAgainAfterARemovalAndSlidesToAnEarningsPage ()
 		{
-			lock (Server.Api)
-				Me.favorites.Remove (1003);
+			var saved = Me.favorites.Where (n => n != 1003).ToList ();
+			lock (Server.Api) {
+				Me.favorites.Clear ();
+				Me.favorites.AddRange (saved.Concat (Enumerable.Range (9001, 24 - saved.Count)));
+			}
 			PeopleITrust ();
 			var carla = Do (() => Phone.Open ("TrustFlowProfilePageActivity", new Dictionary<string, object> { ["ProfileOwnerUserNumber"] = 1003, ["SpecificProfileVisit"] = true }));
 			Assert.Matches ("txtToaster(Upper|Lower)Section: TextView \".*Carla", carla);
 			Assert.Contains ("-- toast: Carla Mendes is now in your top 25.", Tap ("imgTopUser"));
+			Assert.Contains ("-- toast: Carla Mendes was removed from your top 25.", Tap ("imgTopUser"));
+			Assert.Contains ("-- toast: Carla Mendes is now in your top 25.", Tap ("imgTopUser"));
 			Assert.Contains (1003, Me.favorites);
+			lock (Server.Api)
+				Me.favorites.RemoveAll (n => n > 9000);
 			Assert.Contains ("webView1: WebView url=http://www.velsavo.com/Earnings/Slider.aspx?u=1001&view=DisplaySelectedMetal%3d1", Do (() => Phone.Pick ("tfProfileEarningsSlider", 50)));
 		}
 

@@ -24,6 +24,7 @@ namespace VelsavoServer
 			var left = l.auction && l.ends > DateTime.UtcNow ? l.ends - DateTime.UtcNow : TimeSpan.Zero;
 			var next = top == null ? l.price : top.amount + 1;
 			var sponsor = l.created.AddDays(l.sponsorDays) - DateTime.UtcNow;
+			var ships = Ships(l);
 			return JObject.FromObject(new {
 				success = true, listingID = l.id, EncodedListingID = l.id.ToString(), isAuction = l.auction, auctionID = l.auction ? l.id : 0, listingType = l.group == "Service" ? 3 : 2,
 				photos = l.photos.Select(PhotoOf).Select(p => new { Height = p.h, Width = p.w, ImageUrl = PhotoUrl(p.id) }),
@@ -32,8 +33,8 @@ namespace VelsavoServer
 				leadingBidderName = top == null ? null : U(top.user).name, userIsHighBidder = v != null && top?.user == v.number,
 				ProductName = l.name, AuthorName = seller.name, AuthorProfilePhoto = PhotoUrl(seller.photo), AuthorFeedbackScore = fb.Count(f => f.rating >= 4) - fb.Count(f => f.rating <= 2),
 				AuthorPositivePercentage = fb.Count == 0 ? 100 : 100 * fb.Count(f => f.rating >= 4) / fb.Count, ProductPrice = l.Current, ProposedPrice = l.Current, ProposedPricePostRebate = l.Current, PreviousPrice = l.Current, sponsorDuration = sponsor > TimeSpan.Zero ? sponsor : TimeSpan.Zero, ShippingPrice = l.shipping,
-				ProductQuantity = l.quantity, ShippingDetails = (l.shipping == 0 ? "Free shipping" : "Shipping " + l.shipping.ToString("0.00")) + (Ships(l) is string to ? " to " + to : " worldwide"), ListingCategory = l.category,
-				ListingDescription = l.description, ListingNotes = l.notes, NotesToBuyer = l.notes, TargetedLocationLabel = Ships(l) ?? "Worldwide", ListingTypeDisplayName = l.auction ? "Auction" : "Fixed price",
+				ProductQuantity = l.quantity, ShippingDetails = (l.shipping == 0 ? "Free shipping" : "Shipping " + l.shipping.ToString("0.00")) + (ships == null ? " worldwide" : " to " + ships), ListingCategory = l.category,
+				ListingDescription = l.description, ListingNotes = l.notes, NotesToBuyer = l.notes, TargetedLocationLabel = ships ?? "Worldwide", ListingTypeDisplayName = l.auction ? "Auction" : "Fixed price",
 				AuctionTimeRemainderHTML = !l.auction ? null : left > TimeSpan.Zero ? left.Days + "d " + left.Hours + "h left" : "Auction ended",
 				NextBid = next, NextBidCueText = l.auction ? "Enter " + next.ToString("0.00") + " or more" : null, RootSellerUserNo = l.seller, OwnerUserNo = l.seller,
 				RootSellerUserInfo = Info(seller, v), FundsAvailable = v == null ? 0 : Balance(v)

@@ -166,7 +166,7 @@ namespace VelsavoServer
 				"ProvideSaleEarnings" => Earned("sale"),
 				"PostFrequency" => mine.Where(s => s.type <= 2).Select(s => (s.date, u, 1m)),
 				"ProvideListingCount" => S.listings.Where(l => l.seller == u.number).Select(l => (l.created, u, 1m)),
-				"ProvideSponsorCount" => mine.Where(s => Sponsored(s) != null).Select(s => (s.date, U(Sponsored(s).seller), 1m)),
+				"ProvideSponsorCount" => mine.Select(s => (s.date, l: Sponsored(s))).Where(x => x.l != null).Select(x => (x.date, U(x.l.seller), 1m)),
 				"NetworkStrength" => S.stories.Where(s => network.Any(x => x.number == s.user)).Select(s => (s.date, U(s.user), 1m)),
 				_ => mine.SelectMany(s => s.likes.Select(n => (date: s.date, who: U(n), value: 1m)).Concat(s.comments.Select(c => (date: c.date, who: U(c.user), value: 1m))))
 			};

@@ -23,6 +23,18 @@ namespace Velsavo.Tests
 			return Tap ("sellproduct_photooption_addphoto");
 		}
 
+		/// <summary>Names and describes the item and puts it in the first category.</summary>
+		static void NameAndCategory (string name, string description)
+		{
+			Tap ("product_listing_sellproduct_itemnamerow");
+			Type ("ET_ItemHeadline", name);
+			Type ("ET_ItemDescription", description);
+			Tap ("btn");
+			Tap ("product_listing_sellproduct_categoryrow");
+			Do (() => Phone.Pick ("categoryList", 1));
+			Tap ("menu_save_btn");
+		}
+
 		[Fact]
 		public void AProductListedWithTheWizardIsOnTheServerAndInTheMarketplace ()
 		{
@@ -69,13 +81,7 @@ namespace Velsavo.Tests
 			AddPhoto ();
 			Tap ("product_listing_sellproduct_image2");
 			Tap ("sellproduct_photooption_addphoto");
-			Tap ("product_listing_sellproduct_itemnamerow");
-			Type ("ET_ItemHeadline", "Guitar lessons + theory & ear training");
-			Type ("ET_ItemDescription", "Scales & chords + songs");
-			Tap ("btn");
-			Tap ("product_listing_sellproduct_categoryrow");
-			Do (() => Phone.Pick ("categoryList", 1));
-			Tap ("menu_save_btn");
+			NameAndCategory ("Guitar lessons + theory & ear training", "Scales & chords + songs");
 			Tap ("product_listing_sellproduct_pricingrow");
 			Tap ("layoutTargetLocation");
 			Tap ("shipping_location_specific_countries");
@@ -102,13 +108,7 @@ namespace Velsavo.Tests
 			Wizard ("ben@velsavo.example", "Harbor#2016", "1002");
 			Tap ("product_listing_sellproduct_image1");
 			Assert.Contains ("product_listing_sellproduct_image1: ImageView image", Tap ("sellproduct_photooption_takephoto"));
-			Tap ("product_listing_sellproduct_itemnamerow");
-			Type ("ET_ItemHeadline", "Old tripod");
-			Type ("ET_ItemDescription", "Steady legs.");
-			Tap ("btn");
-			Tap ("product_listing_sellproduct_categoryrow");
-			Do (() => Phone.Pick ("categoryList", 1));
-			Tap ("menu_save_btn");
+			NameAndCategory ("Old tripod", "Steady legs.");
 			Tap ("product_listing_sellproduct_pricingrow");
 			Tap ("menu_save_btn");
 			Tap ("product_listing_sellproduct_continue");

@@ -102,13 +102,18 @@ namespace Velsavo.NewAndroidApp
 			{
 				this.mTextSize = context.Resources.GetDimension(Resource.Dimension.badge_count_size_small);
 			}
+			mTextPaint.TextSize = mTextSize;
+			this.InvalidateSelf();
 		}
 
 		#region implemented abstract members of Drawable
 
 		public override void SetAlpha(int alpha)
 		{
-			base.Alpha = alpha;
+			mBadgePaint.Alpha = alpha;
+			mTextPaint.Alpha = alpha;
+			mBackgroundPaint.Alpha = alpha;
+			this.InvalidateSelf();
 		}
 
 		public override void SetColorFilter(Android.Graphics.ColorFilter cf)

@@ -160,6 +160,10 @@ namespace Velsavo.NewAndroidApp
 		public async void LoadBalanceInfo()
 		{
 			balanceResult = await WebDataRequest.GetBalance ();
+
+			if (balanceAmountTextView == null) {
+				return;
+			}
 		
 			// The amount is only shown when a cash-out URL exists; with a null result or an empty
 			// URL the old text stays and the cash-out button is hidden.
@@ -179,6 +183,10 @@ namespace Velsavo.NewAndroidApp
 			}
 
 			historyResult = await WebDataRequest.GetBankTransactionHistory ();
+
+			if (transactionListView == null) {
+				return;
+			}
 		
 			// A null history leaves the previous adapter in place instead of clearing the list.
 			if (historyResult != null) {

@@ -106,6 +106,7 @@ namespace Velsavo.NewAndroidApp
 		public void setPercent(float percent)
 		{
 			mPercent = percent;
+			Invalidate();
 		}
 
 

@@ -390,6 +390,8 @@ namespace Velsavo.NewAndroidApp
                 Log.Warn("Velsavo.Android", e.StackTrace);
             }
 
+            try
+            {
             if (successCoachUserNumber != 0)
             {
                 UserInfo userInfo = userInfoResult.users[successCoachUserNumber];
@@ -403,6 +405,12 @@ namespace Velsavo.NewAndroidApp
             {
                 UserInfo userInfo = userInfoResult.users[marketUserNumber];
                 populatedRecipient.UserInfo = userInfo;
+            }
+            }
+            catch (System.Exception e)
+            {
+                Log.Warn("Velsavo.Android", e.StackTrace);
+                populatedRecipient.UserInfo = null;
             }
         }
     }

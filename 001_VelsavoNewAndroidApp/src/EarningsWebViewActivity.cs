@@ -133,7 +133,7 @@ namespace Velsavo.NewAndroidApp
 
             /// <summary>
             /// Expects "key=value" pairs joined by '&amp;'. Only values are URL-decoded. A pair
-            /// without '=' leaves split[1] out of range, and a repeated key makes Add throw.
+            /// without '=' is skipped, and a repeated key keeps its last value.
             /// </summary>
             private static Dictionary<string, string> ParseWebViewLink(string url)
             {
@@ -144,7 +144,12 @@ namespace Velsavo.NewAndroidApp
                 for (int i = 0; i < array.Length; i++)
                 {
                     var split = array[i].Split('=');
-                    queries.Add(split[0], WebUtility.UrlDecode(split[1]));
+                    if (split.Length < 2)
+                    {
+                        continue;
+                    }
+
+                    queries[split[0]] = WebUtility.UrlDecode(split[1]);
                 }
 
                 return queries;

@@ -168,6 +168,8 @@ namespace Velsavo.NewAndroidApp {
 
                 foreach (var parameter in partialUrls[1].Split('&')) {
                     var splittedParameter = parameter.Split('=');
+                    if (splittedParameter.Length < 2)
+                        continue;
                     parameters.Add(WebUtility.UrlDecode(splittedParameter[0]), WebUtility.UrlDecode(splittedParameter[1]));
                 }
 
@@ -201,6 +203,8 @@ namespace Velsavo.NewAndroidApp {
             var parameters = new NameValueCollection();
             foreach (var parameter in partialUrls[1].Split('&')) {
                 var splittedParameter = parameter.Split('=');
+                if (splittedParameter.Length < 2)
+                    continue;
                 parameters.Add(WebUtility.UrlDecode(splittedParameter[0]), WebUtility.UrlDecode(splittedParameter[1]));
             }
 
@@ -301,6 +305,8 @@ namespace Velsavo.NewAndroidApp {
 
                     foreach (var parameter in partialUrls[1].Split('&')) {
                         var splittedParameter = parameter.Split('=');
+                        if (splittedParameter.Length < 2)
+                            continue;
                         parameters.Add(WebUtility.UrlDecode(splittedParameter[0]), WebUtility.UrlDecode(splittedParameter[1]));
                     }
 

@@ -2134,7 +2134,11 @@ namespace Velsavo.NewAndroidApp
 				foreach (var kv in kvsString)
 				{
 					var pair = kv.Split(new char[] { '=' });
-					result.Add(pair[0], System.Net.WebUtility.UrlDecode(pair[1]));
+					if (pair.Length < 2)
+					{
+						continue;
+					}
+					result[pair[0]] = System.Net.WebUtility.UrlDecode(pair[1]);
 				}
 
 				return result;

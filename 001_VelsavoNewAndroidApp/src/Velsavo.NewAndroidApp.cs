@@ -745,7 +745,7 @@ namespace Velsavo.NewAndroidApp
                     {
                         continue;
                     }
-                    queries.Add(fields[0], System.Net.WebUtility.UrlDecode(fields[1]));
+                    queries[fields[0]] = System.Net.WebUtility.UrlDecode(fields[1]);
                 }
                 return queries;
             }

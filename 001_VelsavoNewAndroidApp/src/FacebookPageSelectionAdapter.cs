@@ -94,8 +94,7 @@ namespace Velsavo.NewAndroidApp
         }
 
         /// <summary>
-        /// Returns null for an empty URL or undecodable bytes; a failed download throws out of
-        /// DownloadData.
+        /// Returns null for an empty URL, a failed download or undecodable bytes.
         /// </summary>
         Bitmap GetImageBitmapFromUrl(string userImageURL)
         {
@@ -106,7 +105,15 @@ namespace Velsavo.NewAndroidApp
 
             using (var webClient = new WebClient())
             {
-                var imageBytes = webClient.DownloadData(userImageURL);
+                byte[] imageBytes;
+                try
+                {
+                    imageBytes = webClient.DownloadData(userImageURL);
+                }
+                catch (WebException)
+                {
+                    return null;
+                }
                 if (imageBytes != null && imageBytes.Length > 0)
                 {
                     imageBitmap = BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);

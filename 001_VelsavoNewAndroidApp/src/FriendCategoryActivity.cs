@@ -243,8 +243,8 @@ namespace Velsavo.NewAndroidApp
                 });
                 alert.Show ();
             }
-            // Enabled even when loading failed. In that case adapter is still null.
-            donebutton.Enabled = true;
+            // Enabled only when loading succeeded, because adapter is still null after a failure.
+            donebutton.Enabled = adapter != null;
         }
     }
 }

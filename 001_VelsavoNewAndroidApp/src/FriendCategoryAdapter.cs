@@ -118,7 +118,7 @@ namespace Velsavo.NewAndroidApp
                     Category category = categories[index];
                     // A group the friend is currently ticked into cannot be deleted. The user only
                     // gets a warning and no server call is made.
-                    if(belongTo.Contains(category.UserGroupID))
+                    if(belongTo != null && belongTo.Contains(category.UserGroupID))
                     {
                         context.RunOnUiThread(() =>
                         {
@@ -142,6 +142,12 @@ namespace Velsavo.NewAndroidApp
                         // Awaited server removal. The code below runs after it completes, and the
                         // dialog is shown through RunOnUiThread.
                         RemoveCategoryHandlerResult result = await getter.RemoveCategory(category.UserGroupID, MainActivity.authentication);
+                        // Other removals may have finished during the await, so look the row up again.
+                        index = categories.IndexOf(category);
+                        if (index < 0)
+                        {
+                            return;
+                        }
                         if(!result.success)
                         { //put it back and display message to user that request failed
                             categories.Insert(index, category);
@@ -172,6 +178,12 @@ namespace Velsavo.NewAndroidApp
                     CheckBox checkbox = sender as CheckBox;
                     int index = (int)checkbox.Tag;
                     Category category = categories[index];
+                    if (belongTo == null)
+                    {
+                        // No membership list is kept, so the redraw shows the row unticked again.
+                        this.NotifyDataSetChanged();
+                        return;
+                    }
                     if (checkbox.Checked)
                     {
                         belongTo.Add(category.UserGroupID);

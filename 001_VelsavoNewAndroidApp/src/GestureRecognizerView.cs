@@ -131,7 +131,7 @@ namespace Velsavo.NewAndroidApp
                 // cover it.
                 if(outputImage.Width > outputImage.Height)
                 {
-                    picwidth = (mRightBottom.Y - mLeftTop.Y) / outputImage.Height * outputImage.Width;
+                    picwidth = (int)((float)(mRightBottom.Y - mLeftTop.Y) / outputImage.Height * outputImage.Width);
                     picheight = mRightBottom.Y - mLeftTop.Y;
 
                     if(picwidth< mRightBottom.X - mLeftTop.X)
@@ -147,18 +147,20 @@ namespace Velsavo.NewAndroidApp
                 else
                 {
                     picwidth = mRightBottom.X - mLeftTop.X;
-                    picheight = (mRightBottom.X - mLeftTop.X)/outputImage.Width * outputImage.Height;
+                    picheight = (int)((float)(mRightBottom.X - mLeftTop.X)/outputImage.Width * outputImage.Height);
 
                     if (picheight < mRightBottom.Y - mLeftTop.Y)
                     {
-                        picheight = mRightBottom.Y - mLeftTop.Y;
                         picwidth = (int)(((float)(mRightBottom.Y - mLeftTop.Y)/(float)picheight)*picwidth);
+                        picheight = mRightBottom.Y - mLeftTop.Y;
                     }
                     bm = ScallingUtilities.CreateScaledBitmap(outputImage, picwidth, picheight, ScallingUtilities.ScalingLogic.CROP);
 
                     canvas.DrawBitmap(bm, mLeftTop.X, mLeftTop.Y  - (base.Height / 2 - bm.Height / 2), null);
                 }
                 justify();
+                if(_posX != 0 || _posY != 0)
+                    firsttime = true;
                 // Only the scaled copy bm is kept; the decoded source bitmap is released.
                 outputImage.Recycle();
                 draw = true;
@@ -220,8 +222,9 @@ namespace Velsavo.NewAndroidApp
             switch(action)
             {
                 case MotionEventActions.Down:
-                    // On the first touch, applies the centring offset that OnDraw used, so
-                    // dragging starts from where the image appears.
+                    // On the first touch, unless justify in OnDraw has already moved the offset,
+                    // applies the centring offset that OnDraw used, so dragging starts from where
+                    // the image appears.
                     if(!firsttime)
                     {
                         if(bm.Width>bm.Height)

@@ -109,26 +109,26 @@ namespace Velsavo.NewAndroidApp
                     720,ScallingUtilities.ScalingLogic.CROP);
 								bitmap = ScallingUtilities.RotateBitmap (bitmap, (string)Tag);
 								if(bitmap.Width > bitmap.Height){
-									// This is integer division, so the frame height divided by the
-									// bitmap height truncates before the multiply. For a 1080x720
+									// The frame height divided by the bitmap height is computed in
+									// floating point before the multiply. For a 1080x720
 									// bitmap and a 720 frame this gives 1*1080 = 1080.
-									picwidth = (mRightBottom.Y - mLeftTop.Y)/bitmap.Height * bitmap.Width;
+									picwidth = (int)((mRightBottom.Y - mLeftTop.Y)/(float)bitmap.Height * bitmap.Width);
 									picheight = (mRightBottom.Y - mLeftTop.Y);
 									// If the height-fitted width would not fill the frame width,
 									// the width is set to the frame width and the height is scaled
 									// up by the same ratio.
 									if(picwidth < (mRightBottom.X - mLeftTop.X)){
-										picwidth = (mRightBottom.X - mLeftTop.X);
 										picheight = (int)(((mRightBottom.X - mLeftTop.X)/(float)picwidth) * picheight);
+										picwidth = (mRightBottom.X - mLeftTop.X);
 									}
 									bm = ScallingUtilities.CreateScaledBitmap (bitmap, picwidth, picheight, ScallingUtilities.ScalingLogic.CROP);
 									canvas.DrawBitmap (bm, (Width / 2) - (bitmap.Width / 2), mLeftTop.Y, null);
 								}else{
 									picwidth = (mRightBottom.X - mLeftTop.X);
-									picheight = (mRightBottom.X - mLeftTop.X)/bitmap.Width * bitmap.Height;
+									picheight = (int)((mRightBottom.X - mLeftTop.X)/(float)bitmap.Width * bitmap.Height);
 									if(picheight < (mRightBottom.Y - mLeftTop.Y)){
-										picheight = (mRightBottom.Y - mLeftTop.Y);
 										picwidth = (int)(((mRightBottom.Y - mLeftTop.Y)/(float)picheight) * picwidth);
+										picheight = (mRightBottom.Y - mLeftTop.Y);
 									}
 									bm = ScallingUtilities.CreateScaledBitmap (bitmap, picwidth, picheight, ScallingUtilities.ScalingLogic.CROP);
 									canvas.DrawBitmap (bm, mLeftTop.X, (Height / 2) - (bm.Height / 2), null);
@@ -138,6 +138,10 @@ namespace Velsavo.NewAndroidApp
 								// Snaps the new bitmap back against the frame edges before the
 								// first gesture.
 								justify (); 
+								// Once justify has placed bm against the frame through _posX/_posY,
+								// the first touch must not add the draw offset again.
+								if (_posX != 0 || _posY != 0)
+										firsttime = true;
 						}
 
 						canvas.Restore ();
@@ -191,7 +195,8 @@ namespace Velsavo.NewAndroidApp
 						switch (action) {
 						case MotionEventActions.Down:
 							
-								// On the first touch, the offset that OnDraw used to place the
+								// Unless OnDraw has already placed the bitmap, on the first touch
+								// the offset that OnDraw used to place the
 								// bitmap is copied into _posX/_posY. This keeps later drags
 								// continuous with what was drawn, because the drawn bitmap itself
 								// is later painted at the canvas origin.

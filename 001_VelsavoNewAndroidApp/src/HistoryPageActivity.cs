@@ -231,6 +231,7 @@ namespace Velsavo.NewAndroidApp
 				
 				QuestionKey = QuestionKeyList[e.Position];
 				loadingBar.Visibility = ViewStates.Visible;
+				try {
 				if (!QuestionKey.Equals (PreviousQuestionKey)) {
 					// Day and Week share one group of ten slots, so switching between them keeps
 					// that group visible.
@@ -258,9 +259,10 @@ namespace Velsavo.NewAndroidApp
 					if (QuestionKey.Equals ("Day")) {
 						dayAndWeekBars.Visibility = ViewStates.Visible;
 						dayAndWeekText.Visibility = ViewStates.Visible;
-						// If the request throws or returns null, the lines after this await do not
-						// run. The loading bar then stays visible.
+						// If the request throws or returns null, the rest of this branch is skipped
+						// and the loading bar is hidden.
 						historyResult = await updater.getNetworkHistory (reqDest, "Day", MainActivity.authentication);
+						clearDayAndWeekSlots ();
 
 						while (historyResult.aggregatedDataPoints.Count > 10) {
 							historyResult.aggregatedDataPoints.RemoveAt (0);
@@ -314,6 +316,7 @@ namespace Velsavo.NewAndroidApp
 						dayAndWeekBars.Visibility = ViewStates.Visible;
 						dayAndWeekText.Visibility = ViewStates.Visible;
 						historyResult = await updater.getNetworkHistory (reqDest, "Week", MainActivity.authentication);
+						clearDayAndWeekSlots ();
 						while (historyResult.aggregatedDataPoints.Count > 10) {
 							historyResult.aggregatedDataPoints.RemoveAt (0);
 						}
@@ -459,7 +462,9 @@ namespace Velsavo.NewAndroidApp
 						}
 					}
 				}
-				// Hidden only after the awaited load and redraw finish.
+				} catch (Exception) {
+				}
+				// Hidden only after the awaited load and redraw finish or fail.
 				loadingBar.Visibility = ViewStates.Gone;
 			};
 		}
@@ -839,6 +844,15 @@ namespace Velsavo.NewAndroidApp
 			}
 		}
 
+		private void clearDayAndWeekSlots () {
+			LinearLayout[] slots = { dayAndWeekbar1, dayAndWeekbar2, dayAndWeekbar3, dayAndWeekbar4, dayAndWeekbar5, dayAndWeekbar6, dayAndWeekbar7, dayAndWeekbar8, dayAndWeekbar9, dayAndWeekbar10 };
+			TextView[] texts = { dayAndWeekText1, dayAndWeekText2, dayAndWeekText3, dayAndWeekText4, dayAndWeekText5, dayAndWeekText6, dayAndWeekText7, dayAndWeekText8, dayAndWeekText9, dayAndWeekText10 };
+			for (int i = 0; i < slots.Length; i++) {
+				slots [i].RemoveAllViews ();
+				texts [i].Text = "";
+			}
+		}
+
 		/// <summary>
 		/// The graph height is only known once the layout has been measured, so it is read here
 		/// rather than in OnCreate. Bars built before this point would be sized against height 0.
@@ -866,9 +880,10 @@ namespace Velsavo.NewAndroidApp
 
 			}
 
-			// The first Day load happens here only once, guarded by flag. At that point height is
+			// The first Day load happens here until it succeeds once, guarded by flag. At that point height is
 			// valid, and the chart title is set from this result only.
 			if (!flag) {
+				try {
 				historyResult = await updater.getNetworkHistory (reqDest, "Day", MainActivity.authentication);
 
 				FindViewById<TextView> (Resource.Id.graph).Text = historyResult.ChartTitle;
@@ -876,7 +891,7 @@ namespace Velsavo.NewAndroidApp
 				// The list is trimmed from the front until it fits the slots; ten for Day and
 				// Week, nine for Month, four for Quarter and two for Year. Only the last entries
 				// of the service list are drawn. If there are fewer entries than slots, the extra
-				// slots keep whatever they showed before.
+				// Month, Quarter and Year slots keep whatever they showed before.
 				while (historyResult.aggregatedDataPoints.Count > 10) {
 					historyResult.aggregatedDataPoints.RemoveAt (0);
 				}
@@ -925,6 +940,8 @@ namespace Velsavo.NewAndroidApp
 					}
 				}
 				flag = true;
+				} catch (Exception) {
+				}
 			}
 		}
 	}

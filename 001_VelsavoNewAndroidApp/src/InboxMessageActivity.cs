@@ -112,6 +112,11 @@ namespace Velsavo.NewAndroidApp
         private long selectedConversationId;
 
         /// <summary>
+        /// The identifier of the most recent message list load.
+        /// </summary>
+        private int loadRequestId;
+
+        /// <summary>
         /// Raises the create event.
         /// </summary>
         /// <param name="savedInstanceState">Saved instance state.</param>
@@ -362,6 +367,11 @@ namespace Velsavo.NewAndroidApp
             // The list is cleared and the paging cursor reset before loading, so the new tab
             // starts from its first page.
             this.messageList.Clear();
+            if (this.messagesAdapter != null)
+            {
+                this.messagesAdapter.NotifyDataSetChanged();
+            }
+
             this.isLoadingMore = false;
             // An empty timestamp asks the server for the first page.
             this.currentTimeStamp = string.Empty;
@@ -422,6 +432,7 @@ namespace Velsavo.NewAndroidApp
         {
             // Set before the request so scroll events during the await do not start a second load.
             this.isLoadingMore = true;
+            var requestId = ++this.loadRequestId;
 
             var progressBar = new ProgressBar(this);
             // The footer progress bar is only shown on KitKat and later.
@@ -434,7 +445,7 @@ namespace Velsavo.NewAndroidApp
 
             // A page is only accepted if it has rows and its timestamp differs from the last one,
             // so a repeated page is not appended twice.
-            if (result.messageList != null && result.messageList.Count > 0 && this.currentTimeStamp != result.messageDates)
+            if (requestId == this.loadRequestId && result.messageList != null && result.messageList.Count > 0 && this.currentTimeStamp != result.messageDates)
             {
                 // The returned date becomes the cursor for the next page request.
                 this.currentTimeStamp = result.messageDates;
@@ -464,7 +475,10 @@ namespace Velsavo.NewAndroidApp
 
             // Recorded after the await, so a scroll-triggered load before the first load finishes
             // still uses the previous type.
-            this.currentMessageType = messageType;
+            if (requestId == this.loadRequestId)
+            {
+                this.currentMessageType = messageType;
+            }
         }
 
         /// <summary>

@@ -41,6 +41,7 @@ namespace Velsavo.NewAndroidApp
 
 		long conversationID;
 		bool unreadMessageActionTaken;
+		bool isRefreshing;
 		int visitorUserNumber;
         
 		/// <summary>
@@ -163,11 +164,11 @@ namespace Velsavo.NewAndroidApp
 			// runs while the screen is visible.
 			timer = new System.Timers.Timer();
 			timer.Interval = 3000;
-			// Elapsed fires on a thread-pool thread every 3000 ms; RefreshMessages moves its UI
-			// work onto the UI thread.
+			// Elapsed fires on a thread-pool thread every 3000 ms; the tick is posted to the UI
+			// thread so RefreshMessages runs there.
 			timer.Elapsed += delegate 
 			{
-				RefreshMessages();
+				RunOnUiThread (() => RefreshMessages());
 			};
 
 			timer.Start ();
@@ -272,16 +273,16 @@ namespace Velsavo.NewAndroidApp
 
 		/// <summary>
 		/// Unless the user chose unread, leaving the screen always marks the conversation read.
-		/// base.OnBackPressed runs first, so SetResult here follows the finish call.
+		/// SetResult runs before base.OnBackPressed finishes the activity.
 		/// </summary>
 		public override async void OnBackPressed ()
 		{
-			base.OnBackPressed ();
 			if (!unreadMessageActionTaken) 
 			{
 				await WebDataRequest.PerformInboxMessageAction (conversationID, InboxMessageAction.MarkRead.ToString(), null);
 			}
 			SetResult (Result.Ok);
+			base.OnBackPressed ();
 		}
 
 		/// <summary>
@@ -325,21 +326,21 @@ namespace Velsavo.NewAndroidApp
 		/// </summary>
 		async void RefreshMessages() 
 		{
-			if (messages.Count == 0) 
+			if (messages.Count == 0 || isRefreshing) 
 			{
 				return;
 			}
 
+			isRefreshing = true;
 			ConversationMessageStreamResult conversationMessageStreamResult = await WebDataRequest.RefreshMessages (messages [messages.Count - 1].messageID, conversationID);
+			isRefreshing = false;
 
 			if (conversationMessageStreamResult.messages != null && conversationMessageStreamResult.messages.Count != 0) 
 			{
-				// The shared list grows off the UI thread, before the adapter is told on the UI
-				// thread.
-				messages.AddRange (conversationMessageStreamResult.messages);
-
+				// The shared list grows on the UI thread, right before the adapter is told.
 				RunOnUiThread (() => 
 				{
+					messages.AddRange (conversationMessageStreamResult.messages);
 					lvMessages.SetSelection (messages.Count - 1);
 					messageAdapter.NotifyDataSetChanged ();
 				});

@@ -75,6 +75,12 @@ namespace Velsavo.NewAndroidApp
                     var userNumbers = new List<string>();
                     userNumbers.Add(liker.UserNumber.ToString());
                     var result = await new UserInfoGetter().GetUserInfo(userNumbers, MainActivity.authentication);
+                    // GetUserInfo reports a failed request as a result without users; the tap then
+                    // does nothing.
+                    if (result.users == null)
+                    {
+                        return;
+                    }
                     var userID = result.users[liker.UserNumber].userID;
                     var mobileProfileURL = baseURL + userID;
                    // NewTask and ClearTask open the liker's profile fresh, as StoryDetailAdapter does.

@@ -101,7 +101,7 @@ namespace Velsavo.NewAndroidApp
     {
         /// <summary>
         /// The getting flag limits the scroll handler to one page request at a time. getMoreLikes
-        /// clears it only after likes are added.
+        /// clears it after likes are added or when a request fails.
         /// </summary>
         private ListView LikeListView;
         private List<Like> LikeList;
@@ -343,6 +343,7 @@ namespace Velsavo.NewAndroidApp
             }
             catch (WebException)
             {
+                this.getting = false;
                 return;
             }
 
@@ -366,6 +367,13 @@ namespace Velsavo.NewAndroidApp
             }
             catch (WebException)
             {
+                this.getting = false;
+                return;
+            }
+            // GetUserInfo reports a failed request as a result without users.
+            if (UserInfoList.users == null)
+            {
+                this.getting = false;
                 return;
             }
 
@@ -376,6 +384,7 @@ namespace Velsavo.NewAndroidApp
             }
             catch (WebException)
             {
+                this.getting = false;
                 return;
             }
 

@@ -145,9 +145,8 @@ namespace Velsavo.NewAndroidApp
 
         private void LvNewsFeed_ScrollStateChanged(object sender, AbsListView.ScrollStateChangedEventArgs e)
         {
-            // Unlike the Scroll handler, this does not check stories for null. If a scroll state
-            // change arrives before GetNewsFeed sets stories, this line throws.
-            if (stories.Count == 0)
+            // Like the Scroll handler, this returns while GetNewsFeed has not set stories yet.
+            if (stories == null || stories.Count == 0)
             {
                 return;
             }
@@ -352,9 +351,9 @@ namespace Velsavo.NewAndroidApp
 
                 StatsTracker.TrackAppPerformance(this.visitorUserNumber, StatsTracker.LoadingActivityType.MobileNewsFeedLoadFailure, startTime, DateTime.Now);
 
-                // This return skips the unlock at the end of the method, so after one WebException
-                // getOlderFeedLocked stays true and no more older pages load while this activity
-                // lives.
+                // The lock is cleared before this return, so a later scroll to the bottom can
+                // request the page again.
+                getOlderFeedLocked = false;
                 return;
             }
 
@@ -428,8 +427,11 @@ namespace Velsavo.NewAndroidApp
                 Log.Error("Velsavo.Android", e.Message);
 
                 feedsResult = null;
-                // On this early return the progress dialog built above is not dismissed. It is
-                // only dismissed by GetNewsFeed.
+                // The progress dialog built above is dismissed before this early return.
+                if (progress != null)
+                {
+                    progress.Dismiss();
+                }
                 return;
             }
 
@@ -471,6 +473,10 @@ namespace Velsavo.NewAndroidApp
             if (filterResult != null && filterResult.Success)
             {
                 await GetNewsFeed();
+            }
+            else if (progress != null)
+            {
+                progress.Dismiss();
             }
         }
     }

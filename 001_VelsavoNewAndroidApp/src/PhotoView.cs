@@ -223,9 +223,9 @@ namespace Velsavo.NewAndroidApp
 			canvas.Translate(_posX, _posY);
 			canvas.Scale(_scaleFactor, _scaleFactor);
 
-			// The first draw with a bitmap places it at mLeftTop. After that it is drawn at (0,0),
+			// Until the first touch the bitmap is placed at mLeftTop. After that it is drawn at (0,0),
 			// and the mLeftTop offset already sits in _posX and _posY.
-			if (draw) {
+			if (draw && firsttime) {
 				if (bm != null) {
 					canvas.DrawBitmap (bm, 0, 0, null);
 				}

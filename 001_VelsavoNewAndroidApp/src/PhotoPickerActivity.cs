@@ -55,6 +55,11 @@ namespace Velsavo.NewAndroidApp
             RequestWindowFeature(WindowFeatures.NoTitle);
             SetContentView(Resource.Layout.PhotoPicker);
 
+            if (savedInstanceState != null && savedInstanceState.GetString("CameraPictureUri") != null)
+            {
+                PhotoPickerAdapter.cameraPictureUri = Android.Net.Uri.Parse(savedInstanceState.GetString("CameraPictureUri"));
+            }
+
             // A missing "Action" extra falls back to 0, handled by the same branches as Default or
             // any value cast to it.
             currentAction = (PhotoPickerActionType)Intent.GetIntExtra("Action", 0);
@@ -135,6 +140,15 @@ namespace Velsavo.NewAndroidApp
             }
         }
 
+        protected override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            if (PhotoPickerAdapter.cameraPictureUri != null)
+            {
+                outState.PutString("CameraPictureUri", PhotoPickerAdapter.cameraPictureUri.ToString());
+            }
+        }
+
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
@@ -160,8 +174,9 @@ namespace Velsavo.NewAndroidApp
 
             var path = mediaScanIntent.DataString;
             // Keeps only the part from "/storage" on, so the entry looks like the file paths the
-            // MediaStore query returns.
-            photoList.Insert(1, new Photo(path.Substring(path.IndexOf("/storage"))));
+            // MediaStore query returns; a path without it is taken as the file path.
+            var storageIndex = path.IndexOf("/storage");
+            photoList.Insert(1, new Photo(storageIndex >= 0 ? path.Substring(storageIndex) : PhotoPickerAdapter.cameraPictureUri.Path));
             photoAdapter.NotifyDataSetChanged();
         }
 

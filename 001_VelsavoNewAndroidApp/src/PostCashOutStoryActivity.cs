@@ -50,6 +50,11 @@ namespace Velsavo.NewAndroidApp
 			base.OnCreate (savedInstanceState);
 			SetContentView (Resource.Layout.PostCashOutStory);
 
+			if (savedInstanceState != null && savedInstanceState.GetString ("CameraPictureUri") != null)
+			{
+				cameraPictureUri = Android.Net.Uri.Parse (savedInstanceState.GetString ("CameraPictureUri"));
+			}
+
 			cashOutStoryId = Intent.GetStringExtra ("CashOutStoryId") ?? "";
 			testimonialFormCode = Intent.GetStringExtra ("TestimonialFormCode") ?? "";
 
@@ -74,6 +79,15 @@ namespace Velsavo.NewAndroidApp
 				}
 			}
 
+		}
+
+		protected override void OnSaveInstanceState (Bundle outState)
+		{
+			base.OnSaveInstanceState (outState);
+			if (cameraPictureUri != null)
+			{
+				outState.PutString ("CameraPictureUri", cameraPictureUri.ToString ());
+			}
 		}
 
 		/// <summary>
@@ -146,12 +160,13 @@ namespace Velsavo.NewAndroidApp
 				if (requestCode == TAKE_PICTURE_REQUEST_CODE) 
 				{
 					// Broadcasting a scan adds the new picture to the gallery; the path is then
-					// cut to start at "storage".
+					// cut to start at "storage", or is the file path when it has no "storage".
 					var mediaScanIntent = new Intent ("android.intent.action.MEDIA_SCANNER_SCAN_FILE");
 					mediaScanIntent.SetData (cameraPictureUri);
 					SendBroadcast (mediaScanIntent);
 					string path = mediaScanIntent.DataString;
-					photoPath = path.Substring (path.IndexOf ("storage", StringComparison.Ordinal));
+					int storageIndex = path.IndexOf ("storage", StringComparison.Ordinal);
+					photoPath = storageIndex >= 0 ? path.Substring (storageIndex) : cameraPictureUri.Path;
 				}
 
 				if (requestCode == SELECT_PHOTO_REQUEST_CODE) 

@@ -454,8 +454,9 @@ namespace Velsavo.NewAndroidApp
 				if(!String.IsNullOrEmpty(imagePathInStorage))
 				{ 
 					// The path is cut to start at "storage" to turn the URI string into a file
-					// path.
-					LoadImage(imagePathInStorage.Substring(imagePathInStorage.IndexOf("storage", StringComparison.Ordinal)));
+					// path; without "storage" the URI's own file path is used.
+					int storageIndex = imagePathInStorage.IndexOf("storage", StringComparison.Ordinal);
+					LoadImage(storageIndex >= 0 ? imagePathInStorage.Substring(storageIndex) : cameraPictureUri.Path);
 				}	
 			}
 			if (resultCode == Result.Ok && data != null) 

@@ -94,6 +94,10 @@ namespace Android.App
 		{
 		}
 
+		protected virtual void OnSaveInstanceState (Bundle outState)
+		{
+		}
+
 		public virtual void OnBackPressed () => Finish ();
 
 		public virtual void OnWindowFocusChanged (bool hasFocus)

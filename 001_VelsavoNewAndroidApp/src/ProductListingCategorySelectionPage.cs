@@ -18,7 +18,7 @@ namespace Velsavo.NewAndroidApp
 		static readonly string TAG = "ProductListingCategorySelectionPage";
 		/// <summary>
 		/// These are static, so the choice outlives the activity and the adapter writes to it. This
-		/// name is reset from the intent on every launch; SelectedCategoryId is not.
+		/// name is reset from the intent on every launch, and SelectedCategoryId is reset with it.
 		/// </summary>
 		public static string SelectedCategoryName;
 		public static int SelectedCategoryId;
@@ -39,6 +39,7 @@ namespace Velsavo.NewAndroidApp
 			SetContentView(Resource.Layout.ProductListingCategorySelectionPage);
 
 			SelectedCategoryName = Intent.GetStringExtra("SelectedCategory") ?? "";
+			SelectedCategoryId = 0;
 			string categoryGroup = Intent.GetStringExtra("CategoryGroup") ?? "";
 			// The Save and Cancel handlers are attached only after loading finishes, so until then
 			// the buttons do nothing.
@@ -48,8 +49,8 @@ namespace Velsavo.NewAndroidApp
 			saveBtn.Text = "Save";
 			saveBtn.Click += delegate(object c, EventArgs e)
 			{
-				// Only the name is checked. A name taken from the intent with no tap keeps
-				// whatever SelectedCategoryId held before.
+				// Only the name is checked. A name taken from the intent with no tap uses the
+				// ID the adapter resolved for it when the list was loaded.
 				if (string.IsNullOrEmpty(SelectedCategoryName))
 				{
                     Toast.MakeText(this, "Please select one category", ToastLength.Short).Show();
@@ -138,6 +139,10 @@ namespace Velsavo.NewAndroidApp
 			this.isProduct = isProduct;
 			this.categoryDict = categoryDict;
 			this.categories = GetCategoryList();
+			if (categories.Count > 0 && !string.IsNullOrEmpty(ProductListingCategorySelectionPage.SelectedCategoryName))
+			{
+				ProductListingCategorySelectionPage.SelectedCategoryId = GetCategoryId(ProductListingCategorySelectionPage.SelectedCategoryName);
+			}
 		}
 
 		List<string> GetCategoryList()
@@ -145,7 +150,7 @@ namespace Velsavo.NewAndroidApp
 
 			// Key 0 holds the top-level categories. With only that key the list is flat. Otherwise
 			// each parent is followed by its children, which are found under the parent's
-			// CategoryID; a parent with no such key throws KeyNotFoundException.
+			// CategoryID; a parent with no such key is listed without children.
 			if (categoryDict == null || categoryDict.Count == 0)
 			{
 				return new List<string>();
@@ -167,7 +172,12 @@ namespace Velsavo.NewAndroidApp
 				{
 					categories.Add("*" + parents[i].Name);
 					int id = parents[i].CategoryID;
-					foreach (var item in categoryDict[id])
+					List<ProvideListingCategory> children;
+					if (!categoryDict.TryGetValue(id, out children))
+					{
+						continue;
+					}
+					foreach (var item in children)
 					{
 						categories.Add(item.Name);
 					}
@@ -313,7 +323,12 @@ namespace Velsavo.NewAndroidApp
 				for (int i = 0; i < length; i++)
 				{
 					int id = parents[i].CategoryID;
-					foreach (var item in categoryDict[id])
+					List<ProvideListingCategory> children;
+					if (!categoryDict.TryGetValue(id, out children))
+					{
+						continue;
+					}
+					foreach (var item in children)
 					{
 						if (categoryName == item.Name)
 						{

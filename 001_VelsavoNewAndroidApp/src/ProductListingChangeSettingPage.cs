@@ -159,13 +159,15 @@ namespace Velsavo.NewAndroidApp
 			{
 				var dialog = Utilities.BuildProgressDialog(this, "Submitting setting changes...");
 				await SaveSettings();
-				// Runs after SaveSettings whether or not the post succeeded. On failure
-				// SaveSettings has already reset the label and background, but these lines then
-				// overwrite them with "Saved!".
-				settingChanged = false;
-				btnSaveSettings.Background = ContextCompat.GetDrawable(this, Resource.Drawable.updated_button_background);
-				btnSaveSettings.Text = "Saved!";
-				btnCancel.Visibility = ViewStates.Gone;
+				// Runs only when the post succeeded, which SaveSettings marks by disabling the
+				// Save button. On failure SaveSettings has already reset the label and background.
+				if (!btnSaveSettings.Enabled)
+				{
+					settingChanged = false;
+					btnSaveSettings.Background = ContextCompat.GetDrawable(this, Resource.Drawable.updated_button_background);
+					btnSaveSettings.Text = "Saved!";
+					btnCancel.Visibility = ViewStates.Gone;
+				}
 				dialog.Dismiss();
 			};
 			btnCancel.Click += (sender, e) =>

@@ -97,6 +97,8 @@ namespace Velsavo.NewAndroidApp
 					// Photos must be uploaded before the listing is built, because the upload
 					// writes the photo URL and size fields into productListing.
 					await UploadProductListingPhotos(photoPathArray);
+					if (productListing == null)
+						return;
 					BuildListingObject(itemName, itemDescription, listingType, pricingType, selectedCategoryId, price, reserverPrice, shippingCost, targetLocation, targetLocationType, selectedCountryIdArray, selectedRegionIdArray, duration, durationId, photoCoverIndex);
 					SubmitProductListingRequest();
 					dialog.Dismiss();

@@ -149,36 +149,6 @@ namespace Velsavo.NewAndroidApp
 				durationId = durationIdList[durationValueList.IndexOf(duration)].ToString();
 
 			};
-			// The adapter is built only after the await, so it is bound to the lists that
-			// LoadDurationValue filled. OnCreate returns to the framework while the request is in
-			// flight.
-			await LoadDurationValue();
-			var spinnerAdapter = new ArrayAdapter(this, Resource.Layout.SpinnerTextView, durationValueList);
-			spinnerAdapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
-			spinnerDuration.Adapter = spinnerAdapter;
-
-			// When loading failed the list is empty. In that case duration and durationId keep
-			// whatever came from the intent or the defaults.
-			if (durationValueList.Count != 0)
-			{
-				if (string.IsNullOrEmpty(duration))
-				{
-					// With no prior choice the default is the "7 Days" entry. If the server sends
-					// no entry with exactly that label, IndexOf yields -1 and the id lookup on the
-					// next lines throws.
-					spinnerDuration.SetSelection(durationValueList.IndexOf("7 Days"));
-					duration = "7 Days";
-				}
-				else
-				{
-					spinnerDuration.SetSelection(durationValueList.IndexOf(duration));
-				}
-
-				// This keeps durationId in step with the label even when the label came from the
-				// intent. The two lists are filled pairwise, so the same index links them.
-				durationId = durationIdList[durationValueList.IndexOf(duration)].ToString();
-			}
-
 			// Fields mirror the edit boxes on every change, because Save reads the fields and not
 			// the views.
 			editStartBid.TextChanged += delegate
@@ -200,6 +170,35 @@ namespace Velsavo.NewAndroidApp
 			{
 				price = editPrice.Text;
 			};
+
+			// The adapter is built only after the await, so it is bound to the lists that
+			// LoadDurationValue filled. OnCreate returns to the framework while the request is in
+			// flight.
+			await LoadDurationValue();
+			var spinnerAdapter = new ArrayAdapter(this, Resource.Layout.SpinnerTextView, durationValueList);
+			spinnerAdapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
+			spinnerDuration.Adapter = spinnerAdapter;
+
+			// When loading failed the list is empty. In that case duration and durationId keep
+			// whatever came from the intent or the defaults.
+			if (durationValueList.Count != 0)
+			{
+				if (string.IsNullOrEmpty(duration))
+				{
+					// With no prior choice the default is the "7 Days" entry. If the server sends
+					// no entry with exactly that label, the first entry is used instead.
+					duration = durationValueList.Contains("7 Days") ? "7 Days" : durationValueList[0];
+					spinnerDuration.SetSelection(durationValueList.IndexOf(duration));
+				}
+				else
+				{
+					spinnerDuration.SetSelection(durationValueList.IndexOf(duration));
+				}
+
+				// This keeps durationId in step with the label even when the label came from the
+				// intent. The two lists are filled pairwise, so the same index links them.
+				durationId = durationIdList[durationValueList.IndexOf(duration)].ToString();
+			}
 
 			FindViewById<LinearLayout>(Resource.Id.layoutTargetLocation).Click += delegate
 			{

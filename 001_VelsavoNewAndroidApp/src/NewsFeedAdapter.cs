@@ -403,6 +403,7 @@ namespace Velsavo.NewAndroidApp {
                         if (result.isAuction) {
                             DailyLimitHandlerResult limit = await WebDataRequest.GetDailyLimit(RateLimitingActionType.Bid);
                             if (limit.Success && limit.ActionReachLimit) {
+                                progress.Dismiss();
                                 // The last argument selects which limit screen to show. It is 3
                                 // here for bids and 0 for share, comment and repost.
                                 TrustFlowUtility.RedirectToDailyLimitActivity(context, limit, 3);

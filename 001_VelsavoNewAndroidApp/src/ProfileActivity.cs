@@ -634,6 +634,10 @@ namespace Velsavo.NewAndroidApp
 				{
 					result2 = story.quotedStory.provideStoryResult;
 				}
+				if (result2 == null)
+				{
+					return;
+				}
                 intent.PutExtra("isProfilePhoto", false);
 				intent.PutExtra("StoryImage", result2.photos[0].ImageUrl);
 				intent.PutExtra("StoryCategory", result2.ProductName);
@@ -752,10 +756,11 @@ namespace Velsavo.NewAndroidApp
             {
 				DailyLimitHandlerResult rateLimit = await WebDataRequest.GetDailyLimit(RateLimitingActionType.Bid);
 
-                // When the bid limit is reached, this branch returns without dismissing the
-                // progress dialog.
+                // When the bid limit is reached, the progress dialog is dismissed before this
+                // branch returns.
                 if (rateLimit.Success && rateLimit.ActionReachLimit)
                 {
+                    progress.Dismiss();
 					TrustFlowUtility.RedirectToDailyLimitActivity(activity, rateLimit, TrustFlowUtility.DailyLimitOrigin.BidItem);
                     return;
                 }

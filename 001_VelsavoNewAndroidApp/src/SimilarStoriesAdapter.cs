@@ -335,6 +335,7 @@ namespace Velsavo.NewAndroidApp
 						// reports that the limit is reached. A failed lookup lets the bid go
 						// ahead.
 						if(limitResult.Success && limitResult.ActionReachLimit) {
+							progress.Dismiss();
 							TrustFlowUtility.RedirectToDailyLimitActivity(context, limitResult, 3);
 							return;
 						}

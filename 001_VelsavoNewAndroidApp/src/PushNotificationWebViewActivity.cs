@@ -224,11 +224,11 @@ namespace Velsavo.NewAndroidApp {
                     parameters["opg"] += "&KeyCode=" + WebUtility.UrlEncode(result.Message);
 
                     var urlBuilder = new StringBuilder(partialUrls[0] + "?");
-                    urlBuilder.Append("lit=" + parameters["lit"])
-                        .Append("&me=" + parameters["me"])
-                        .Append("&fan=" + parameters["fan"])
+                    urlBuilder.Append("lit=" + WebUtility.UrlEncode(parameters["lit"]))
+                        .Append("&me=" + WebUtility.UrlEncode(parameters["me"]))
+                        .Append("&fan=" + WebUtility.UrlEncode(parameters["fan"]))
                         .Append("&opg=" + WebUtility.UrlEncode(parameters["opg"]))
-                        .Append("&redirect=" + parameters["redirect"]);
+                        .Append("&redirect=" + WebUtility.UrlEncode(parameters["redirect"]));
 
                     return urlBuilder.ToString();
                 } else {
@@ -273,6 +273,7 @@ namespace Velsavo.NewAndroidApp {
 
             public override void OnPageFinished(WebView view, string url) {
                 base.OnPageFinished(view, url);
+                pageRedirectionCounter = 0;
                 if (progress != null) {
                     progress.Dismiss();
                 }

@@ -341,7 +341,8 @@ namespace Velsavo.NewAndroidApp
 			}catch(System.Net.WebException wex){
 				System.Console.WriteLine ("SercurityFlowCreditCardActivity: " + wex.Message);
 				cs = null;
-				return;
+				ErrorMessage.Visibility = Android.Views.ViewStates.Visible;
+				ErrorMessage.SetText (Resource.String.error_trouble_communicating);
 			}
 			List<string> CountryNameList = new List<string> ();
 			List<string> CountryIDList = new List<string> ();
@@ -365,10 +366,10 @@ namespace Velsavo.NewAndroidApp
 
 			TextView ZipcodeField = FindViewById<Android.Widget.TextView> (Resource.Id.ZipcodeField);
 
-			// Index 0 throws when either list is empty, which happens when cs was null or returned
-			// no entries. The try above returns early only when a WebException is thrown.
-			string CountryID = CountryIDList [0];
-			string StateName = StateNameList [0];
+			// Each starts as null when its list is empty, which happens when cs was null or returned
+			// no entries, including after a WebException above.
+			string CountryID = CountryIDList.FirstOrDefault ();
+			string StateName = StateNameList.FirstOrDefault ();
 
 			ArrayAdapter<string> assignedSpinnerAdapter = new ArrayAdapter<string> (this, Android.Resource.Layout.SimpleSpinnerItem, StateNameList);
 			assignedSpinnerAdapter.SetDropDownViewResource (Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -576,7 +577,9 @@ namespace Velsavo.NewAndroidApp
 			// CurrentFocus can be null when nothing has focus, and reading WindowToken would then
 			// throw.
 			InputMethodManager imm = (InputMethodManager) GetSystemService ("input_method");
-			imm.HideSoftInputFromWindow (CurrentFocus.WindowToken, 0);
+			if (CurrentFocus != null) {
+				imm.HideSoftInputFromWindow (CurrentFocus.WindowToken, 0);
+			}
 			return base.OnTouchEvent (e);
 		}
 

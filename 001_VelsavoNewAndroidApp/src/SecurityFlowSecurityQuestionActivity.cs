@@ -35,7 +35,8 @@ namespace Velsavo.NewAndroidApp
         /// </summary>
         public override bool OnTouchEvent(MotionEvent e)
         {
-            ((InputMethodManager)GetSystemService(Context.InputMethodService)).HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
+            if (CurrentFocus != null)
+                ((InputMethodManager)GetSystemService(Context.InputMethodService)).HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
             return base.OnTouchEvent(e);
         }
         protected override void

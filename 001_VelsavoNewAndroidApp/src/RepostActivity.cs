@@ -33,8 +33,7 @@ namespace Velsavo.NewAndroidApp
         }
         /// <summary>
         /// async void, so the layout is set and the Cancel handler attached before the user info
-        /// request is awaited. If that request throws a WebException, the screen stays with no post
-        /// handler attached.
+        /// request is awaited. If that request fails, a toast tells the user and the screen closes.
         /// </summary>
         protected override async void OnCreate(Bundle bundle)
         {
@@ -71,6 +70,15 @@ namespace Velsavo.NewAndroidApp
             }
             catch (System.Net.WebException e)
             {
+                Toast.MakeText(this, e.Message, ToastLength.Short).Show();
+                Finish();
+                return;
+            }
+            // GetUserInfo reports a failed request as a result without users.
+            if (UserInfoList.users == null)
+            {
+                Toast.MakeText(this, Resource.String.GeneralNetworkError, ToastLength.Short).Show();
+                Finish();
                 return;
             }
             // The users dictionary is keyed by the same number that was requested, and

@@ -37,6 +37,7 @@ namespace Velsavo.NewAndroidApp
 
         private Activity context;
         private Participent populatedRecipient;
+        private int suggestionRequestId;
 
         protected async override void OnCreate(Bundle savedInstanceState)
         {
@@ -303,6 +304,7 @@ namespace Velsavo.NewAndroidApp
         {
             MessageRecipientAutoCompleteResult result = new MessageRecipientAutoCompleteResult();
             MessengerUpdater messengerUpdater = new MessengerUpdater();
+            int requestId = ++suggestionRequestId;
             // Empty text makes no request and leaves the previous suggestions in place; the caller
             // hides the list instead.
             if (!string.IsNullOrEmpty(searchText))
@@ -315,6 +317,12 @@ namespace Velsavo.NewAndroidApp
                 catch (System.Net.WebException e)
                 {
                     Log.Warn("Velsavo.Android", e.StackTrace);
+                }
+
+                // A reply for older text, answered after a newer request, is dropped.
+                if (requestId != suggestionRequestId)
+                {
+                    return;
                 }
 
                 // A failed request leaves result at its default, which counts as no success and

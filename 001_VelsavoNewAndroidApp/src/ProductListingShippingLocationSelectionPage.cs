@@ -55,6 +55,7 @@ namespace Velsavo.NewAndroidApp
 		private EditText editRegion;
 		private RadioGroup regionContainer;
 		private int selectedRegionTypeId;
+		private int locationRequestId;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -178,6 +179,7 @@ namespace Velsavo.NewAndroidApp
 		/// </summary>
 		private async void LoadShippingLocation(string query,string type,string countryId)
 		{
+            int requestId = ++locationRequestId;
             if (string.IsNullOrEmpty (query))
 				return;
 
@@ -217,7 +219,8 @@ namespace Velsavo.NewAndroidApp
 				result = new ProductListingShippingLocationAutoCompleteHandlerResult();
 				Android.Util.Log.Debug(TAG, e.Message);
 			}
-            if (result.success && result.suggestions != null)
+            // A reply for older text, answered after a newer request or a cleared box, is dropped.
+            if (requestId == locationRequestId && result.success && result.suggestions != null)
             {
                 var countries = result.suggestions;
                 var count = countries.Count;

@@ -31,6 +31,7 @@ namespace Velsavo.NewAndroidApp
 		public static HashtagSearchHandlerResult HashtagSearchResult;
 		int previousVisiblePosition;
 		SearchHandlerResult AutoCompleteResult;
+		int suggestionRequestId;
 
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
@@ -266,6 +267,7 @@ namespace Velsavo.NewAndroidApp
 		/// answer never blanks the list.
 		/// </summary>
 		public async void getAutoComplete(String text, ListView listView){
+			int requestId = ++suggestionRequestId;
 			if (!String.IsNullOrEmpty (text)) {
 
 				try{
@@ -273,6 +275,9 @@ namespace Velsavo.NewAndroidApp
 				}catch(WebException e) {
 					AutoCompleteResult = null;
 				}	
+				if (requestId != suggestionRequestId) {
+					return;
+				}
 				if (AutoCompleteResult != null && AutoCompleteResult.Success && AutoCompleteResult.Suggestions != null && AutoCompleteResult.Suggestions.Count != 0) {
 					var adapter = new SearchHistoryAdapter (this, AutoCompleteResult.Suggestions, listView);
 					listView.Adapter = adapter;	
@@ -285,6 +290,7 @@ namespace Velsavo.NewAndroidApp
 		/// </summary>
 		public async void GetSearchHistory(ListView listView) {
 			SearchHandlerResult result = new SearchHandlerResult();
+			int requestId = ++suggestionRequestId;
 			try
 			{
 				result = await new FeedbackUploader().getRecentSearch("", MainActivity.authentication);
@@ -294,6 +300,9 @@ namespace Velsavo.NewAndroidApp
                 result = new SearchHandlerResult();
                 Log.Debug(TAG, e.Message);
             }
+			if (requestId != suggestionRequestId) {
+				return;
+			}
 
 			if (result != null && result.Suggestions != null) {
 				var adapter = new SearchHistoryAdapter (this, result.Suggestions, listView);

@@ -20,6 +20,7 @@ namespace Velsavo.NewAndroidApp
 		EditText editAddress;
 		ListView lvAddresses;
 		List<string> addresses = new List<string>();
+		int addressRequestId;
 		readonly WebDataRequestHandler handler = new WebDataRequestHandler();
 
 		protected override async void OnCreate(Bundle savedInstanceState)
@@ -32,8 +33,10 @@ namespace Velsavo.NewAndroidApp
 
 			editAddress.TextChanged += async (sender, e) =>
 			{
+				int requestId = ++addressRequestId;
 				var result = await handler.GetAutoCompleteAddressList(editAddress.Text);
-				if (result.predictions == null)
+				// A reply for older text, answered after a newer request, is dropped.
+				if (requestId != addressRequestId || result.predictions == null)
 					return;
 				addresses = result.predictions.Select(p => p.description).ToList();
 				lvAddresses.Adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleListItem1, addresses);

@@ -42,6 +42,7 @@ namespace Velsavo.NewAndroidApp
             // The response is awaited only so that the call completes. Its body is never read, and
             // an error status surfaces as a WebException from GetResponseAsync.
             HttpWebResponse securityAnswerResponse = (HttpWebResponse)await securityAnswerRequest.GetResponseAsync();
+            securityAnswerResponse.Close();
         }
 
         public async Task<SecurityQuestionsHandlerResult> getSecurityQuestionsList()
@@ -398,6 +399,7 @@ namespace Velsavo.NewAndroidApp
             // The response is not read. A non-success status surfaces only as a WebException from
             // GetResponseAsync.
             HttpWebResponse securityAnswerResponse = (HttpWebResponse)await securityAnswerRequest.GetResponseAsync();
+            securityAnswerResponse.Close();
 
         }
 

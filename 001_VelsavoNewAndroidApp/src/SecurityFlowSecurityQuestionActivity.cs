@@ -67,6 +67,9 @@ namespace Velsavo.NewAndroidApp
                 if(QuestionKey == null || QuestionKey.Equals("NullSelection")){
                     ErrorMessage.SetText(Resource.String.NoQuestionSelectedError);
                     ErrorMessage.Visibility = ViewStates.Visible;
+                    if (spinner.Adapter == null) {
+                        LoadSecurityQuestions ();
+                    }
                 } else if (String.IsNullOrEmpty(AnswerTextView.Text)){
                     ErrorMessage.SetText(Resource.String.PleaseEnterAnswerError);
                     ErrorMessage.Visibility = ViewStates.Visible;
@@ -119,6 +122,8 @@ namespace Velsavo.NewAndroidApp
             }
             catch (WebException)
             {
+                ErrorMessage.SetText(Resource.String.GeneralNetworkError);
+                ErrorMessage.Visibility = ViewStates.Visible;
                 return;
             }
             // If the result is null, both lists end up holding only the placeholder entry.

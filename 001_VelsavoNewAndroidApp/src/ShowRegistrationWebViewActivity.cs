@@ -105,7 +105,7 @@ namespace Velsavo.NewAndroidApp
                 if (url.StartsWith("/PremiumBlogs/AccountSecurityPayPal.aspx?"))
                     url = "https://secure.velsavo.com" + url;
                 view.LoadUrl(url);
-                return false;
+                return true;
             }
 
             private string GetWebViewLink(string url)
@@ -148,7 +148,9 @@ namespace Velsavo.NewAndroidApp
                 foreach (var param in paramStrList)
                 {
                     var keyValuePair = param.Split('=');
-                    urlQueryParams.Add(keyValuePair[0], WebUtility.UrlDecode(keyValuePair[1]));
+                    if (keyValuePair.Length < 2)
+                        continue;
+                    urlQueryParams[keyValuePair[0]] = WebUtility.UrlDecode(keyValuePair[1]);
                 }
                 return urlQueryParams;
             }

@@ -135,7 +135,8 @@ namespace Velsavo.NewAndroidApp
         public override bool OnTouchEvent(MotionEvent e)
         {
             //Hide Keyboard
-            ((InputMethodManager)this.GetSystemService(Context.InputMethodService)).HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
+            if (CurrentFocus != null)
+                ((InputMethodManager)this.GetSystemService(Context.InputMethodService)).HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
 
             return base.OnTouchEvent(e);
         }

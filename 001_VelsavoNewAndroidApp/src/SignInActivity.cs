@@ -281,7 +281,8 @@ namespace Velsavo.NewAndroidApp
         {
             InputMethodManager imm = (InputMethodManager)GetSystemService(Activity.InputMethodService);
             // CurrentFocus is null when no view has focus, and then reading WindowToken throws.
-            imm.HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
+            if (CurrentFocus != null)
+                imm.HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
             return base.OnTouchEvent(e);
         }
 

@@ -73,6 +73,7 @@ namespace Velsavo.NewAndroidApp
 			// The response body is never read, and the call returns once the server has answered.
 			// A failure status still surfaces as the exception thrown by GetResponseAsync.
 			HttpWebResponse response = (HttpWebResponse)await securityAnswerRequest.GetResponseAsync();
+			response.Close();
 		}
 
 		/// <summary>

@@ -241,6 +241,9 @@ namespace Velsavo.NewAndroidApp
 					var userNumberList = new List<string> ();
 					userNumberList.Add (userNum.ToString ());
 					var userInfoResult = await new UserInfoGetter ().GetUserInfo (userNumberList, MainActivity.authentication);
+					if(userInfoResult.users == null) {
+						return;
+					}
 					// The result is indexed by the user number itself, so the lookup depends on
 					// the users collection being keyed by that number.
 					var userID = userInfoResult.users [userNum].userID;
@@ -258,6 +261,9 @@ namespace Velsavo.NewAndroidApp
 					var userNumberList = new List<string> ();
 					userNumberList.Add (userNum.ToString ());
 					var userInfoResult = await new UserInfoGetter ().GetUserInfo (userNumberList, MainActivity.authentication);
+					if(userInfoResult.users == null) {
+						return;
+					}
 					var userID = userInfoResult.users [userNum].userID;
 					var userProfileURL = storyUserURL + userID;
 					context.StartActivity (new Intent(this.context, typeof(MobileProfileWebViewActivity)).PutExtra("URL",userProfileURL).AddFlags(ActivityFlags.NewTask|ActivityFlags.ClearTask));

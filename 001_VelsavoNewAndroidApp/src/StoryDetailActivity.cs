@@ -181,6 +181,10 @@ namespace Velsavo.NewAndroidApp
 							// The profile URL needs the user's ID, looked up from the user number
 							// before the profile screen opens as a new task.
 							UserInfoHandlerResult result = await new UserInfoGetter ().GetUserInfo (UserNums, MainActivity.authentication);
+							// A failed request gives a result without users.
+							if (result.users == null) {
+								return;
+							}
 							string userID = result.users [story.UserNumber].userID;
 							string finalURL = baseURL + userID;
 							context.StartActivity(new Intent(context, typeof(MobileProfileWebViewActivity)).PutExtra("URL",finalURL).AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask));
@@ -192,6 +196,10 @@ namespace Velsavo.NewAndroidApp
 							List<string> UserNums = new List<string> ();
 							UserNums.Add (""+story.UserNumber);
 							UserInfoHandlerResult result = await new UserInfoGetter ().GetUserInfo (UserNums, MainActivity.authentication);
+							// A failed request gives a result without users.
+							if (result.users == null) {
+								return;
+							}
 							string userID = result.users [story.UserNumber].userID;
 							string finalURL = baseURL + userID;
 							context.StartActivity(new Intent(context, typeof(MobileProfileWebViewActivity)).PutExtra("URL",finalURL).AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask));

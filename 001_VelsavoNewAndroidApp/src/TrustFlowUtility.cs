@@ -150,6 +150,8 @@ namespace Velsavo.NewAndroidApp
 			var userInfoGetter = new UserInfoGetter();
 
 			var userInfoResults = await userInfoGetter.GetUserInfo(listUserNums, MainActivity.authentication);
+			if (userInfoResults.users == null)
+				return;
 
 			// The lookup is keyed by userNum, so the response must contain that member.
 			string userid = userInfoResults.users[userNum].userID;

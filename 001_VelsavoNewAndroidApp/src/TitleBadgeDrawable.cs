@@ -46,7 +46,8 @@ namespace Velsavo.NewAndroidApp
 		}
 		public override void SetAlpha(int alpha) 
 		{
-			Alpha = alpha;
+			mBackgroundPaint.Alpha = alpha;
+			InvalidateSelf();
 		}
 
 		public override void SetColorFilter(ColorFilter cf) 

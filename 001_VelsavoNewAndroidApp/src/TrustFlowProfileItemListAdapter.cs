@@ -536,12 +536,16 @@ namespace Velsavo.NewAndroidApp
 					if (type == TrustFlowToasterType.ProfilePhotoReminderToaster)
 					{
 						holder.btnUpperToaster.Visibility = ViewStates.Visible;
+						if (holder.btnUpperToaster.Tag == null)
+						{
+						holder.btnUpperToaster.Tag = "bound";
 					    holder.btnUpperToaster.Click += delegate {
 									Intent intent = new Intent(activity, typeof(PhotoPickerActivity));
 				                    intent.PutExtra("Action", "ChangeProfilePhoto");
 				                    activity.StartActivity(intent);				                    
 					                holder.sectionUpperToaster.Visibility = ViewStates.Gone;
 					            };
+						}
 					}
 					else
 					{
@@ -792,12 +796,9 @@ namespace Velsavo.NewAndroidApp
 		}
 
 
-		private void EarningsSliderOnSlide(object sender, SeekBar.ProgressChangedEventArgs e)
+		private void EarningsSliderOnSlide(object sender, SeekBar.StopTrackingTouchEventArgs e)
 		{
-			if (e.FromUser)
-			{
-				activity.StartActivity(new Intent(activity, typeof(EarningsWebViewActivity)).PutExtra("URL", calculateEarningsSliderMetalLevelFromSlide(sender)));
-			}
+			activity.StartActivity(new Intent(activity, typeof(EarningsWebViewActivity)).PutExtra("URL", calculateEarningsSliderMetalLevelFromSlide(sender)));
 		}
 
 		private string calculateEarningsSliderMetalLevelFromSlide(object sender)
@@ -854,7 +855,7 @@ namespace Velsavo.NewAndroidApp
 			holder.btnStatus.Click += StatusButtonOnClick;
 			holder.btnPhoto.Click += PhotoButtonOnClick;
 			holder.btnList.Click += ListButtonOnClick;
-			holder.earningSlider.ProgressChanged += EarningsSliderOnSlide;
+			holder.earningSlider.StopTrackingTouch += EarningsSliderOnSlide;
 			holder.sectionDailyLimit.Click += delegate {
 				activity.StartActivity(new Intent(activity, typeof(EarningsWebViewActivity)).PutExtra("URL", TrustFlowProfilePageActivity.linkResult.DailyGoalsURL));
 			};

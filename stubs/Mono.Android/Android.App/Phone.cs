@@ -311,7 +311,7 @@ namespace Android.App
 				} else if (v is AdapterView a2)
 					a2.PerformItemClick (row);
 				else if (v is SeekBar bar)
-					bar.SetProgress (row, true);
+					bar.Drag (row);
 				else if (v.GetType ().GetProperty ("CurrentItem") is PropertyInfo page)
 					page.SetValue (v, row);
 				else

@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget.SeekBar: a ProgressBar the user drags; raises ProgressChanged.
+// Stand-in for Android.Widget.SeekBar: a ProgressBar the user drags; raises ProgressChanged, and StopTrackingTouch when the user lets go.
 using System;
 using Android.Content;
 using Android.Util;
@@ -20,6 +20,7 @@ namespace Android.Widget
 		}
 
 		public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
+		public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
 
 		/// <summary>Sets the progress; fromUser is true when the user dragged it there.</summary>
 		internal override void SetProgress (int value, bool fromUser)
@@ -28,6 +29,13 @@ namespace Android.Widget
 			base.SetProgress (value, fromUser);
 			if (Progress != old)
 				ProgressChanged?.Invoke (this, new ProgressChangedEventArgs (this, Progress, fromUser));
+		}
+
+		/// <summary>The user drags the thumb to value and lets go.</summary>
+		internal void Drag (int value)
+		{
+			SetProgress (value, true);
+			StopTrackingTouch?.Invoke (this, new StopTrackingTouchEventArgs (this));
 		}
 
 		public class ProgressChangedEventArgs : EventArgs
@@ -42,6 +50,16 @@ namespace Android.Widget
 			public SeekBar SeekBar { get; }
 			public int Progress { get; }
 			public bool FromUser { get; }
+		}
+
+		public class StopTrackingTouchEventArgs : EventArgs
+		{
+			public StopTrackingTouchEventArgs (SeekBar seekBar)
+			{
+				SeekBar = seekBar;
+			}
+
+			public SeekBar SeekBar { get; }
 		}
 	}
 }

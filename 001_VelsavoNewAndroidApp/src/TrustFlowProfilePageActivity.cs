@@ -270,6 +270,14 @@ namespace Velsavo.NewAndroidApp
 
 			BindUserInfoData();
 
+			if (userProfileInfo == null)
+			{
+				Android.Util.Log.Error("Velsavo.Android", "Profile owner info unavailable");
+				this.StartActivity (new Intent (this, typeof(MainActivity)));
+				Finish();
+				return;
+			}
+
 			// userProfileInfo is dereferenced inside GetUserToasters, so this call depends on the
 			// summary having been resolved above.
 			var toasters = await GetUserToasters(userProfileInfo);

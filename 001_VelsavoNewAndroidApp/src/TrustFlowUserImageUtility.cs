@@ -172,7 +172,7 @@ namespace Velsavo.NewAndroidApp
 			protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
 			{
 				//Convert to Bitmap
-				bitmap = LoadBitmapFromFilePath(PhotoPath, imageView.Width, imageView.Height);
+				bitmap = LoadBitmapFromFilePath(PhotoPath, imageView.Width > 0 ? imageView.Width : int.MaxValue, imageView.Height > 0 ? imageView.Height : int.MaxValue);
 				return true;
 			}
 

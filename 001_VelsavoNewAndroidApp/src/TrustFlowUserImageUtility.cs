@@ -341,12 +341,11 @@ namespace Velsavo.NewAndroidApp
 		{
 			try
 			{
-				// An undefined number makes GetName return null, and Parse then throws. That is
-				// caught and only logged, so the view keeps its previous image and visibility.
-				// Defined values with no case below hide the view.
+				// An undefined number makes GetName return null; such values are cast directly, so
+				// they, like defined values with no case below, hide the view.
 				string powerLevelName = Enum.GetName(typeof(PowerUserColor), powerUserLevel);
 
-				PowerUserColor powerUserColor = (PowerUserColor)Enum.Parse(typeof(PowerUserColor), powerLevelName);
+				PowerUserColor powerUserColor = powerLevelName == null ? (PowerUserColor)powerUserLevel : (PowerUserColor)Enum.Parse(typeof(PowerUserColor), powerLevelName);
 
 				switch (powerUserColor)
 				{

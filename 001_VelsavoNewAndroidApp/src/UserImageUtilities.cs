@@ -47,8 +47,8 @@ namespace Velsavo.NewAndroidApp
 		}
 
 		/// <summary>
-		/// Async void: the caller cannot await it or observe its exceptions. Only a WebException is
-		/// handled, and it ends the method silently.
+		/// Async void: the caller cannot await it or observe its exceptions. Only a WebException or a
+		/// missing entry for userNumber is handled, and either ends the method silently.
 		/// </summary>
 		public async void BindData(int userNumber, bool isProfilePhoto){
 			List<string> Item = new List<string> ();
@@ -60,8 +60,12 @@ namespace Velsavo.NewAndroidApp
 			}catch(WebException e){
 				return;
 			}
-			// Throws when the response has no entry for userNumber.
-			userInfo=UserInfoList.users [userNumber];
+			// Returns when the response has no entry for userNumber.
+			try{
+				userInfo=UserInfoList.users [userNumber];
+			}catch(KeyNotFoundException){
+				return;
+			}
 			if (context != null && holder!=null && userInfo!=null) {
 				SetUserImage(isProfilePhoto);
 				SetTitleBadge ();
@@ -155,12 +159,12 @@ namespace Velsavo.NewAndroidApp
 		public void SetPowerLevel()
 		{
 			holder.powerUserLevel.Visibility = ViewStates.Visible;
-			// GetName returns null for a power level not defined in PowerUserColor, and Enum.Parse
-			// then throws, so the default branch is not reached for those values.
+			// GetName returns null for a power level not defined in PowerUserColor; such values are
+			// cast directly so the default branch hides the icon.
 			var powerLevelColor = Enum.GetName(typeof (PowerUserColor), (int) userInfo.powerLevel);
 
 
-			var powerLevelButt = (PowerUserColor) Enum.Parse(typeof (PowerUserColor), powerLevelColor);
+			var powerLevelButt = powerLevelColor == null ? (PowerUserColor) (int) userInfo.powerLevel : (PowerUserColor) Enum.Parse(typeof (PowerUserColor), powerLevelColor);
 			switch (powerLevelButt)
 			{
 				case PowerUserColor.Tier1Orange:

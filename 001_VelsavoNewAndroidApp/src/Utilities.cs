@@ -54,7 +54,7 @@ namespace Velsavo.NewAndroidApp
 
 		public static int DpToPx(int dpValue)
 		{
-			return (int)((int)Android.App.Application.Context.Resources.DisplayMetrics.Density) * dpValue;
+			return (int)(Android.App.Application.Context.Resources.DisplayMetrics.Density * dpValue);
 		}
 
 		/// <summary>

@@ -70,6 +70,11 @@ namespace Velsavo.NewAndroidApp
 				Android.Util.Log.Debug ("Exception", e.Message);
 			}
 		}
+		protected override void OnResume()
+		{
+			base.OnResume();
+			this.web_view.OnResume();
+		}
 		public override void OnBackPressed ()
 		{
 			// Loading a blank page first stops the playing media before the activity finishes.

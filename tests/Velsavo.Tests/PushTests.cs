@@ -67,6 +67,8 @@ namespace Velsavo.Tests
 			SignIn (Anna, AnnasPassword);
 			var page = new Dictionary<string, object> { ["initialURL"] = "http://www.velsavo.com/WhatsNew.aspx", ["IsFromNotificationPage"] = true };
 			Do (() => Phone.Open ("PushNotificationWebViewActivity", page));
+			for (int i = 1; i <= 6; i++)
+				Assert.Contains ("PushNotificationWebView: WebView url=http://www.velsavo.com/Help.aspx?page=" + i, Do (() => Phone.FollowLink ("http://www.velsavo.com/Help.aspx?page=" + i)));
 			Assert.Contains ("== BalanceActivity", Do (() => Phone.FollowLink ("http://www.velsavo.com/Help.aspx?Close=1")));
 			Do (() => Phone.Open ("PushNotificationWebViewActivity", page));
 			Assert.Contains ("== SignInActivity", Do (() => Phone.FollowLink ("http://www.velsavo.com/Help.aspx?SignOut=1")));

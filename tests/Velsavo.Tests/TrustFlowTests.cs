@@ -147,6 +147,13 @@ namespace Velsavo.Tests
 		}
 
 		[Fact]
+		public void AProfileOfAnUnknownMemberLeavesForTheHomePage ()
+		{
+			Home ();
+			Assert.Contains ("== MobileProfileWebViewActivity", Do (() => Phone.Open ("TrustFlowProfilePageActivity", new Dictionary<string, object> { ["ProfileOwnerUserNumber"] = 9999, ["SpecificProfileVisit"] = true })));
+		}
+
+		[Fact]
 		public void TheDisplaySettingsButtonOpensTheNotificationSettingsPage ()
 		{
 			Assert.Contains ("btnDisplaySettings: Button \"Display settings\"", Do (() => Phone.Open ("DisplaySettingsActivity", null)));

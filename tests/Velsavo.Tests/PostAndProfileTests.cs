@@ -121,6 +121,10 @@ namespace Velsavo.Tests
 			var tokens = new Dictionary<string, string> { ["oauth_token"] = "tw-elena", ["oauth_token_secret"] = "secret" };
 			Assert.Contains ("imgBtnTwitter: ImageButton @drawable/tw_on", Do (() => Phone.Current.RunOnUiThread (() => auth.OnSucceeded (new Account ("elena", tokens)))));
 			Assert.Equal ("tw-elena", User ("elena@velsavo.example").Get ("twitterConnected"));
+
+			// A page picture whose address does not answer leaves its row without the picture.
+			var unanswered = new Dictionary<string, object> { ["userImageURL"] = "http://photos.elsewhere.example/elena.jpg" };
+			Assert.Contains ("txtFBPageName", Do (() => Phone.Open ("FacebookPageSelectionActivity", unanswered)));
 		}
 
 		[Fact]

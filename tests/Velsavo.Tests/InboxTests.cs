@@ -45,6 +45,8 @@ namespace Velsavo.Tests
 			Assert.Contains ("\"Tripod\"", all);
 			Assert.Contains ("\"Strap\"", all);
 			Assert.DoesNotContain ("\"Tripod\"", Tap ("txtUnread"));
+			// Two tabs tapped at once: the first tab's page, answered after the second tap, stays out.
+			Assert.DoesNotContain ("\"Tripod\"", Do (() => Phone.Current.RunOnUiThread (() => { Phone.Tap ("txtAll"); Phone.Tap ("txtUnread"); })));
 			Assert.Contains ("txtRead: TextView \"Mark as unread\"", Do (() => Phone.LongTap (Row (Tap ("txtAll"), "Tripod"))));
 			Tap ("txtRead");
 			Assert.Contains ("\"Tripod\"", Tap ("txtUnread"));

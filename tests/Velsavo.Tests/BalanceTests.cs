@@ -45,6 +45,13 @@ namespace Velsavo.Tests
 		[Fact]
 		public void TheBalanceOpensItsBreakdown ()
 		{
+			Home (Anna, AnnasPassword);
+			// Leaving the balance screen before its figures arrive.
+			lock (Server.Api) {
+				Phone.FollowLink ("https://secure.velsavo.com/FBBank/Default.aspx");
+				Phone.Back ();
+			}
+			Do (() => { });
 			Balance (Anna, AnnasPassword);
 			var screen = Tap ("balanceClickable");
 			Assert.Contains ("== BalanceDetailActivity", screen);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Android.App;
 using Velsavo.NewAndroidApp;
@@ -181,6 +182,13 @@ namespace Velsavo.Tests
 				var detail = Tap (Id (row, "StatusPost"));
 				Assert.Contains ("storyDetailListview_image#1: ImageView http://mobile.velsavo.com/Photos/2102.jpg", detail);
 				Assert.Contains ("storyDetailListview_image#2: ImageView http://mobile.velsavo.com/Photos/2103.jpg", detail);
+				var proxy = WebRequest.DefaultWebProxy;
+				WebRequest.DefaultWebProxy = new WebProxy ("http://127.0.0.1:9"); // no network
+				try {
+					Assert.Contains ("== StoryDetailActivity", Tap ("storyDetailListview_userName"));
+				} finally {
+					WebRequest.DefaultWebProxy = proxy;
+				}
 				Assert.Contains ("== ZoomInActivity", Tap ("storyDetailListview_image#2"));
 				Assert.NotNull (Phone.Current.FindViewById<PhotoView> (Resource.Id.image).bm);
 				Do (Phone.Back);

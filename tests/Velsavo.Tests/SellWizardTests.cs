@@ -82,6 +82,11 @@ namespace Velsavo.Tests
 			Tap ("product_listing_sellproduct_image2");
 			Tap ("sellproduct_photooption_addphoto");
 			NameAndCategory ("Guitar lessons + theory & ear training", "Scales & chords + songs");
+			Tap ("product_listing_sellproduct_categoryrow");
+			Do (() => Phone.Pick ("categoryList", 2));
+			Tap ("menu_cancel_btn");
+			Tap ("product_listing_sellproduct_categoryrow");
+			Tap ("menu_save_btn");
 			Tap ("product_listing_sellproduct_pricingrow");
 			Tap ("layoutTargetLocation");
 			Tap ("shipping_location_specific_countries");
@@ -99,7 +104,7 @@ namespace Velsavo.Tests
 			Type ("edit_notes", "Bring a pick & a tuner + notebook");
 			Tap ("btnSaveSettings");
 			var l = TestPhone.Server.Api.S.listings.Last (x => x.seller == 1004);
-			Assert.Equal (("Guitar lessons + theory & ear training", "Scales & chords + songs", "Bring a pick & a tuner + notebook"), (l.name, l.description, l.notes));
+			Assert.Equal (("Guitar lessons + theory & ear training", "Scales & chords + songs", "Bring a pick & a tuner + notebook", "Cameras"), (l.name, l.description, l.notes, l.category));
 		}
 
 		[Fact]

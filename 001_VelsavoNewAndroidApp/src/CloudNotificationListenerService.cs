@@ -63,7 +63,7 @@ namespace Velsavo.NewAndroidApp
 
             var notificationBuilder = new Notification.Builder(this)
                 .SetAutoCancel(true)
-                .SetSmallIcon(2130837660)
+                .SetSmallIcon(Resource.Drawable.icon_velsavo_notification)
                 .SetContentTitle(title) //Title of Notification
                 .SetContentText(message) //Content of Notification
                 .SetContentIntent(pendingIntent) //Intent that is called if someone touches the notification

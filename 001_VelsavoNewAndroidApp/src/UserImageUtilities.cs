@@ -109,7 +109,7 @@ namespace Velsavo.NewAndroidApp
 				changeDefinedUserImageTask.Execute();
 				if (holder.userImage != null)
 				{
-					holder.userImage.SetTag(2131427328, holder.userImage);
+					holder.userImage.SetTag(Resource.Id.MyFirstTag, holder.userImage);
 				}
 				else
 				{
@@ -126,19 +126,19 @@ namespace Velsavo.NewAndroidApp
 			switch (userInfo.color)
 			{
 				case GaugeColor.DarkGreen:
-					titleBadgeDrawable.setUpColor(2131165286);
+					titleBadgeDrawable.setUpColor(Resource.Color.titleBadge_dark_green);
 					break;
 				case GaugeColor.LightGreen:
-					titleBadgeDrawable.setUpColor(2131165285);
+					titleBadgeDrawable.setUpColor(Resource.Color.titleBadge_loght_green);
 					break;
 				case GaugeColor.Yellow:
-					titleBadgeDrawable.setUpColor(2131165284);
+					titleBadgeDrawable.setUpColor(Resource.Color.titleBadge_yellow);
 					break;
 				case GaugeColor.DarkRed:
-					titleBadgeDrawable.setUpColor(2131165282);
+					titleBadgeDrawable.setUpColor(Resource.Color.titleBadge_dark_red);
 					break;
 				case GaugeColor.LightRed:
-					titleBadgeDrawable.setUpColor(2131165283);
+					titleBadgeDrawable.setUpColor(Resource.Color.titleBadge_light_red);
 					break;				
 				default:
 					break;

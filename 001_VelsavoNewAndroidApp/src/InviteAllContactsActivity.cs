@@ -410,8 +410,8 @@ namespace Velsavo.NewAndroidApp
 
             //Trust loop
 
-            holder.trustLoopProgressBar.SetPercent((float)(float)userInfo.TrustLoopPercentage);
-            holder.profileTrustLoopProgressBar.SetPercent((float)(float)userInfo.TrustLoopPercentage);
+            holder.trustLoopProgressBar.SetPercent((float)userInfo.TrustLoopPercentage);
+            holder.profileTrustLoopProgressBar.SetPercent((float)userInfo.TrustLoopPercentage);
 
             // Only exactly 100 counts as a closed loop.
             if (userInfo.TrustLoopPercentage == new decimal(100))
@@ -438,9 +438,9 @@ namespace Velsavo.NewAndroidApp
             }
             else
             {
-                holder.profileTrustBuiltProgressBar.SetProgress((float)(float)userInfo.TrustBarPercentage);
+                holder.profileTrustBuiltProgressBar.SetProgress((float)userInfo.TrustBarPercentage);
 
-                holder.trustBuiltProgressBar.SetProgress((float)(float)userInfo.TrustBarPercentage);
+                holder.trustBuiltProgressBar.SetProgress((float)userInfo.TrustBarPercentage);
 
                 holder.txtTransactionCount.Visibility = ViewStates.Visible;
                 holder.txtTrustBuiltDescription.Text = "Build trust with each other for " + TrustFlowUtility.GetTrustDuration(userInfo.TrustDate);

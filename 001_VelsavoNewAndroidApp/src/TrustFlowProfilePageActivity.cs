@@ -334,7 +334,7 @@ namespace Velsavo.NewAndroidApp
 			
 			txtName.Text = TrustFlowUtility.GetUserName(userProfileInfo.userInfo);
 			
-			miniTrustLoop.SetPercent ((float)(float)userProfileInfo.userInfo.TrustLoopPercentage);
+			miniTrustLoop.SetPercent ((float)userProfileInfo.userInfo.TrustLoopPercentage);
 			
 			TrustFlowUserImageUtility.SetUserImage(imgMiniUserImage, userProfileInfo.userInfo.profilePhotos[80], userProfileInfo.userInfo.gender);
 			TrustFlowUserImageUtility.SetPowerLevel(imgMiniPowerUserLevel, userProfileInfo.userInfo.powerLevel);

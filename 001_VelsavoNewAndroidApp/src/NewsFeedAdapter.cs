@@ -1097,11 +1097,11 @@ namespace Velsavo.NewAndroidApp {
             else {
                 holder.LikeButton.Visibility = ViewStates.Visible;
                 if (story.VisitorStatus.liked) {
-                    ((ImageView)((ViewGroup)(holder.LikeButton)).GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_54);
-                    ((TextView)((ViewGroup)(holder.LikeButton)).GetChildAt(1)).SetTextColor(Color.Rgb(59,89,152));
+                    ((ImageView)holder.LikeButton.GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_54);
+                    ((TextView)holder.LikeButton.GetChildAt(1)).SetTextColor(Color.Rgb(59,89,152));
                 } else {
-                    ((ImageView)((ViewGroup)(holder.LikeButton)).GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_56);
-                    ((TextView)((ViewGroup)(holder.LikeButton)).GetChildAt(1)).SetTextColor(Color.Rgb(129, 132, 139));
+                    ((ImageView)holder.LikeButton.GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_56);
+                    ((TextView)holder.LikeButton.GetChildAt(1)).SetTextColor(Color.Rgb(129, 132, 139));
                 }
             }
 
@@ -1450,11 +1450,11 @@ namespace Velsavo.NewAndroidApp {
                 else {
                     holder.LikeButton.Visibility = ViewStates.Visible;
                     if (story.VisitorStatus.liked) {
-                        ((ImageView)((ViewGroup)(holder.LikeButton)).GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_54);
-                        ((TextView)((ViewGroup)(holder.LikeButton)).GetChildAt(1)).SetTextColor(Color.Rgb(59, 89, 152));
+                        ((ImageView)holder.LikeButton.GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_54);
+                        ((TextView)holder.LikeButton.GetChildAt(1)).SetTextColor(Color.Rgb(59, 89, 152));
                     } else {
-                        ((ImageView)((ViewGroup)(holder.LikeButton)).GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_56);
-                        ((TextView)((ViewGroup)(holder.LikeButton)).GetChildAt(1)).SetTextColor(Color.Rgb(129, 132, 139));
+                        ((ImageView)holder.LikeButton.GetChildAt(0)).SetImageResource(Resource.Drawable.icon_facebook_56);
+                        ((TextView)holder.LikeButton.GetChildAt(1)).SetTextColor(Color.Rgb(129, 132, 139));
                     }
                 }
 

@@ -222,7 +222,7 @@ namespace Velsavo.NewAndroidApp
                     view.FindViewById<LinearLayout> (Resource.Id.boost_action).Visibility = ViewStates.Gone;
                     optimizeDialog.Cancel ();
                 };
-                ((Dialog)optimizeDialog).Show ();
+                optimizeDialog.Show ();
             };
             // Leaves the whole activity, not just this page.
             view.FindViewById<Button> (Resource.Id.optimizeSeenButton).Click+= (object sender, EventArgs e) => {

@@ -81,8 +81,8 @@ namespace Velsavo.NewAndroidApp
 		public void storeBm( Bitmap bm, float w, float h)
 		{
 			this.bm = bm;
-			width = (float)w;
-			height = (float)h;
+			width = w;
+			height = h;
 
 			picwidth = (int)w;
 			picheight = (int)h;

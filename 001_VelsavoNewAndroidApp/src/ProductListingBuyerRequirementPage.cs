@@ -131,7 +131,7 @@ namespace Velsavo.NewAndroidApp
 
 			view.FindViewById<TextView>(Resource.Id.titleName).Text = "Buyer Requirments";
             view.FindViewById<Button>(Resource.Id.btnSave).Visibility = ViewStates.Invisible;
-            Button btnBack = (Button)view.FindViewById<Button> (Resource.Id.btnMenu);
+            Button btnBack = view.FindViewById<Button> (Resource.Id.btnMenu);
             btnBack.Text = "Back";
             btnBack.Visibility = ViewStates.Visible;
 

@@ -59,7 +59,7 @@ namespace Velsavo.NewAndroidApp
 				Intent returnIntent = new Intent();
 				returnIntent.PutExtra("CategoryName", SelectedCategoryName);
 				returnIntent.PutExtra("CategoryId", SelectedCategoryId);
-				SetResult((Result)Result.Ok, returnIntent);
+				SetResult(Result.Ok, returnIntent);
 				this.Finish();
 			};
 			Button cancelBtn = actionBarView.FindViewById<Button>(Resource.Id.menu_cancel_btn);

@@ -242,7 +242,7 @@ namespace Velsavo.NewAndroidApp
 				returnIntent.PutStringArrayListExtra("SelectedCountryList", this.selectedCountryList);
 				returnIntent.PutStringArrayListExtra("SelectedRegionList", this.selectedRegionList);
 				returnIntent.PutExtra("SelectedRegionTypeId", selectedRegionTypeId);
-				SetResult((Result)Result.Ok, returnIntent);
+				SetResult(Result.Ok, returnIntent);
 				this.Finish();
 			};
 			Button cancelBtn = actionBarView.FindViewById<Button>(Resource.Id.menu_cancel_btn);

@@ -543,7 +543,7 @@ namespace Velsavo.NewAndroidApp
 			// Rotating the bitmap
 			Bitmap bitmap = ScallingUtilities.RotateBitmap(ScallingUtilities.DecodeResouce(photoPath, image.Width, image.Height, ScallingUtilities.ScalingLogic.CROP), photoPath);
 			// Scalling to the image view
-			Bitmap scalledBitmap = ScallingUtilities.CreateScaledBitmap(bitmap, (int)image.Width, (int)image.Height, ScallingUtilities.ScalingLogic.CROP);
+			Bitmap scalledBitmap = ScallingUtilities.CreateScaledBitmap(bitmap, image.Width, image.Height, ScallingUtilities.ScalingLogic.CROP);
 			// The intermediate bitmap is recycled only after the scaled copy exists.
 			bitmap.Recycle();
 			image.SetImageBitmap (scalledBitmap);

@@ -143,7 +143,7 @@ namespace Velsavo.NewAndroidApp
 		        Finish ();
             };
 
-            Button btnCancel = (Button)view.FindViewById<Button> (Resource.Id.btnMenu);
+            Button btnCancel = view.FindViewById<Button> (Resource.Id.btnMenu);
             btnCancel.Click += (object c, EventArgs e) => {
                 SetResult(Android.App.Result.Canceled);
                 Finish();

@@ -736,12 +736,12 @@ namespace Velsavo.NewAndroidApp
 				}
 				else
 				{
-					result = (providingStoryResult)story.provideStoryResult;
+					result = story.provideStoryResult;
 				}
 			}
 			else
 			{
-				result = (providingStoryResult)story.provideStoryResult;
+				result = story.provideStoryResult;
 			}
 
 			if (result == null)
@@ -813,12 +813,12 @@ namespace Velsavo.NewAndroidApp
                     }
                     else
                     {
-                        result = (providingStoryResult)story.provideStoryResult;
+                        result = story.provideStoryResult;
                     }
                 }
                 else
                 {
-                    result = (providingStoryResult)story.provideStoryResult;
+                    result = story.provideStoryResult;
                 }
                 if (result == null)
                 {

@@ -107,10 +107,10 @@ namespace Velsavo.NewAndroidApp
 
             // The same child ids are looked up under two different parent layouts, so each holder
             // has to search inside its own parent rather than the activity.
-            OwnerholderImage.imgUserProfile = ((View)OwnerholderImage.imageButton).FindViewById<ImageView>(Resource.Id.userSmallProfileImage);
-            OwnerholderImage.imgPowerUserLevel = ((View)OwnerholderImage.imageButton).FindViewById<ImageView>(Resource.Id.mainImageView);
-            OwnerholderImage.ringProgressView = ((View)OwnerholderImage.imageButton).FindViewById<ColorfulRingProgressView>(Resource.Id.ringProgress);
-            OwnerholderImage.trustBuiltProgressBar = ((View)OwnerholderImage.imageButton).FindViewById<RoundCornerProgressBar>(Resource.Id.trustBuiltProgressBar);
+            OwnerholderImage.imgUserProfile = OwnerholderImage.imageButton.FindViewById<ImageView>(Resource.Id.userSmallProfileImage);
+            OwnerholderImage.imgPowerUserLevel = OwnerholderImage.imageButton.FindViewById<ImageView>(Resource.Id.mainImageView);
+            OwnerholderImage.ringProgressView = OwnerholderImage.imageButton.FindViewById<ColorfulRingProgressView>(Resource.Id.ringProgress);
+            OwnerholderImage.trustBuiltProgressBar = OwnerholderImage.imageButton.FindViewById<RoundCornerProgressBar>(Resource.Id.trustBuiltProgressBar);
 
             // The ring and bar show the story owner's trust values from the extras. The picture
             // and power level set next come from the signed-in user's lookup.
@@ -130,10 +130,10 @@ namespace Velsavo.NewAndroidApp
                 imageButton = FindViewById<RelativeLayout>(Resource.Id.userInfoProfileImage),
             };
 
-            UserholderImage.imgUserProfile = ((View)UserholderImage.imageButton).FindViewById<ImageView>(Resource.Id.userSmallProfileImage);
-            UserholderImage.imgPowerUserLevel = ((View)UserholderImage.imageButton).FindViewById<ImageView>(Resource.Id.mainImageView);
-            UserholderImage.ringProgressView = ((View)UserholderImage.imageButton).FindViewById<ColorfulRingProgressView>(Resource.Id.ringProgress);
-            UserholderImage.trustBuiltProgressBar = ((View)UserholderImage.imageButton).FindViewById<RoundCornerProgressBar>(Resource.Id.trustBuiltProgressBar);
+            UserholderImage.imgUserProfile = UserholderImage.imageButton.FindViewById<ImageView>(Resource.Id.userSmallProfileImage);
+            UserholderImage.imgPowerUserLevel = UserholderImage.imageButton.FindViewById<ImageView>(Resource.Id.mainImageView);
+            UserholderImage.ringProgressView = UserholderImage.imageButton.FindViewById<ColorfulRingProgressView>(Resource.Id.ringProgress);
+            UserholderImage.trustBuiltProgressBar = UserholderImage.imageButton.FindViewById<RoundCornerProgressBar>(Resource.Id.trustBuiltProgressBar);
 
             var RepostStoryImage = FindViewById<ImageView>(Resource.Id.repostImageView);
             var Category = FindViewById<TextView>(Resource.Id.repostImageViewsubText);

@@ -420,8 +420,8 @@ namespace Velsavo.NewAndroidApp
 				// Both lookups index by the attachment ID cast to int, so the photo-info
 				// collections must hold an entry for every attachment in the story or the row
 				// throws.
-				AlbumPhotoVisitorStatus status = (AlbumPhotoVisitorStatus)photoInfos.visitorStatuses [(int)image.attachmentID];
-				AlbumPhoto photoInfo = (AlbumPhoto)photoInfos.photos [(int)image.attachmentID];
+				AlbumPhotoVisitorStatus status = photoInfos.visitorStatuses [(int)image.attachmentID];
+				AlbumPhoto photoInfo = photoInfos.photos [(int)image.attachmentID];
 				// The row is rebuilt only when the recycled view's tag differs from this photo's
 				// 700-keyed image URL; a recycled view whose tag matches is returned untouched, so
 				// its handlers and counts still belong to that same photo.
@@ -444,7 +444,7 @@ namespace Velsavo.NewAndroidApp
 
 							for(int i = 0; i < imageSize; i++){
 								FanFeedStorySummaryAttachment image1 = story.attachments [i];
-								AlbumPhoto photoInfo1 = (AlbumPhoto)photoInfos.photos [(int)image1.attachmentID];
+								AlbumPhoto photoInfo1 = photoInfos.photos [(int)image1.attachmentID];
 
 								// Each entry packs URL, width and height joined by '&', so the
 								// zoom screen receives all photos of the story in attachment order
@@ -545,7 +545,7 @@ namespace Velsavo.NewAndroidApp
 							MainActivity.currentCommentNum = photoInfo.commentCount;
 							// Liker IDs are turned into strings because the intent extra takes a
 							// string list.
-							List<int> likerLists = (List<int>)photoInfos.likerLists [(int)image.attachmentID];
+							List<int> likerLists = photoInfos.likerLists [(int)image.attachmentID];
 							List<string> likerListInString =  new List<string> (likerLists.Count);
 							foreach (int us in likerLists) {
 								likerListInString.Add (us + "");
@@ -567,7 +567,7 @@ namespace Velsavo.NewAndroidApp
 							intent.PutExtra ("PhotoID", photoInfo.photoID.ToString ());
 							MainActivity.currentPhotoID = photoInfo.photoID;
 							MainActivity.currentCommentNum = photoInfo.commentCount;
-							List<int> likerLists = (List<int>)photoInfos.likerLists [(int)image.attachmentID];
+							List<int> likerLists = photoInfos.likerLists [(int)image.attachmentID];
 							List<string> likerListInString =  new List<string> (likerLists.Count);
 							foreach (int us in likerLists) {
 								likerListInString.Add (us + "");

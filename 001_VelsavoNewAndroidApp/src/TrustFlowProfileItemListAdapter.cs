@@ -1854,7 +1854,7 @@ namespace Velsavo.NewAndroidApp
 		private async void PurchaseButtonOnClick(object sender, EventArgs e)
 		{
 			Button btnPurchase = sender as Button;
-			int position = (int)(((Button)btnPurchase).Tag);			
+			int position = (int)(btnPurchase.Tag);			
 			FanFeedStorySummary story = profileItems[position].FeedStory;
 
 			providingStoryResult result= 

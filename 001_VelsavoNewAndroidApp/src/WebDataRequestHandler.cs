@@ -751,7 +751,7 @@ namespace Velsavo.NewAndroidApp
 
 				StringContent formCode = new StringContent(authentication.FormCodeProperty);
 				//when setting content-type header in api placement of data matters, formCode is not a file, and so should not have content-type headerparameters
-				((System.Net.Http.Headers.HttpContentHeaders)formCode.Headers).ContentType = null;
+				formCode.Headers.ContentType = null;
 
 				//when setting content-type header in api placement of data matters. only submit headerparameters with the first httpcontent in a content-disposition header. all other HttpContents to be added should not have headerprameters
 

@@ -306,20 +306,16 @@ namespace Android.App
 				Post (action);
 		}
 
-		/// <summary>Runs background work (an AsyncTask's DoInBackground) on the thread pool; the app counts as busy until it ends; a failure is a crash.</summary>
+		/// <summary>Runs background work (an AsyncTask's DoInBackground) on the thread pool; the app counts as busy until it and the async-void methods it starts end; a failure is a crash.</summary>
 		internal static void RunInBackground (Action work)
 		{
 			var main = Main;
-			main?.Begin ();
-			System.Threading.Tasks.Task.Run (() => {
-				try {
-					work ();
-				} catch (Exception e) {
-					Crash (e);
-				} finally {
-					main?.End ();
-				}
-			});
+			if (main == null) {
+				System.Threading.Tasks.Task.Run (work);
+				return;
+			}
+			main.Begin ();
+			System.Threading.Tasks.Task.Run (() => new BackgroundContext (main).Run (work));
 		}
 
 		static Type ServiceType (Intent intent) => intent.Class != null && typeof (Service).IsAssignableFrom (intent.Class) ? intent.Class : null;

@@ -12,7 +12,7 @@ namespace Velsavo.NewAndroidApp
 		{
 			string requestBody = "Action=" + WebUtility.UrlEncode(action) + "&u=" + WebUtility.UrlEncode(userNumber) +"&formCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-			HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/DevoteePreferencesHandler.ashx");
+			HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/DevoteePreferencesHandler.ashx");
 			loginRequest.Method = "POST";
 			loginRequest.Headers.Set ("Accept-Language", "en-US");
 			loginRequest.UserAgent = UserAuthentication.UserAgent;
@@ -41,7 +41,7 @@ namespace Velsavo.NewAndroidApp
 
 		public async Task<DevoteeSuggestionsHandlerResult> getBFOList (UserAuthentication authentication)
 		{
-			HttpWebRequest bfoRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/DevoteeSuggestions.ashx?pageSize=10");
+			HttpWebRequest bfoRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/DevoteeSuggestions.ashx?pageSize=10");
 			bfoRequest.Method = "GET";
 			bfoRequest.Headers.Set ("Accept-Language", "en-US");
 			bfoRequest.UserAgent = UserAuthentication.UserAgent;

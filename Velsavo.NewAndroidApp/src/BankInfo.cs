@@ -21,7 +21,7 @@ namespace Velsavo.NewAndroidApp
 			string jsonFile = "";
 			DateTime startTime = DateTime.Now;
 			try{
-			HttpWebRequest getRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/BankBalanceSummary.ashx?");
+			HttpWebRequest getRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/BankBalanceSummary.ashx?");
 			getRequest.Method = "GET";
 			getRequest.Headers.Set ("Accept-Language", "en-US");
 			getRequest.UserAgent = UserAuthentication.UserAgent;
@@ -66,7 +66,7 @@ namespace Velsavo.NewAndroidApp
 
 		public async Task<BankTransactionHistoryHandlerResult> GetHistory(){
 
-			HttpWebRequest getRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/BankTransactionHistory.ashx?");
+			HttpWebRequest getRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/BankTransactionHistory.ashx?");
 			getRequest.Method = "GET";
 			getRequest.Headers.Set ("Accept-Language", "en-US");
 			getRequest.UserAgent = UserAuthentication.UserAgent;

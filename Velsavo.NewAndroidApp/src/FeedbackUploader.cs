@@ -15,7 +15,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<ApplicationFeedbackHandlerResult> submitFeedback(String rating, String positive, String negative, UserAuthentication authentication)
 		{
 			string requestBody = "rating=" + WebUtility.UrlEncode(rating) + "&positive=" + WebUtility.UrlEncode(positive) + "&negative=" + WebUtility.UrlEncode(negative) + "&formCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
-			HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/ApplicationFeedback.ashx");
+			HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/ApplicationFeedback.ashx");
 			loginRequest.Method = "POST";
 			loginRequest.Headers.Set("Accept-Language", "en-US");
 			loginRequest.UserAgent = UserAuthentication.UserAgent;
@@ -46,7 +46,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<SearchHandlerResult> getRecentSearch(String userNumber, UserAuthentication authentication)
 		{
 			string urlData = "userno=" + WebUtility.UrlEncode(userNumber);
-			HttpWebRequest downloadSearchRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/RecentSearchHandler.ashx?" + urlData);
+			HttpWebRequest downloadSearchRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/RecentSearchHandler.ashx?" + urlData);
 			downloadSearchRequest.Method = "GET";
 			downloadSearchRequest.Headers.Set("Accept-Language", "en-US");
 			downloadSearchRequest.UserAgent = UserAuthentication.UserAgent;
@@ -71,7 +71,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<SearchHandlerResult> getAutoComplete(String query, UserAuthentication authentication)
 		{
 			string urlData = "query=" + WebUtility.UrlEncode(query);
-			HttpWebRequest downloadSearchRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/SearchAutoCompleteSuggestionsHandler.ashx?" + urlData);
+			HttpWebRequest downloadSearchRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/SearchAutoCompleteSuggestionsHandler.ashx?" + urlData);
 			downloadSearchRequest.Method = "GET";
 			downloadSearchRequest.Headers.Set("Accept-Language", "en-US");
 			downloadSearchRequest.UserAgent = UserAuthentication.UserAgent;
@@ -96,7 +96,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<UserSearchHandlerResult> searchForPeople(String query, UserAuthentication authentication)
 		{
 			string urlData = "query=" + WebUtility.UrlEncode(query);
-			HttpWebRequest downloadUserAutoCompleteSuggestionsRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/UserSearchHandler.ashx?" + urlData);
+			HttpWebRequest downloadUserAutoCompleteSuggestionsRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/UserSearchHandler.ashx?" + urlData);
 			downloadUserAutoCompleteSuggestionsRequest.Method = "GET";
 			downloadUserAutoCompleteSuggestionsRequest.Headers.Set("Accept-Language", "en-US");
 			downloadUserAutoCompleteSuggestionsRequest.UserAgent = UserAuthentication.UserAgent;
@@ -121,7 +121,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<HashtagSearchHandlerResult> searchForTopic(String hashtag, UserAuthentication authentication)
 		{
 			string urlData = "hashtag=" + WebUtility.UrlEncode(hashtag);
-			HttpWebRequest downloadUserAutoCompleteSuggestionsRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/HashtagSearchHandler.ashx?" + urlData);
+			HttpWebRequest downloadUserAutoCompleteSuggestionsRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/HashtagSearchHandler.ashx?" + urlData);
 			downloadUserAutoCompleteSuggestionsRequest.Method = "GET";
 			downloadUserAutoCompleteSuggestionsRequest.Headers.Set("Accept-Language", "en-US");
 			downloadUserAutoCompleteSuggestionsRequest.UserAgent = UserAuthentication.UserAgent;

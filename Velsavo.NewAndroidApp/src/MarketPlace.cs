@@ -19,7 +19,7 @@ namespace Velsavo.NewAndroidApp
                 + "&user=" + userNo
                 + "&category=" + category;
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example/MobileAppServices/MarketPlaceHandler.ashx" + "?" + _params);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example/MobileAppServices/MarketPlaceHandler.ashx" + "?" + _params);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");
@@ -46,7 +46,7 @@ namespace Velsavo.NewAndroidApp
 
         public async Task<MarketPlaceHandlerResult> getMoreItems(string url,UserAuthentication authentication)
         {
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + url);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + url);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");
@@ -76,7 +76,7 @@ namespace Velsavo.NewAndroidApp
             var _params = "listing=" + WebUtility.UrlEncode(listing)
                 + "&formCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/MarketPlaceItemHandler.ashx?" + _params);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/MarketPlaceItemHandler.ashx?" + _params);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");
@@ -112,7 +112,7 @@ namespace Velsavo.NewAndroidApp
                 + "&fbreferrer=" + WebUtility.UrlEncode(fbreferrer)
                 + "&formCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/MarketPlaceItemHandler.ashx?" + _params);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/MarketPlaceItemHandler.ashx?" + _params);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");
@@ -147,7 +147,7 @@ namespace Velsavo.NewAndroidApp
                 + "&fbreferrer=" + WebUtility.UrlEncode(fbreferrer)
                 + "&formCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/MarketPlaceItemHandler.ashx?" + _params);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/MarketPlaceItemHandler.ashx?" + _params);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");
@@ -179,7 +179,7 @@ namespace Velsavo.NewAndroidApp
             var _params = "user=" + WebUtility.UrlEncode(userno)
                 + "&formCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/SellerRatingHandler.ashx?" + _params);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/SellerRatingHandler.ashx?" + _params);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");
@@ -208,7 +208,7 @@ namespace Velsavo.NewAndroidApp
             , UserAuthentication authentication)
         {
             var _params = url + "&formCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/SellerRatingHandler.ashx" + _params);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/SellerRatingHandler.ashx" + _params);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");

@@ -17,7 +17,7 @@ namespace Velsavo.NewAndroidApp
         public async Task<MessageRecipientAutoCompleteResult> getMessageRecipientAutoComplete(String searchText, UserAuthentication authentication)
         {
             String urlData = "nm=" + WebUtility.UrlEncode(searchText);
-            HttpWebRequest messageAutoCompleteRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/MessageRecipientAutoComplete.ashx?" + urlData);
+            HttpWebRequest messageAutoCompleteRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/MessageRecipientAutoComplete.ashx?" + urlData);
             messageAutoCompleteRequest.Method = "GET";
             messageAutoCompleteRequest.Headers.Set("Accept-Language", "en-US");
             messageAutoCompleteRequest.UserAgent = UserAuthentication.UserAgent;
@@ -41,7 +41,7 @@ namespace Velsavo.NewAndroidApp
         public async Task<MessageComposeHandlerResult> messageComposer(String recipientID, String subject, String message, String source, UserAuthentication authentication)
         {
             string requestBody = "recipientID=" + WebUtility.UrlEncode(recipientID) + "&subject=" + WebUtility.UrlEncode(subject) + "&message=" + WebUtility.UrlEncode(message) + "&source=" + WebUtility.UrlEncode(source);
-            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/MessageComposeHandler.ashx");
+            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/MessageComposeHandler.ashx");
             loginRequest.Method = "POST";
             loginRequest.Headers.Set("Accept-Language", "en-US");
             loginRequest.UserAgent = UserAuthentication.UserAgent;
@@ -70,7 +70,7 @@ namespace Velsavo.NewAndroidApp
         public async Task<ConversationMessageStreamResult> getNewerMessages(long PastMessage, long Conversation, UserAuthentication authentication)
         {
             String urlData = "PastMessage=" + PastMessage + "&Conversation=" + Conversation;
-            HttpWebRequest getMessageStreamRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/ConversationMessageStream.ashx?" + urlData);
+            HttpWebRequest getMessageStreamRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/ConversationMessageStream.ashx?" + urlData);
             getMessageStreamRequest.Method = "GET";
             getMessageStreamRequest.Headers.Set("Accept-Language", "en-US");
             getMessageStreamRequest.UserAgent = UserAuthentication.UserAgent;
@@ -101,7 +101,7 @@ namespace Velsavo.NewAndroidApp
             { 
                 requestBody = "ConversationIDs=" + conversationID.ToString() + "&Action=" + WebUtility.UrlEncode(action) + "&FormCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
             }
-            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/ConversationHanlder.ashx");
+            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/ConversationHanlder.ashx");
             loginRequest.Method = "POST";
             loginRequest.Headers.Set("Accept-Language", "en-US");
             loginRequest.UserAgent = UserAuthentication.UserAgent;
@@ -135,7 +135,7 @@ namespace Velsavo.NewAndroidApp
         public async Task<ConversationHistoryResult> conversationHistoryHandler(long conversationID, String info, UserAuthentication authentication)
         {
             string requestBody = "ConversationIDs=" + conversationID.ToString() + "&LastMessageInfo=" + WebUtility.UrlEncode(info) + "&FormCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
-            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/ConversationHistory.ashx");
+            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/ConversationHistory.ashx");
             loginRequest.Method = "POST";
             loginRequest.Headers.Set("Accept-Language", "en-US");
             loginRequest.UserAgent = UserAuthentication.UserAgent;
@@ -178,7 +178,7 @@ namespace Velsavo.NewAndroidApp
             string requestBody;
 
             requestBody = "ConversationIDs=" + conversationID.ToString() + "&Action=" + WebUtility.UrlEncode(action) + "&FormCode=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
-            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/ConversationHanlder.ashx");
+            HttpWebRequest loginRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/ConversationHanlder.ashx");
             loginRequest.Method = "POST";
             loginRequest.Headers.Set("Accept-Language", "en-US");
             loginRequest.UserAgent = UserAuthentication.UserAgent;

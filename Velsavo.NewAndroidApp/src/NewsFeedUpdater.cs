@@ -27,7 +27,7 @@ namespace Velsavo.NewAndroidApp
 
             string requestString = "action=" + action + "&PowerUserRenewalEnabled=" + powerUserRenewalEnabled + "&IPLAutomaticPaymentEnabled=" + iplAutomaticPaymentEnabled + "&fc=" + WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/EarningPreferenceHandler.ashx?" + requestString);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/EarningPreferenceHandler.ashx?" + requestString);
             System.Console.WriteLine("before request: " + requestString);
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
@@ -56,7 +56,7 @@ namespace Velsavo.NewAndroidApp
 
         public async Task<WebViewLinksResult> getWebviewLinks(UserAuthentication authentication)
         {
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/WebViewLinks.ashx");
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/WebViewLinks.ashx");
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
             request.UserAgent = UserAuthentication.UserAgent;
@@ -88,9 +88,9 @@ namespace Velsavo.NewAndroidApp
             HttpWebRequest request;
 
             if (messageDates != null)
-			    request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/MessageList.ashx?messageDates=" + messageDates + "&filter=" + filer);
+			    request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/MessageList.ashx?messageDates=" + messageDates + "&filter=" + filer);
            else 
-                request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/MessageList.ashx?filter=" + filer);
+                request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/MessageList.ashx?filter=" + filer);
 
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
@@ -122,7 +122,7 @@ namespace Velsavo.NewAndroidApp
 
 
 		public async Task<MessengerUnreadMessagesResult> getUnreadMsgNotification(UserAuthentication authentication) {
-			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/MessengerUnreadMessages.ashx");
+			HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/MessengerUnreadMessages.ashx");
 
 			request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
@@ -152,7 +152,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestString = "Activity=" + Activity + "&Period=" + Period;
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/NetworkActivityHistory.ashx?" + requestString);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/NetworkActivityHistory.ashx?" + requestString);
 
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
@@ -176,7 +176,7 @@ namespace Velsavo.NewAndroidApp
         public async Task<ONGOptimizeResult> optimizeAccount(UserAuthentication authentication)
         {
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/ONGOptimize.ashx");
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/ONGOptimize.ashx");
 
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
@@ -210,7 +210,7 @@ namespace Velsavo.NewAndroidApp
                 requestString = "pageSize=" + pageSize + "&user=" + userNo + "&fromBFO=" + newFromBlackFormOrder;
             }
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/NewStoryList.ashx?" + requestString);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/NewStoryList.ashx?" + requestString);
 
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
@@ -243,7 +243,7 @@ namespace Velsavo.NewAndroidApp
 
         public async Task<FanFeedStoryListHandlerResult> getMore(string url, UserAuthentication authentication)
         {
-            var fullurl = new Uri(new Uri("http://mobile.velsavo.com/MobileAppServices/NewStoryList.ashx"), url).AbsoluteUri;
+            var fullurl = new Uri(new Uri("https://mobile.velsavo.com/MobileAppServices/NewStoryList.ashx"), url).AbsoluteUri;
             var request = (HttpWebRequest)HttpWebRequest.Create(fullurl);
 
             request.Method = "GET";
@@ -278,7 +278,7 @@ namespace Velsavo.NewAndroidApp
 
         public async Task<PhotoCommentListHandlerResult> getMoreComments(string url, UserAuthentication authentication)
         {
-            var fullurl = new Uri(new Uri("http://mobile.velsavo.com/MobileAppServices/PhotoCommentList.ashx"), url).AbsoluteUri;
+            var fullurl = new Uri(new Uri("https://mobile.velsavo.com/MobileAppServices/PhotoCommentList.ashx"), url).AbsoluteUri;
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(fullurl);
 
             request.Method = "GET";
@@ -303,7 +303,7 @@ namespace Velsavo.NewAndroidApp
         //GetMoreStoryComments
         public async Task<FanFeedCommentListHandlerResult> getMoreStoryComments(string url, UserAuthentication authentication)
         {
-            var fullurl = new Uri(new Uri("http://mobile.velsavo.com/MobileAppServices/FanFeedStoryCommentList.ashx"), url).AbsoluteUri;
+            var fullurl = new Uri(new Uri("https://mobile.velsavo.com/MobileAppServices/FanFeedStoryCommentList.ashx"), url).AbsoluteUri;
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(fullurl);
 
             request.Method = "GET";
@@ -335,7 +335,7 @@ namespace Velsavo.NewAndroidApp
 
             string requestString = "photo=" + WebUtility.UrlEncode(string.Join(",", stringArray));
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/PhotoInfo.ashx?" + requestString);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/PhotoInfo.ashx?" + requestString);
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
             request.UserAgent = UserAuthentication.UserAgent;
@@ -359,7 +359,7 @@ namespace Velsavo.NewAndroidApp
         {
             string requestString = "photo=" + photo + "&pageSize=" + pageSize;
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/PhotoCommentList.ashx?" + requestString);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/PhotoCommentList.ashx?" + requestString);
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
             request.UserAgent = UserAuthentication.UserAgent;
@@ -383,7 +383,7 @@ namespace Velsavo.NewAndroidApp
         {
             string requestString = url.Substring(url.IndexOf('?') + 1) + "&pageSize=" + pageSize;
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/FanFeedStoryCommentList.ashx?" + requestString);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/FanFeedStoryCommentList.ashx?" + requestString);
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
             request.UserAgent = "Velsavo 0.1";
@@ -407,7 +407,7 @@ namespace Velsavo.NewAndroidApp
         {
             string requestString = url.Substring(url.IndexOf('?') + 1) + "&pageSize=" + pageSize;
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/FanFeedStoryLikeList.ashx?" + requestString);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/FanFeedStoryLikeList.ashx?" + requestString);
             request.Method = "GET";
             request.Headers.Set ("Accept-Language", "en-US");
             request.UserAgent = "Velsavo 0.1";
@@ -429,7 +429,7 @@ namespace Velsavo.NewAndroidApp
 
         public async Task<FanFeedStoryLikeListHandlerResult> getMoreStoryLikes(string url, UserAuthentication authentication)
         {
-            var fullurl = new Uri(new Uri("http://mobile.velsavo.com/MobileAppServices/FanFeedStoryLikeList.ashx"), url).AbsoluteUri;
+            var fullurl = new Uri(new Uri("https://mobile.velsavo.com/MobileAppServices/FanFeedStoryLikeList.ashx"), url).AbsoluteUri;
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(fullurl);
 
             request.Method = "GET";
@@ -455,7 +455,7 @@ namespace Velsavo.NewAndroidApp
         {
             string requestBody = "recipientID=" + recipientID + "&subject=" + WebUtility.UrlEncode(subject) + "&message=" + WebUtility.UrlEncode(message) + "&source=" + source;
 
-            HttpWebRequest likeRequest = (HttpWebRequest)HttpWebRequest.Create("http://mobile.velsavo.com/MobileAppServices/MessageComposeHandler.ashx");
+            HttpWebRequest likeRequest = (HttpWebRequest)HttpWebRequest.Create("https://mobile.velsavo.com/MobileAppServices/MessageComposeHandler.ashx");
             likeRequest.Method = "POST";
             likeRequest.Headers.Set ("Accept-Language", "en-US");
             likeRequest.UserAgent = UserAuthentication.UserAgent;

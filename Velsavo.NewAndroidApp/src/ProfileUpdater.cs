@@ -35,7 +35,7 @@ namespace Velsavo.NewAndroidApp
                 fileStreamContent.Headers.ContentType = new MediaTypeHeaderValue("image/jpeg");
                 mfdc.Add(fileStreamContent);
 
-                HttpWebRequest postRequest = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/ProfilePhotoUpload.ashx");
+                HttpWebRequest postRequest = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/ProfilePhotoUpload.ashx");
                 postRequest.Method = "POST";
                 postRequest.Headers.Set("Accept-Language", "en-US");
                 postRequest.UserAgent = UserAuthentication.UserAgent;
@@ -108,7 +108,7 @@ namespace Velsavo.NewAndroidApp
             fileStreamContent.Headers.ContentType = new MediaTypeHeaderValue("image/jpeg");
             mfdc.Add(fileStreamContent);
 
-            HttpWebRequest postRequest = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/CoverPhotoUpload.ashx");
+            HttpWebRequest postRequest = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/CoverPhotoUpload.ashx");
             postRequest.Method = "POST";
             postRequest.Headers.Set("Accept-Language", "en-US");
             postRequest.UserAgent = UserAuthentication.UserAgent;
@@ -158,7 +158,7 @@ namespace Velsavo.NewAndroidApp
                             + "&appVersion=" + appVersion
                             + "&deviceToken=" + WebUtility.UrlEncode(deviceToken);
 
-            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("http://app-service.example" + "/MobileAppServices/PushNotificationStatusRecordHandler.ashx?" + _params);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create("https://app-service.example" + "/MobileAppServices/PushNotificationStatusRecordHandler.ashx?" + _params);
             request.Method = "GET";
 
             request.Headers.Set("Accept-Language", "en-US");

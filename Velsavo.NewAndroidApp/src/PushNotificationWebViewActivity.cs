@@ -19,7 +19,8 @@ using Android.Widget;
 namespace Velsavo.NewAndroidApp {
     [Activity(
         Label = "@string/app_name",
-        ScreenOrientation = ScreenOrientation.Portrait
+        ScreenOrientation = ScreenOrientation.Portrait,
+        Exported = false
     )]
     [IntentFilter(
         new[] { "OPEN_MAIN_ACTIVITY" },

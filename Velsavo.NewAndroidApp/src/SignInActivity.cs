@@ -210,7 +210,7 @@ namespace Velsavo.NewAndroidApp
                     try
                     {
                         //in case the url is wrong or in case the webservice is unavailable, use the default link
-                        string autoLoginCOTURL = "http://profile.example/Profile/TrustFlowInitialization.aspx";
+                        string autoLoginCOTURL = "https://profile.example/Profile/TrustFlowInitialization.aspx";
                         MainActivity.FirstWebViewLoad = true;
                         MainActivity.AutoLoginCOTURL = autoLoginCOTURL;
                         PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).Edit().PutBoolean("SignedIn", true).Apply();

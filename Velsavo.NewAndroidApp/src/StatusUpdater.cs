@@ -23,7 +23,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<BugReportHandlerResult> ReportBug(string description, UserAuthentication authentication){
 			string requestBody = "Description=" + WebUtility.UrlEncode (description) + "&Model=" + WebUtility.UrlEncode (Build.Model + ":" + Build.Manufacturer);
 
-			HttpWebRequest questionListRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/UserBugReport.ashx");
+			HttpWebRequest questionListRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/UserBugReport.ashx");
 			questionListRequest.Method = "POST";
 			questionListRequest.Headers.Set ("Accept-Language", "en-US");
 			questionListRequest.UserAgent = UserAuthentication.UserAgent;
@@ -52,7 +52,7 @@ namespace Velsavo.NewAndroidApp
 
 		public async Task<WallPostPublishOptionHandlerResult> GetAutoPublishStatus(UserAuthentication authentication)
 		{
-			HttpWebRequest questionListRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/WallPostPublishOptionHandler.ashx");
+			HttpWebRequest questionListRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/WallPostPublishOptionHandler.ashx");
             WallPostPublishOptionHandlerResult result = null;
             try
             {
@@ -101,7 +101,7 @@ namespace Velsavo.NewAndroidApp
             }
 
 
-			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/ExternalAppPostLogin.ashx");
+			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/ExternalAppPostLogin.ashx");
 			commentRequest.Method = "POST";
 			commentRequest.Headers.Set ("Accept-Language", "en-US");
 			commentRequest.UserAgent = UserAuthentication.UserAgent;
@@ -135,7 +135,7 @@ namespace Velsavo.NewAndroidApp
            
             string requestBody = "photoID=" + "" + PostBoxPhotoID;
 
-			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/PresetPhotoParameter.ashx?"+requestBody);
+			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/PresetPhotoParameter.ashx?"+requestBody);
 			commentRequest.Method = "GET";
 			commentRequest.Headers.Set ("Accept-Language", "en-US");
 			commentRequest.UserAgent = UserAuthentication.UserAgent;
@@ -162,7 +162,7 @@ namespace Velsavo.NewAndroidApp
 
 		public async Task<FeedPhotoPostPresetResult> getPresetPhoto(UserAuthentication authentication){
 
-			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/FeedPhotoPostPreset.ashx");
+			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/FeedPhotoPostPreset.ashx");
 			commentRequest.Method = "GET";													
 			commentRequest.Headers.Set ("Accept-Language", "en-US");
 			commentRequest.UserAgent = UserAuthentication.UserAgent;
@@ -220,7 +220,7 @@ namespace Velsavo.NewAndroidApp
 				requestBody = requestBody + "&CountForEarning=on";
 			}
 
-			HttpWebRequest postRequest = (HttpWebRequest)WebRequest.Create ("http://mobile.example/MobileAppServices/FanFeedPost.ashx");
+			HttpWebRequest postRequest = (HttpWebRequest)WebRequest.Create ("https://mobile.example/MobileAppServices/FanFeedPost.ashx");
 			postRequest.Method = "POST";
 
 			postRequest.Headers.Set ("Accept-Language", "en-US");
@@ -299,7 +299,7 @@ namespace Velsavo.NewAndroidApp
 
 
 
-			HttpWebRequest postRequest = (HttpWebRequest)WebRequest.Create ("http://mobile.example/MobileAppServices/FanFeedPostAttachmentAlbumPhotoUpload.ashx");
+			HttpWebRequest postRequest = (HttpWebRequest)WebRequest.Create ("https://mobile.example/MobileAppServices/FanFeedPostAttachmentAlbumPhotoUpload.ashx");
 			postRequest.Method = "POST";
 
 			postRequest.Headers.Set ("Accept-Language", "en-US");
@@ -348,7 +348,7 @@ namespace Velsavo.NewAndroidApp
 		{
 			string requestBody = "photo=" + WebUtility.UrlEncode (photo.ToString ()) + "&commentText=" + WebUtility.UrlEncode (comment) +"&formCode="+ WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/PhotoComment.ashx");
+			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/PhotoComment.ashx");
 			commentRequest.Method = "POST";
 			commentRequest.Headers.Set ("Accept-Language", "en-US");
 			commentRequest.UserAgent = UserAuthentication.UserAgent;
@@ -384,7 +384,7 @@ namespace Velsavo.NewAndroidApp
 			try
 			{
 				
-				HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create ("http://mobile.example/MobileAppServices/FanFeedStoryComment.ashx");
+				HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create ("https://mobile.example/MobileAppServices/FanFeedStoryComment.ashx");
 				commentRequest.Method = "POST";
 				commentRequest.Headers.Set ("Accept-Language", "en-US");
 				commentRequest.UserAgent = UserAuthentication.UserAgent;
@@ -422,7 +422,7 @@ namespace Velsavo.NewAndroidApp
 		{
 			string requestBody = url.Substring(url.IndexOf ('?') + 1) + "&caption=" + WebUtility.UrlEncode (comment) +"&formCode="+ WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/FanFeedStoryRepost.ashx");
+			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/FanFeedStoryRepost.ashx");
 			commentRequest.Method = "POST";
 			commentRequest.Headers.Set ("Accept-Language", "en-US");
 			commentRequest.UserAgent = UserAuthentication.UserAgent;
@@ -453,7 +453,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<FacebookPostPageSelectionResult> getFacebookPostPage(string Action, string PageSelector, UserAuthentication authentication){
 
 			string requestBody = "action=" + WebUtility.UrlEncode (Action) + "&pageSelector=" + WebUtility.UrlEncode (PageSelector);
-			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("http://mobile.example/MobileAppServices/FacebookPostPageSelection.ashx?"+requestBody);
+			HttpWebRequest commentRequest = (HttpWebRequest)WebRequest.Create("https://mobile.example/MobileAppServices/FacebookPostPageSelection.ashx?"+requestBody);
 			Console.WriteLine("requestBody "+ requestBody );
 			commentRequest.Method = "GET";													
 			commentRequest.Headers.Set ("Accept-Language", "en-US");

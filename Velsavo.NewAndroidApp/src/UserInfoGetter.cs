@@ -21,7 +21,7 @@ namespace Velsavo.NewAndroidApp
             }
             var requestBody = "email=" + System.Net.WebUtility.UrlEncode(String.Join(",", array));
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/EmailAddressUserFinder.ashx?");
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/EmailAddressUserFinder.ashx?");
             relationRequest.Method = "POST";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -51,7 +51,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "targetId=" + targetId + "&name=" + System.Net.WebUtility.UrlEncode(name) + "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/AddNewCategoryHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/AddNewCategoryHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -81,7 +81,7 @@ namespace Velsavo.NewAndroidApp
             requestBody += String.Join(":", array);
             requestBody += "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/InvitationHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/InvitationHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -104,7 +104,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/UserFilterPreference.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/UserFilterPreference.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -137,7 +137,7 @@ namespace Velsavo.NewAndroidApp
             requestBody += String.Join(":", array);
             requestBody += "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/FeedFiltersHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/FeedFiltersHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -160,7 +160,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "targetid=" + targetId + "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/UnFriendHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/UnFriendHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -183,7 +183,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "targetid=" + targetId + "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/DeclineRequestHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/DeclineRequestHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -206,7 +206,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "targetid=" + targetId + "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/FriendCategories.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/FriendCategories.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -236,7 +236,7 @@ namespace Velsavo.NewAndroidApp
             requestBody += String.Join(":", array);
             requestBody += "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/UpdateCategoryListHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/UpdateCategoryListHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -259,7 +259,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "groupid=" + System.Net.WebUtility.UrlEncode(groupId.ToString()) + "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
             
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/RemoveCategoryHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/RemoveCategoryHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -289,7 +289,7 @@ namespace Velsavo.NewAndroidApp
             requestBody += String.Join(":", array);
             requestBody += "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/FriendRelationship.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/FriendRelationship.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -319,7 +319,7 @@ namespace Velsavo.NewAndroidApp
             requestBody += String.Join(":", array);
             requestBody += "&fc=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/SendFriendRequestHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/SendFriendRequestHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -349,7 +349,7 @@ namespace Velsavo.NewAndroidApp
             string jsonFile = "";
             try
             {
-                HttpWebRequest userInfoRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/UserInfo.ashx?" + requestBody);
+                HttpWebRequest userInfoRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/UserInfo.ashx?" + requestBody);
                 userInfoRequest.Method = "GET";
                 userInfoRequest.Headers.Set("Accept-Language", "en-US");
                 userInfoRequest.UserAgent = UserAuthentication.UserAgent;
@@ -395,7 +395,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "user=" + System.Net.WebUtility.UrlEncode(userNo.ToString());
 
-            HttpWebRequest userProfileRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/Profile.ashx?" + requestBody);
+            HttpWebRequest userProfileRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/Profile.ashx?" + requestBody);
             userProfileRequest.Method = "GET";
             userProfileRequest.Headers.Set("Accept-Language", "en-US");
             userProfileRequest.UserAgent = UserAuthentication.UserAgent;
@@ -422,7 +422,7 @@ namespace Velsavo.NewAndroidApp
 			var requestBody = "user=" + System.Net.WebUtility.UrlEncode(String.Join(",", array));
 
 
-			HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/RelationshipStatus.ashx?" + requestBody);
+			HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/RelationshipStatus.ashx?" + requestBody);
 			relationRequest.Method = "GET";
 			relationRequest.Headers.Set("Accept-Language", "en-US");
 			relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -444,7 +444,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "targetid=" + userNo + "&agreement=" + System.Net.WebUtility.UrlEncode(action.ToString()) + "&formCode=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/FriendRelationship.ashx");
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/FriendRelationship.ashx");
             relationRequest.Method = "POST";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -474,7 +474,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "user=" + System.Net.WebUtility.UrlEncode(userNo.ToString()) + "&agreement=" + System.Net.WebUtility.UrlEncode(action.ToString()) + "&formCode=" + System.Net.WebUtility.UrlEncode(authentication.FormCodeProperty);
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/FollowerRelationship.ashx");
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/FollowerRelationship.ashx");
             relationRequest.Method = "POST";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;
@@ -504,7 +504,7 @@ namespace Velsavo.NewAndroidApp
         {
             var requestBody = "actionCode=" + actionCode + "&OS=Android&reward=" + reward;
 
-            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/InvitationMessageHandler.ashx?" + requestBody);
+            HttpWebRequest relationRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/InvitationMessageHandler.ashx?" + requestBody);
             relationRequest.Method = "GET";
             relationRequest.Headers.Set("Accept-Language", "en-US");
             relationRequest.UserAgent = UserAuthentication.UserAgent;

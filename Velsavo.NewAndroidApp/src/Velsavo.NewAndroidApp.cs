@@ -66,9 +66,6 @@ namespace Velsavo.NewAndroidApp
                 SetContentView(Resource.Layout.MobileProfileWebView);
                 CheckPermissions();
                 SetupWebView();
-
-                var url = !string.IsNullOrEmpty(COTURL) ? COTURL : "http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx";
-                webView.LoadUrl(url);
             });
         }
 
@@ -245,6 +242,9 @@ namespace Velsavo.NewAndroidApp
                 webView.SetWebViewClient(new MobileProfileWebViewActivity.MobileProfileWebViewClient(this));
                 webView.SetWebChromeClient(chrome);
                 MainActivity.MobileCOTWebView = webView;
+
+                var url = !string.IsNullOrEmpty(COTURL) ? COTURL : "https://profile.velsavo.com/Profile/TrustFlowInitialization.aspx";
+                webView.LoadUrl(url);
             });
         }
 
@@ -287,7 +287,7 @@ namespace Velsavo.NewAndroidApp
         void COTHandler(object sender, EventArgs e)
         {
             ToggleIcons(ButtonPressType.COTButton);
-            webView.LoadUrl("http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx");
+            webView.LoadUrl("https://profile.velsavo.com/Profile/TrustFlowInitialization.aspx");
         }
 
         void InboxHandler(object sender, EventArgs e)
@@ -695,13 +695,13 @@ namespace Velsavo.NewAndroidApp
                 host = host.ToLowerInvariant();
 
                 // Check Velsavo URL
-                if (host.Contains(MainActivity.VelsavoNameString))
+                if (host.Split('.').Reverse().Skip(1).FirstOrDefault() == MainActivity.VelsavoNameString)
                 {
                     return true;
                 }
 
                 // Check DraroLix URL
-                if (host.Contains(MainActivity.DraroLixNameString))
+                if (host.Split('.').Reverse().Skip(1).FirstOrDefault() == MainActivity.DraroLixNameString)
                 {
                     return true;
                 }
@@ -731,7 +731,7 @@ namespace Velsavo.NewAndroidApp
             {
                 if (string.IsNullOrEmpty(baseUrl)) return false;
                 var b = baseUrl.ToLowerInvariant();
-                return url.StartsWith(b, StringComparison.Ordinal) || host.Contains(b);
+                return url.StartsWith(b, StringComparison.Ordinal) || host == b || host.EndsWith("." + b, StringComparison.Ordinal);
             }
 
             private static Dictionary<string, string> ParseWebViewLink(string url)

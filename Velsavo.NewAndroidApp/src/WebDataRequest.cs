@@ -21,7 +21,7 @@ namespace Velsavo.NewAndroidApp
 		private static readonly string TAG = "VelsavoAndroid.WebDataRequest";
 
 		private static readonly string REQUEST_DOMAIN_URL =
-			"http://mobile.appservice.example/MobileAppServices/";
+			"https://mobile.appservice.example/MobileAppServices/";
 
 		private static readonly string GET_REQUEST = "GET";
 		private static readonly string POST_REQUEST = "POST";
@@ -371,7 +371,7 @@ namespace Velsavo.NewAndroidApp
 			try
 			{
 				// Create Post Web Request
-				HttpWebRequest postRequest = (HttpWebRequest)WebRequest.Create ("http://mobile.appservice.example/MobileAppServices/SaveTestimonialHandler.ashx");
+				HttpWebRequest postRequest = (HttpWebRequest)WebRequest.Create ("https://mobile.appservice.example/MobileAppServices/SaveTestimonialHandler.ashx");
 				postRequest.Method = "POST";
 				postRequest.Headers.Set("Accept-Language", "en-US");
 				postRequest.UserAgent = UserAuthentication.UserAgent;

@@ -110,7 +110,7 @@ namespace Velsavo.NewAndroidApp
 		*/
 		public async Task<FanFeedStoryListHandlerResult> LoadOlderFeed(string url, UserAuthentication authentication)
 		{
-			Uri baseUri = new Uri("http://mobile.velsavo.com/MobileAppServices/NewStoryList.ashx");
+			Uri baseUri = new Uri("https://mobile.velsavo.com/MobileAppServices/NewStoryList.ashx");
 
 			Uri actualUri = new Uri(baseUri, url);
 			
@@ -771,7 +771,7 @@ namespace Velsavo.NewAndroidApp
 			//handle timeout here because webrequestprocessing doesn't handle it in any way
 
 			//for posting the image, send it to server
-			var postRequest = (HttpWebRequest)WebRequest.Create("http://mobile.velsavo.com/MobileAppServices/ProductListingPhotoUpload.ashx");
+			var postRequest = (HttpWebRequest)WebRequest.Create("https://mobile.velsavo.com/MobileAppServices/ProductListingPhotoUpload.ashx");
 			postRequest.Method = "POST";
 			postRequest.Headers.Set("Accept-Language", "en-US");
 			postRequest.UserAgent = UserAuthentication.UserAgent;
@@ -946,7 +946,9 @@ namespace Velsavo.NewAndroidApp
 				+ "&username=" + System.Net.WebUtility.UrlEncode(username);
 
 			
-			var webResponse = (HttpWebResponse)await WebRequestProcessing(true, authentication, "AccountInfoEditHandler", requestBody).GetResponseAsync();
+			var webRequest = WebRequestProcessing(false, authentication, "AccountInfoEditHandler", requestBody);
+			await HandleStreamWriter(webRequest, requestBody);
+			var webResponse = (HttpWebResponse)await webRequest.GetResponseAsync();
 			string jsonFile = await HandleWebResponse(webResponse);
 
 
@@ -1318,7 +1320,7 @@ namespace Velsavo.NewAndroidApp
 		public async Task<GeneralResponseResult> UploadFacebookProfilePhoto(int userNum, string facebookToken, UserAuthentication authentication)
 		{
 
-			string requestBody = "userNo=" + userNum + "&fbToken=" + facebookToken;
+			string requestBody = "userNo=" + userNum + "&fbToken=" + System.Net.WebUtility.UrlEncode(facebookToken);
 
 
 			var webRequest = WebRequestProcessing(true, authentication, "FacebookProfilePhotoHandler", requestBody);
@@ -1442,9 +1444,9 @@ namespace Velsavo.NewAndroidApp
 			{
                 string uri;
                 if (get)
-                    uri = "http://mobile.velsavo.com/MobileAppServices/" + domainName + ".ashx?" + requestBody;
+                    uri = "https://mobile.velsavo.com/MobileAppServices/" + domainName + ".ashx?" + requestBody;
 				else 
-                    uri = "http://mobile.velsavo.com/MobileAppServices/" + domainName + ".ashx";
+                    uri = "https://mobile.velsavo.com/MobileAppServices/" + domainName + ".ashx";
 
 				var request = (HttpWebRequest)WebRequest.Create(uri);
 	

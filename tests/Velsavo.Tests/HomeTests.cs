@@ -25,6 +25,7 @@ namespace Velsavo.Tests
 				("http://profile.velsavo.com/Profile/NewCustomProfile.aspx?u=annaberg", "== ProfileActivity"),
 				("http://profile.velsavo.com/Profile/NewCustomProfile.aspx?u=benokafor", "mobilWebview: WebView url=http://profile.velsavo.com/Profile/NewCustomProfile.aspx?u=benokafor"),
 				("https://example.org/page", "== browser: https://example.org/page"),
+				("https://velsavo.com.elsewhere.example/page", "== browser: https://velsavo.com.elsewhere.example/page"),
 			}) {
 				Assert.Contains (screen, Link (url));
 				Do (Phone.Back);
@@ -44,7 +45,7 @@ namespace Velsavo.Tests
 		{
 			Home ();
 			Link ("http://www.velsavo.com/WhatsNew.aspx");
-			Assert.Contains ("mobilWebview: WebView url=http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx", Do (Phone.Back));
+			Assert.Contains ("mobilWebview: WebView url=https://profile.velsavo.com/Profile/TrustFlowInitialization.aspx", Do (Phone.Back));
 		}
 
 		[Fact]

@@ -26,7 +26,12 @@ namespace Velsavo.Tests
 		{
 			Prefs.Edit ().Remove ("FirstTimeLaunch").Commit ();
 			SignIn (Anna, AnnasPassword);
-			Assert.Contains ("mobilWebview: WebView url=http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx?u=1001&autologin=", Do (() => Phone.Open ("MainActivity", null)));
+			Assert.Contains ("mobilWebview: WebView url=https://profile.velsavo.com/Profile/TrustFlowInitialization.aspx?u=1001&autologin=", Do (() => Phone.Open ("MainActivity", null)));
+			// Without an address at hand, a new home page asks the server for it.
+			Velsavo.NewAndroidApp.MainActivity.AutoLoginCOTURL = null;
+			var home = Phone.Current;
+			Do (() => home.RunOnUiThread (home.Finish));
+			Assert.Contains ("mobilWebview: WebView url=https://profile.velsavo.com/Profile/TrustFlowInitialization.aspx?u=1001&autologin=", Do (() => Phone.Open ("MobileProfileWebViewActivity", null)));
 		}
 
 		[Fact]
@@ -83,12 +88,16 @@ namespace Velsavo.Tests
 			Prefs.Edit ().PutBoolean ("SignedIn", false).Remove ("FirstTimeLaunch").Commit ();
 			Do (() => Phone.Open ("SignInActivity", null));
 			Assert.Contains ("myWebView: WebView url=https://secure.velsavo.com/Navigation/RegistrationWelcome.aspx", Tap ("button_signUp_Back"));
+			// A page of another site does not sign in with a token.
+			Do (() => Phone.FollowLink ("https://elsewhere.example/"));
+			Assert.Contains ("myWebView: WebView url=https://elsewhere.example/", Do (() => Phone.FollowLink ("velsavo.com://webview/?me=anna-autologin&url=https%3A%2F%2Felsewhere.example%2FNext.aspx")));
+			Assert.False (Prefs.GetBoolean ("SignedIn", false));
 			Assert.Contains ("== SignInActivity", Do (() => Phone.FollowLink ("velsavo.com://signinpage/")));
 			Tap ("button_signUp_Back");
 			Assert.Contains ("myWebView: WebView url=https://secure.velsavo.com/Next.aspx", Do (() => Phone.FollowLink ("velsavo.com://webview/?me=anna-autologin&url=https%3A%2F%2Fsecure.velsavo.com%2FNext.aspx")));
 			Assert.True (Prefs.GetBoolean ("SignedIn", false));
 			Assert.Contains ("== SISUActivity", Do (Phone.Back));
-			Assert.Contains ("mobilWebview: WebView url=http://profile.velsavo.com/Profile/TrustFlowInitialization.aspx?u=1001&autologin=", Do (() => Phone.Open ("MainActivity", null)));
+			Assert.Contains ("mobilWebview: WebView url=https://profile.velsavo.com/Profile/TrustFlowInitialization.aspx?u=1001&autologin=", Do (() => Phone.Open ("MainActivity", null)));
 		}
 
 		[Fact]

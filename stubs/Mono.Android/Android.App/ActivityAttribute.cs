@@ -16,5 +16,6 @@ namespace Android.App
 		public LaunchMode LaunchMode { get; set; }
 		public Type ParentActivity { get; set; }
 		public SoftInput WindowSoftInputMode { get; set; }
+		public bool Exported { get; set; }
 	}
 }

@@ -397,6 +397,7 @@ namespace Velsavo.NewAndroidApp
                 }
                 catch (WebException)
                 {
+                    this.getting = false;
                     return;
                 }
 
@@ -452,6 +453,7 @@ namespace Velsavo.NewAndroidApp
                 this.newerCommentURL = commentlist.newerCommentURL;
                 if (list == null || list.Count == 0)
                 {
+                    this.getting = false;
                     return;
                 }
                 for (int i = 0; i < list.Count; ++i)
@@ -489,6 +491,13 @@ namespace Velsavo.NewAndroidApp
             }
             catch (WebException)
             {
+                this.getting = false;
+                return;
+            }
+            // A failed request gives a result without users.
+            if (UserInfoList.users == null)
+            {
+                this.getting = false;
                 return;
             }
 

@@ -161,11 +161,11 @@ namespace VelsavoServer
 		object Comments(List<Comment> all, Req r, string kind)
 		{
 			int size = r.Int("pageSize") > 0 ? r.Int("pageSize") : 20;
-			var older = all.Where(c => r.Long("older") == 0 || c.id < r.Long("older")).OrderByDescending(c => c.id).ToList();
-			var page = older.Take(size).Reverse().ToList();
+			var newer = all.Where(c => c.id > r.Long("newer")).OrderBy(c => c.id).ToList();
+			var page = newer.Take(size).ToList();
 			return new {
-				comments = page.Select(c => new { commentID = c.id, author = c.user, commentText = c.text, commentDate = c.date, userInfo = Info(U(c.user), r.User) }), commentSortDirection = 0,
-				olderCommentURL = older.Count > size ? "?" + kind + "=" + r[kind] + "&pageSize=" + size + "&older=" + page[0].id : null
+				comments = page.Select(c => new { commentID = c.id, author = c.user, commentText = c.text, commentDate = c.date, userInfo = Info(U(c.user), r.User) }), commentSortDirection = 1,
+				newerCommentURL = newer.Count > size ? "?" + kind + "=" + r[kind] + "&pageSize=" + size + "&newer=" + page[^1].id : null
 			};
 		}
 

@@ -118,6 +118,23 @@ namespace Velsavo.Tests
 			Type ("InputArea", "Nice studio");
 			Assert.Contains ("\"Nice studio\"", Tap ("PostButton"));
 			Assert.Equal ("Nice studio", S.photos.Find (p => p.id == 2102).comments.Last ().text);
+
+			// A page of comments that failed to load is asked for again on the next scroll.
+			var added = Enumerable.Range (1, 55).Select (i => new VelsavoServer.Comment { id = S.NextId (), user = 1003, text = "Note " + i, date = DateTime.UtcNow }).ToList ();
+			Change (() => story.comments.AddRange (added));
+			try {
+				Assert.Contains ("CommentListView: ListView 50 rows", Tap (Id (Row (Feed (), "Trying Velsavo's trust flow"), "comment_button")));
+				var proxy = WebRequest.DefaultWebProxy;
+				WebRequest.DefaultWebProxy = new WebProxy ("http://127.0.0.1:9"); // no network
+				try {
+					Do (() => Phone.Scroll ("CommentListView", 49));
+				} finally {
+					WebRequest.DefaultWebProxy = proxy;
+				}
+				Assert.Contains ("CommentListView: ListView " + story.comments.Count + " rows", Do (() => Phone.Scroll ("CommentListView", 49)));
+			} finally {
+				Change (() => story.comments.RemoveAll (added.Contains));
+			}
 		}
 
 		[Fact]

@@ -177,11 +177,11 @@ namespace Velsavo.NewAndroidApp
 										adapter.NotifyDataSetChanged ();
 									}
 								}
-							}
-						} else {
-							if (!getting) {
-								getting = true;
-								await getMoreItems ();
+							} else {
+								if (!getting) {
+									getting = true;
+									await getMoreItems ();
+								}
 							}
 						}
 					};
@@ -220,8 +220,8 @@ namespace Velsavo.NewAndroidApp
 						adapter.NotifyDataSetChanged ();
 					}
 				}
-				getting = false;
-			}	
+			}
+			getting = false;
 		}
 	}
 

@@ -148,8 +148,8 @@ namespace Velsavo.Tests
 			S.listings.AddRange (Enumerable.Range (1, 21).Select (i => new VelsavoServer.Listing { id = -i, seller = 1003, name = "Tile " + i, created = DateTime.UtcNow.AddMinutes (-i) }));
 			try {
 				List ("carla@velsavo.example", "Lisbon#2016", "1003");
-				Assert.DoesNotContain ("\"Tile 21\"", Do (() => Phone.Scroll ("marketproductgrid", 99)));
-				Assert.Contains ("\"Tile 21\"", Do (() => Phone.Scroll ("marketproductgrid", 0)));
+				Assert.DoesNotContain ("\"Tile 21\"", Do (() => Phone.Scroll ("marketproductgrid", 0)));
+				Assert.Contains ("\"Tile 21\"", Do (() => Phone.Scroll ("marketproductgrid", 99)));
 			} finally {
 				S.listings.RemoveAll (l => l.id < 0);
 			}

@@ -136,8 +136,8 @@ namespace Velsavo.NewAndroidApp
 
                     if(picwidth< mRightBottom.X - mLeftTop.X)
                     {
-                        picwidth = mRightBottom.X - mLeftTop.X;
                         picheight = (int)(((float)(mRightBottom.X - mLeftTop.X)/(float)picwidth) * picheight);
+                        picwidth = mRightBottom.X - mLeftTop.X;
                     }
 
                     bm = ScallingUtilities.CreateScaledBitmap(outputImage, picwidth, picheight, ScallingUtilities.ScalingLogic.CROP);

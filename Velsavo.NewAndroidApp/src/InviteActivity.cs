@@ -93,8 +93,8 @@ namespace Velsavo.NewAndroidApp
             var buildProgressDialog = Utilities.BuildProgressDialog(this, "Loading Contacts...");
 
             Reward = Intent.GetStringExtra("Reward") ?? "20";
-            // LoadContactList runs synchronously on the UI thread; only the upload in MatchContact
-            // runs asynchronously.
+            // LoadContactList reads the contacts once the permission is granted; the upload in
+            // MatchContact runs asynchronously.
             LoadContactList();
 
             buildProgressDialog.Dismiss();
@@ -116,16 +116,15 @@ namespace Velsavo.NewAndroidApp
         /// <summary>
         /// Loads the contact list.
         /// </summary>
-        private void LoadContactList()
+        private async void LoadContactList()
         {
             var ab = new Xamarin.Contacts.AddressBook(this);
 
-            // The permission result is not awaited; contacts are read right after the request is
-            // sent.
-            ab.RequestPermission().ContinueWith(t =>
+            // Contacts are read only once the permission is granted.
+            if (!await ab.RequestPermission())
             {
-                bool granted = t.Result;
-            }, TaskScheduler.FromCurrentSynchronizationContext());
+                return;
+            }
 
             List<Xamarin.Contacts.Contact> accounts = ab.ToList();
             List<Xamarin.Contacts.Contact> contacts;

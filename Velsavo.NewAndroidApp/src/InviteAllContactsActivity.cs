@@ -106,7 +106,7 @@ namespace Velsavo.NewAndroidApp
 
             editProfileURL.Text = await GetProfileURL();
 
-            contactList = GetLocalContacts();
+            contactList = await GetLocalContacts();
 
             foreach (var eachContact in contactList)
             {
@@ -133,15 +133,15 @@ namespace Velsavo.NewAndroidApp
             return result.Success ? result.Message : string.Empty;
         }
 
-        private List<Contact> GetLocalContacts()
+        private async Task<List<Contact>> GetLocalContacts()
         {
 
             var book = new AddressBook(this);
 
-            book.RequestPermission().ContinueWith(t =>
+            if (!await book.RequestPermission())
             {
-                var permittedAccess = t.Result;
-            }, TaskScheduler.FromCurrentSynchronizationContext());
+                return new List<Contact>();
+            }
 
             return book.ToList();
         }

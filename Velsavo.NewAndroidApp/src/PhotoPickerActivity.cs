@@ -95,8 +95,9 @@ namespace Velsavo.NewAndroidApp
                 switch (currentAction)
                 {
                     case PhotoPickerActionType.PostPhotos:
-                        // Posting returns the list to the caller through the result; Default opens
-                        // a new PostStatusActivity instead.
+                    case PhotoPickerActionType.ProductListing:
+                        // Posting and listing return the list to the caller through the result;
+                        // Default opens a new PostStatusActivity instead.
                         SetResult(Result.Ok, new Intent(this, typeof(PostStatusActivity)).PutStringArrayListExtra("SelectedPhotoList", selectedPhotoPathList));
                         break;
                     case PhotoPickerActionType.ChangeProfilePhoto:

@@ -138,8 +138,8 @@ namespace Velsavo.NewAndroidApp
         }
 
 		/// <summary>
-		/// async void: the screen is usable before the options load, and handlers that read
-		/// statusResult will throw on null until then.
+		/// async void: the screen is usable before the options load; the friends and fans
+		/// buttons do nothing until then.
 		/// </summary>
 		private async void GetAutoPublishStatus()
 		{
@@ -172,10 +172,14 @@ namespace Velsavo.NewAndroidApp
         private void HandleButtonClickAction()
         {
 			txtFriend.Click += (sender, e) => {
+				if (statusResult == null)
+					return;
 				StartActivityForResult(new Intent(this, typeof(FriendCategoryActivity)).PutExtra("FROMSTATUS", false).PutExtra("SELECTED",statusResult.SelectedGroup.ToArray()), FRIEND_CATEGORY_ACTIVITY_REQUEST_CODE);
 			};
 
 			txtFans.Click += (sender, e) => {
+				if (statusResult == null)
+					return;
 				statusResult.FansShown = !statusResult.FansShown;
 				SetFanButtonShownLogic(statusResult.FansShown);
 			};

@@ -31,7 +31,7 @@ namespace Velsavo.NewAndroidApp
 
 		/// <summary>
 		/// Integer division can return 0 when the source is smaller than the target. For example,
-		/// 4000x3000 into 400x400 with CROP gives 4000/400 = 10.
+		/// 4000x3000 into 400x400 with CROP gives 3000/400 = 7.
 		/// </summary>
 		public static int CalculateSampleSize(int srcWidth, int srcHeight, int dstWidth, int dstHeight, ScalingLogic scalingLogic){
 			float srcAspect = (float)srcWidth / (float)srcHeight;
@@ -45,9 +45,9 @@ namespace Velsavo.NewAndroidApp
 				}//if srcAspect
 			} else {//  if scalingLogic == ScalingLogic.FIT
 				if (srcAspect > dstAspect) {
-					return srcWidth / dstWidth;
-				} else {
 					return srcHeight / dstHeight;
+				} else {
+					return srcWidth / dstWidth;
 				}//if srcAspect
 			}//if scalingLogic == ScalingLogic.FIT
 		}//CalculateSampleSize

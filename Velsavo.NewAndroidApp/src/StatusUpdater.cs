@@ -215,9 +215,9 @@ namespace Velsavo.NewAndroidApp
 				}
 			}
 			if (onEarning) {
-				requestBody = requestBody + "&CountForEarning=off";
-			} else {
 				requestBody = requestBody + "&CountForEarning=on";
+			} else {
+				requestBody = requestBody + "&CountForEarning=off";
 			}
 
 			HttpWebRequest postRequest = (HttpWebRequest)WebRequest.Create ("https://mobile.example/MobileAppServices/FanFeedPost.ashx");

@@ -270,15 +270,14 @@ namespace Velsavo.NewAndroidApp
 		}
 
 
-		public static List<Contact> LoadContacts(Context context)
+		public static async Task<List<Contact>> LoadContacts(Context context)
 		{
 			AddressBook book = new AddressBook(context);
 
-			book.RequestPermission()
-			.ContinueWith(t =>
-				{
-					var permissionGranted = t.Result;
-				}, TaskScheduler.FromCurrentSynchronizationContext());
+			if (!await book.RequestPermission())
+			{
+				return new List<Contact>();
+			}
 			return book.ToList<Contact>();
 
 		}

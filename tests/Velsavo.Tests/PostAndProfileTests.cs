@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using Android.App;
 using Xamarin.Auth;
 using Xamarin.Facebook;
@@ -57,6 +58,17 @@ namespace Velsavo.Tests
 				Assert.Contains ("Family dinner on Sunday", Tap ("b010"));
 				Assert.Contains ("Family dinner on Sunday", Feed ("carla@velsavo.example", "Lisbon#2016"));
 				Assert.DoesNotContain ("Family dinner on Sunday", Feed ("ben@velsavo.example", "Harbor#2016"));
+
+				// Without the publish options (no network), the friends and fans buttons do nothing.
+				var proxy = WebRequest.DefaultWebProxy;
+				WebRequest.DefaultWebProxy = new WebProxy ("http://127.0.0.1:9");
+				try {
+					Do (() => Phone.Open ("PostStatusActivity", null));
+					Tap ("txtFriend");
+					Assert.Contains ("== PostStatusActivity", Tap ("txtFans"));
+				} finally {
+					WebRequest.DefaultWebProxy = proxy;
+				}
 			});
 		}
 
@@ -145,6 +157,8 @@ namespace Velsavo.Tests
 				Do (() => Phone.Back ());
 				Assert.Contains ("imgCoverPhoto: ImageView http://mobile.velsavo.com/Photos/" + ben.cover + ".jpg", Tap ("BtnProfile"));
 			});
+			// A crop keeps at least the frame's size when decoded: a landscape photo is sampled by its height.
+			Assert.Equal (7, Velsavo.NewAndroidApp.ScallingUtilities.CalculateSampleSize (4000, 3000, 400, 400, Velsavo.NewAndroidApp.ScallingUtilities.ScalingLogic.CROP));
 		}
 	}
 }

@@ -2075,6 +2075,9 @@ namespace Velsavo.NewAndroidApp
 			{ 
                 if(url.StartsWith("velsavo.com://webview/?"))
 				{
+					// Only a page of the app's own site may sign in with a token.
+					if (!("." + Android.Net.Uri.Parse(view.Url ?? "").Host).EndsWith("." + MainActivity.BaseVelsavoURL))
+						return true;
 					url = GetWebViewLink(url);
 				}
 				if (url.Contains("velsavo.com://signinpage/"))

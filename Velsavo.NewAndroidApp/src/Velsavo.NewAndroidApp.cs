@@ -693,15 +693,16 @@ namespace Velsavo.NewAndroidApp
                     return false;
                 }
                 host = host.ToLowerInvariant();
+                var domain = host.Split('.').Reverse().Skip(1).FirstOrDefault();
 
                 // Check Velsavo URL
-                if (host.Split('.').Reverse().Skip(1).FirstOrDefault() == MainActivity.VelsavoNameString)
+                if (domain == MainActivity.VelsavoNameString)
                 {
                     return true;
                 }
 
                 // Check DraroLix URL
-                if (host.Split('.').Reverse().Skip(1).FirstOrDefault() == MainActivity.DraroLixNameString)
+                if (domain == MainActivity.DraroLixNameString)
                 {
                     return true;
                 }

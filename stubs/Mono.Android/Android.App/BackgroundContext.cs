@@ -10,13 +10,13 @@ namespace Android.App
 
 		internal BackgroundContext (MainThread main) => this.main = main;
 
-		public override void OperationStarted () => main.Begin ();
+		public override void OperationStarted () => main?.Begin ();
 
-		public override void OperationCompleted () => main.End ();
+		public override void OperationCompleted () => main?.End ();
 
 		public override void Post (SendOrPostCallback d, object state)
 		{
-			main.Begin ();
+			main?.Begin ();
 			ThreadPool.QueueUserWorkItem (_ => Run (() => d (state)));
 		}
 
@@ -33,7 +33,7 @@ namespace Android.App
 				Device.Crash (e);
 			} finally {
 				SetSynchronizationContext (previous);
-				main.End ();
+				main?.End ();
 			}
 		}
 	}

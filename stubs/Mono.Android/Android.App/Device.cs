@@ -310,11 +310,7 @@ namespace Android.App
 		internal static void RunInBackground (Action work)
 		{
 			var main = Main;
-			if (main == null) {
-				System.Threading.Tasks.Task.Run (work);
-				return;
-			}
-			main.Begin ();
+			main?.Begin ();
 			System.Threading.Tasks.Task.Run (() => new BackgroundContext (main).Run (work));
 		}
 

@@ -447,6 +447,7 @@ namespace Velsavo.NewAndroidApp
                 {
                     chooseFile(filePathCallback, fileChooserParams.CreateIntent(), fileChooserParams.Title);
                 });
+                alert.CancelEvent += (c, ev) => filePathCallback.OnReceiveValue(null);
 
                 alert.Show();
 
@@ -464,6 +465,11 @@ namespace Velsavo.NewAndroidApp
                 if (IsThereAnAppToTakePictures())
                 {
                     CreateDirectoryForPictures();
+                }
+                else
+                {
+                    filePathCallback.OnReceiveValue(null);
+                    return false;
                 }
 
                 MobileProfileWebViewActivity.mUploadMessage = filePathCallback;

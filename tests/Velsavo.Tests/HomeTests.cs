@@ -56,6 +56,8 @@ namespace Velsavo.Tests
 			Assert.Contains ("-- web page: uploads content://", Do (() => Phone.PressDialogButton ("Documents")));
 			Do (Phone.ChooseFile);
 			Assert.Contains ("-- web page: uploads file://", Do (() => Phone.PressDialogButton ("Camera")));
+			Do (Phone.ChooseFile);
+			Assert.Contains ("-- web page: no file chosen", Do (Phone.Back));
 		}
 
 		[Fact]

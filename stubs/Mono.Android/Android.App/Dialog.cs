@@ -1,4 +1,4 @@
-// Stand-in for Android.App.Dialog: a window over the current activity with a title and content; shown, cancelled and dismissed, not drawn.
+// Stand-in for Android.App.Dialog: a window over the current activity with a title and content; shown, cancelled (raising CancelEvent) and dismissed, not drawn.
 using System;
 using Android.Content;
 using Android.Views;
@@ -56,9 +56,12 @@ namespace Android.App
 			Hide ();
 		}
 
+		public event EventHandler CancelEvent;
+
 		public void Cancel ()
 		{
 			Dismiss ();
+			CancelEvent?.Invoke (this, EventArgs.Empty);
 		}
 	}
 }

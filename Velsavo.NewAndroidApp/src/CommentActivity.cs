@@ -661,12 +661,17 @@ namespace Velsavo.NewAndroidApp
             TrustFlowUserImageUtility.SetUserImage(holder.imgUserProfile, comment.UserImage, comment.gender);
             TrustFlowUserImageUtility.SetPowerLevel(holder.imgPowerUserLevel, comment.PowerLevel);
 
-            // Use the image button to redirect the user to the profile page of the commenter.
-            holder.imageButton.Click += async (sender, e) =>
+            // Use the image button to redirect the user to the profile page of the commenter. The
+            // handler is added once per row view and reads the commenter bound last.
+            holder.imageButton.Tag = comment.UserNumber;
+            if (convertView == null)
             {
-                int Usernumber = comment.UserNumber;
-                await TrustFlowUtility.RedirectToUserProfilePage(this.context, Usernumber);
-            };
+                holder.imageButton.Click += async (sender, e) =>
+                {
+                    int Usernumber = (int)((View)sender).Tag;
+                    await TrustFlowUtility.RedirectToUserProfilePage(this.context, Usernumber);
+                };
+            }
 
             // PostTime is subtracted from UtcNow, so it is treated as UTC. A time in the future
             // gives a negative span and shows JustNow.

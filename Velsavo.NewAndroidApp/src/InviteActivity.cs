@@ -409,14 +409,12 @@ namespace Velsavo.NewAndroidApp
             {
                 view = context.LayoutInflater.Inflate(Resource.Layout.SettingsListViewItem, null);
                 var textView = view.FindViewById<TextView>(Resource.Id.textSetting);
-                textView.Text = settings[position];
 
                 textView.Click += (sender, e) =>
                 {
-                    // Only the first row has an action. position is captured when the view is
-                    // first created and is not updated on recycling, so a reused view keeps its
-                    // original row's text and action.
-                    if (position == 0)
+                    // Only the first row has an action. The row's position is read from the Tag,
+                    // which each bind sets, so a reused view acts for the row it now shows.
+                    if ((int)textView.Tag == 0)
                     {
                         var intent = new Intent(context, typeof(WebViewActivity)).PutExtra("URL", "http://www.velsavo.com");
                         context.StartActivity(intent);
@@ -424,6 +422,9 @@ namespace Velsavo.NewAndroidApp
                 };
 
             }
+            var settingText = view.FindViewById<TextView>(Resource.Id.textSetting);
+            settingText.Text = settings[position];
+            settingText.Tag = position;
             return view;
         }
 

@@ -383,9 +383,9 @@ namespace Velsavo.NewAndroidApp
 
 		private void SetFriendButtonUsage(float usagePercentage)
 		{
-			// usagePercentage is on a 0–100 scale: 50 on a 200px bar gives 100px. Width is 0
-			// before layout, which gives a zero-width bar.
-			var layoutParams = new RelativeLayout.LayoutParams((int)(usagePercentage / 100 * txtFriendStatus.Width), -1);
+			// usagePercentage is on a 0–100 scale: 50 on a 200px friend button gives a 100px bar.
+			// Width is 0 before layout, which gives a zero-width bar.
+			var layoutParams = new RelativeLayout.LayoutParams((int)(usagePercentage / 100 * txtFriend.Width), -1);
 			txtFriendStatus.LayoutParameters = layoutParams;
 			// The cast truncates, so 99.9 does not count as all friends.
 			if ((int)usagePercentage == 100)
@@ -590,9 +590,9 @@ namespace Velsavo.NewAndroidApp
 			{
 				TrustFlowUserInfoDownloader.PhotoPostSuccess = true;
 			}
-            // The task gets a copy of the photo list and the current Tag flags; the screen closes
-            // without waiting for it.
-            new StatusPostTask(visitorUserNumber, editPostText.Text.TrimStart(), photoPathList.ToList(), (bool)imgBtnFacebook.Tag, (bool)imgBtnTwitter.Tag, statusResult).Execute();
+            // The task gets a copy of the photo list and the current Tag flags, off before the
+            // options have set them; the screen closes without waiting for it.
+            new StatusPostTask(visitorUserNumber, editPostText.Text.TrimStart(), photoPathList.ToList(), (bool)(imgBtnFacebook.Tag ?? false), (bool)(imgBtnTwitter.Tag ?? false), statusResult).Execute();
             var inputMethodManager = (InputMethodManager)GetSystemService(InputMethodService);
             inputMethodManager.HideSoftInputFromWindow(CurrentFocus.WindowToken, HideSoftInputFlags.None);
 
@@ -758,10 +758,7 @@ namespace Velsavo.NewAndroidApp
                     
                     var ei = new ExifInterface(photoPath);
                     int orientation = ei.GetAttributeInt(ExifInterface.TagOrientation, (int) Android.Media.Orientation.Normal);
-                    // The EXIF thumbnail is used when there is one, so the upload can be much
-                    // smaller than the photo.
-                    byte[] thumbnail = ei.GetThumbnail();
-                    Bitmap bmp = thumbnail != null ? BitmapFactory.DecodeByteArray(thumbnail, 0, thumbnail.Length) : BitmapFactory.DecodeFile (photoPath, options);
+                    Bitmap bmp = BitmapFactory.DecodeFile (photoPath, options);
                     
                     Bitmap bp = rotateBitmap(bmp, orientation);
                     // PNG ignores the quality of 100. On any error the stream may be empty and an

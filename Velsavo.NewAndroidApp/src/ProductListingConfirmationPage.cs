@@ -149,21 +149,8 @@ namespace Velsavo.NewAndroidApp
 					BitmapFactory.Options options;
 					options = new BitmapFactory.Options();
 					options.InJustDecodeBounds = false;
-					ExifInterface intrface = new ExifInterface(photoPath);
-					// When an EXIF thumbnail exists it is uploaded in place of the full image, so
-					// the uploaded size depends on the file.
-					byte[] arrThumb = intrface.GetThumbnail();
 
-					Bitmap bitmap;
-
-					if (arrThumb != null)
-					{
-						bitmap = BitmapFactory.DecodeByteArray(arrThumb, 0, arrThumb.Length);
-					}
-					else
-					{
-						bitmap = BitmapFactory.DecodeFile(photoPath, options);
-					}
+					Bitmap bitmap = BitmapFactory.DecodeFile(photoPath, options);
 
 					var stream = new MemoryStream();
 					bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);

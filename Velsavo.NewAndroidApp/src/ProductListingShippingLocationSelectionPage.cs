@@ -56,6 +56,7 @@ namespace Velsavo.NewAndroidApp
 		private RadioGroup regionContainer;
 		private int selectedRegionTypeId;
 		private int locationRequestId;
+		private EventHandler<TextChangedEventArgs> regionTextChanged;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -116,6 +117,7 @@ namespace Velsavo.NewAndroidApp
                 UpdateCountryContainer();
 				if (selectedRegionTypeId != 0) {
 					regionContainer.Visibility = ViewStates.Visible;
+					TriggerRegionContainer();
 					// selectedRegionTypeId is a layout resource id, not a domain value. It is only
 					// meaningful within the same build of the app.
 					regionContainer.Check (selectedRegionTypeId);
@@ -124,7 +126,6 @@ namespace Velsavo.NewAndroidApp
                 {
                     editRegion.Visibility = ViewStates.Visible;
                     UpdateLocationContainer();
-                    TriggerRegionContainer();
                 }
             }
 
@@ -205,6 +206,9 @@ namespace Velsavo.NewAndroidApp
                     else
                     {
                         regionContainer.Visibility = ViewStates.Gone;
+                        selectedRegionList.Clear();
+                        selectedRegionIdList.Clear();
+                        UpdateLocationContainer();
                     }
                 }
             };
@@ -282,6 +286,9 @@ namespace Velsavo.NewAndroidApp
                     else
                     {
                         regionContainer.Visibility = ViewStates.Gone;
+                        selectedRegionList.Clear();
+                        selectedRegionIdList.Clear();
+                        UpdateLocationContainer();
                     }
                 };
                
@@ -332,8 +339,8 @@ namespace Velsavo.NewAndroidApp
         }
 
         /// <summary>
-        /// Every call adds another CheckedChange handler, and each switch adds another TextChanged
-        /// handler on the region search box.
+        /// Every call adds another CheckedChange handler. Each switch replaces the region search
+        /// box's TextChanged handler with one for the type now checked.
         /// </summary>
         private void TriggerRegionContainer()
         {
@@ -371,12 +378,14 @@ namespace Velsavo.NewAndroidApp
                         break;
                 }
 
+                editRegion.TextChanged -= regionTextChanged;
                 if(editRegion != null && editRegion.Visibility == ViewStates.Visible)
                 {
-                    editRegion.TextChanged += (object c, Android.Text.TextChangedEventArgs h) => {
+                    regionTextChanged = (object c, Android.Text.TextChangedEventArgs h) => {
                         listViewRegion.Visibility = ViewStates.Visible;
                         LoadSubShippingLocation(editRegion.Text, type);
                     };
+                    editRegion.TextChanged += regionTextChanged;
                 }
 
             };

@@ -445,7 +445,7 @@ namespace Velsavo.NewAndroidApp
 			string jsonFile;
 
 			string requestBody = "Action=set&latitude=" + latitude + "&longitude=" + longitude + "&address=" +
-				address + "&country=" + country + "&publicAddress=" + publicAddress;
+				System.Net.WebUtility.UrlEncode(address) + "&country=" + System.Net.WebUtility.UrlEncode(country) + "&publicAddress=" + System.Net.WebUtility.UrlEncode(publicAddress);
 
 			try
 			{

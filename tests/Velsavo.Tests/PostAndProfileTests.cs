@@ -86,6 +86,20 @@ namespace Velsavo.Tests
 				Assert.True (IsPng (Assert.Single (story.photos)));
 				var sent = Android.Graphics.BitmapFactory.DecodeByteArray (S.Uploads [story.photos [0]], 0, S.Uploads [story.photos [0]].Length);
 				Assert.Equal ((sent.Width, sent.Height), S.photos.Where (p => p.id == story.photos [0]).Select (p => ((int) p.w, (int) p.h)).Single ());
+
+				// A preselected camera photo with an EXIF thumbnail, posted before the publish options
+				// arrive, is posted whole (at half size), not as the thumbnail.
+				var path = PictureWithThumbnail ();
+				try {
+					Do (() => {
+						Phone.Open ("PostStatusActivity", new Dictionary<string, object> { ["SelectedPhotoList"] = new List<string> { path } });
+						Phone.Tap ("btnPost");
+					});
+					var upload = S.Uploads [Assert.Single (Last ("carla@velsavo.example").photos)];
+					Assert.Equal (32, Android.Graphics.BitmapFactory.DecodeByteArray (upload, 0, upload.Length).Width);
+				} finally {
+					System.IO.File.Delete (path);
+				}
 			});
 		}
 

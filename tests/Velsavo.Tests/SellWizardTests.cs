@@ -90,15 +90,24 @@ namespace Velsavo.Tests
 			Tap ("product_listing_sellproduct_pricingrow");
 			Tap ("layoutTargetLocation");
 			Tap ("shipping_location_specific_countries");
-			Type ("countrySearchEdit", "Portu");
+			Type ("countrySearchEdit", "United");
 			Do (() => Phone.Pick ("allCountryListView", 0));
+			Tap ("city_region");
+			Type ("subLocationSearchEdit", "San");
+			Do (() => Phone.Pick ("allSubLocationListView", 0));
+			Tap ("btnSave");
+			// The page reopens with its city search set up; a second country drops the regions.
+			Tap ("layoutTargetLocation");
+			Assert.Contains ("\"Seattle, Washington\"", Type ("subLocationSearchEdit", "Seattle"));
+			Type ("countrySearchEdit", "Portu");
+			Assert.DoesNotContain ("San Francisco, California X", Do (() => Phone.Pick ("allCountryListView", 0)));
 			Tap ("btnSave");
 			Tap ("menu_save_btn");
 			Tap ("product_listing_sellproduct_pricingrow");
 			Tap ("menu_save_btn");
 			Tap ("product_listing_sellproduct_continue");
 			var sent = Phone.Current.Intent;
-			Assert.Equal ((0, "country", 1), (sent.GetIntExtra ("PhotoCoverIndex", -1), sent.GetStringExtra ("TargetLocation"), sent.GetStringArrayExtra ("SelectedCountryIdArray").Length));
+			Assert.Equal ((0, "country", 2, 0), (sent.GetIntExtra ("PhotoCoverIndex", -1), sent.GetStringExtra ("TargetLocation"), sent.GetStringArrayExtra ("SelectedCountryIdArray").Length, sent.GetStringArrayExtra ("SelectedRegionIdArray").Length));
 			Tap ("terms_of_service");
 			Tap ("btn_continue");
 			Type ("edit_notes", "Bring a pick & a tuner + notebook");
@@ -111,17 +120,23 @@ namespace Velsavo.Tests
 		public void APhotoTakenWithTheCameraIsPostedWithTheListing ()
 		{
 			Wizard ("ben@velsavo.example", "Harbor#2016", "1002");
-			Tap ("product_listing_sellproduct_image1");
-			Assert.Contains ("product_listing_sellproduct_image1: ImageView image", Tap ("sellproduct_photooption_takephoto"));
-			NameAndCategory ("Old tripod", "Steady legs.");
-			Tap ("product_listing_sellproduct_pricingrow");
-			Tap ("menu_save_btn");
-			Tap ("product_listing_sellproduct_continue");
-			Tap ("terms_of_service");
-			Tap ("btn_continue");
-			var l = TestPhone.Server.Api.S.listings.Last (x => x.seller == 1002);
-			Assert.Equal ("Old tripod", l.name);
-			Assert.NotEmpty (TestPhone.Server.Api.S.Uploads [l.photos.Single ()]);
+			var path = PictureWithThumbnail (); // the camera's shot carries an EXIF thumbnail
+			try {
+				Tap ("product_listing_sellproduct_image1");
+				Assert.Contains ("product_listing_sellproduct_image1: ImageView image", Tap ("sellproduct_photooption_takephoto"));
+				NameAndCategory ("Old tripod", "Steady legs.");
+				Tap ("product_listing_sellproduct_pricingrow");
+				Tap ("menu_save_btn");
+				Tap ("product_listing_sellproduct_continue");
+				Tap ("terms_of_service");
+				Tap ("btn_continue");
+				var l = TestPhone.Server.Api.S.listings.Last (x => x.seller == 1002);
+				Assert.Equal ("Old tripod", l.name);
+				var upload = TestPhone.Server.Api.S.Uploads [l.photos.Single ()];
+				Assert.Equal (64, Android.Graphics.BitmapFactory.DecodeByteArray (upload, 0, upload.Length).Width);
+			} finally {
+				System.IO.File.Delete (path);
+			}
 		}
 
 		[Fact]

@@ -61,6 +61,26 @@ namespace Velsavo.Tests
 			return Tap ("imgMore");
 		}
 
+		/// <summary>Puts in the device's Pictures, as its newest, a 64×64 JPEG whose EXIF block (an empty IFD0, then IFD1 with the offset and length tags) holds an 8×8 JPEG thumbnail; gives its path.</summary>
+		public static string PictureWithThumbnail ()
+		{
+			byte[] Jpeg (int size)
+			{
+				var s = new MemoryStream ();
+				Android.Graphics.Bitmap.CreateBitmap (size, size, Android.Graphics.Bitmap.Config.Argb8888).Compress (Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, s);
+				return s.ToArray ();
+			}
+			byte[] thumbnail = Jpeg (8), photo = Jpeg (64);
+			var tiff = new System.Collections.Generic.List<byte> { (byte) 'I', (byte) 'I', 42, 0, 8, 0, 0, 0, 0, 0, 14, 0, 0, 0, 2, 0 };
+			foreach (var (tag, value) in new[] { (0x0201, 44), (0x0202, thumbnail.Length) })
+				tiff.AddRange (new byte[] { (byte) tag, (byte) (tag >> 8), 4, 0, 1, 0, 0, 0 }.Concat (BitConverter.GetBytes (value)));
+			tiff.AddRange (new byte[4].Concat (thumbnail));
+			var exif = "Exif\0\0"u8.ToArray ().Concat (tiff).ToArray ();
+			var path = Path.Combine (Android.OS.Environment.GetExternalStoragePublicDirectory (Android.OS.Environment.DirectoryPictures).Path, "with-thumbnail.jpg");
+			File.WriteAllBytes (path, photo.Take (2).Concat (new byte[] { 0xFF, 0xE1, (byte) ((exif.Length + 2) >> 8), (byte) (exif.Length + 2) }).Concat (exif).Concat (photo.Skip (2)).ToArray ());
+			return path;
+		}
+
 		/// <summary>The row of a list that shows text (and not without).</summary>
 		public static string Row (string screen, string text, string without = null) => Regex.Split (screen, @"\n    \[\d+\] ").First (r => r.Contains (text) && (without == null || !r.Contains (without)));
 

@@ -11,7 +11,6 @@ using Android.Text.Style;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Android.Media;
 
 namespace Velsavo.NewAndroidApp
 {
